@@ -1,0 +1,6 @@
+namespace Telnobex.Geometry
+{
+  public static class Other
+  {
+  }
+}

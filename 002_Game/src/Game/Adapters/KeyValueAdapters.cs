@@ -1,0 +1,315 @@
+namespace Adapters;
+
+using System;
+using System.Collections.Generic;
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Core;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using VecI = Telnobex.Common.DomainTypes.VecI;
+using Vec = Telnobex.Geometry.DomainTypes.Vec;
+using GeometryTypes = Telnobex.Geometry.DomainTypes;
+using PresentationTypes = Telnobex.Presentation.DomainTypes;
+using Renderer = Telnobex.Presentation.Renderer;
+using XnaColor = Microsoft.Xna.Framework.Color;
+
+internal static class KeyValueAdapters
+{
+	[Serializable]
+	internal sealed class ConstantFalseComparer : OptimizedClosures.FSharpFunc<int, int, bool>
+	{
+		internal ConstantFalseComparer()
+		{
+		}
+
+		public override bool Invoke(int first, int second)
+		{
+			return false;
+		}
+	}
+
+	[Serializable]
+	internal sealed class TileColorSelector : FSharpFunc<Tuple<VecI, bool>, XnaColor>
+	{
+		internal TileColorSelector()
+		{
+		}
+
+		public override XnaColor Invoke(Tuple<VecI, bool> tupledArg)
+		{
+			bool isWall = tupledArg.Item2;
+			if (isWall)
+				return Telnobex.Presentation.Color.wall;
+			return Telnobex.Presentation.Color.floor;
+		}
+	}
+
+	[Serializable]
+	internal sealed class WhiteScaler : FSharpFunc<Tuple<VecI, double>, XnaColor>
+	{
+		internal WhiteScaler()
+		{
+		}
+
+		public override XnaColor Invoke(Tuple<VecI, double> tupledArg)
+		{
+			double factor = tupledArg.Item2;
+			XnaColor white = XnaColor.White;
+			return new XnaColor((byte)(white.R * factor), (byte)(white.G * factor), (byte)(white.B * factor), (byte)(white.A * factor));
+		}
+	}
+
+	[Serializable]
+	internal sealed class WhiteScalerCopy : FSharpFunc<Tuple<VecI, double>, XnaColor>
+	{
+		internal WhiteScalerCopy()
+		{
+		}
+
+		public override XnaColor Invoke(Tuple<VecI, double> tupledArg)
+		{
+			double factor = tupledArg.Item2;
+			XnaColor white = XnaColor.White;
+			return new XnaColor((byte)(white.R * factor), (byte)(white.G * factor), (byte)(white.B * factor), (byte)(white.A * factor));
+		}
+	}
+
+	[Serializable]
+	internal sealed class SpriteDrawer : FSharpFunc<PresentationTypes.Sprite, Unit>
+	{
+		public Renderer OwnerRenderer;
+		public SpriteBatch batch;
+
+		internal SpriteDrawer(Renderer ownerRenderer, SpriteBatch batch)
+		{
+			OwnerRenderer = ownerRenderer;
+			this.batch = batch;
+		}
+
+		public override Unit Invoke(PresentationTypes.Sprite sprite)
+		{
+			OwnerRenderer.drawSprite(batch, sprite);
+			return null!;
+		}
+	}
+
+	[Serializable]
+	internal sealed class FogSpritesDrawer : FSharpFunc<SpriteBatch, Unit>
+	{
+		public Renderer OwnerRenderer;
+
+		internal FogSpritesDrawer(Renderer ownerRenderer)
+		{
+			OwnerRenderer = ownerRenderer;
+		}
+
+		public override Unit Invoke(SpriteBatch batch)
+		{
+			var fogSprites = OwnerRenderer.fogSprites;
+			SeqModule.Iterate(new SpriteDrawer(OwnerRenderer, batch), (IEnumerable<PresentationTypes.Sprite>)fogSprites);
+			return null!;
+		}
+	}
+
+	[Serializable]
+	internal sealed partial class PendingBatchDraw : FSharpFunc<SpriteBatch, Unit>
+	{
+		public Renderer OwnerRenderer;
+
+		internal PendingBatchDraw(Renderer ownerRenderer)
+		{
+			OwnerRenderer = ownerRenderer;
+		}
+	}
+
+	[Serializable]
+	internal sealed class ModelDrawer : FSharpFunc<Tuple<Model, Vec, double, XnaColor>, Unit>
+	{
+		public Renderer OwnerRenderer;
+
+		internal ModelDrawer(Renderer ownerRenderer)
+		{
+			OwnerRenderer = ownerRenderer;
+		}
+
+		public override Unit Invoke(Tuple<Model, Vec, double, XnaColor> tupledArg)
+		{
+			Model model = tupledArg.Item1;
+			Vec position = tupledArg.Item2;
+			double rotation = tupledArg.Item3;
+			XnaColor color = tupledArg.Item4;
+			OwnerRenderer.drawModel(model, position, rotation, color);
+			return null!;
+		}
+	}
+
+	[Serializable]
+	internal sealed class MinimapDrawer : FSharpFunc<Tuple<VecI, VecI>, Unit>
+	{
+		public Renderer OwnerRenderer;
+		public SpriteBatch batch;
+
+		internal MinimapDrawer(Renderer ownerRenderer, SpriteBatch batch)
+		{
+			OwnerRenderer = ownerRenderer;
+			this.batch = batch;
+		}
+
+		public override Unit Invoke(Tuple<VecI, VecI> tupledArg)
+		{
+			VecI position = tupledArg.Item1;
+			VecI size = tupledArg.Item2;
+			batch.Draw(OwnerRenderer.dummyTexture, new Rectangle(position.x, position.y, size.x, size.y), null, XnaColor.Black, 0f, default(Vector2), SpriteEffects.None, 0.8f);
+
+			Texture2D minimap = OwnerRenderer.minimapLayer;
+			Rectangle destination;
+			if (minimap.Height >= minimap.Width)
+			{
+				int height = size.y;
+				int width = height * minimap.Width / minimap.Height;
+				int offset = (size.x - width) / 2;
+				destination = new Rectangle(position.x + offset, position.y, width, height);
+			}
+			else
+			{
+				int width = size.x;
+				int height = width * minimap.Height / minimap.Width;
+				int offset = (size.y - height) / 2;
+				destination = new Rectangle(position.x, position.y + offset, width, height);
+			}
+
+			batch.Draw(OwnerRenderer.minimapLayer, destination, null, XnaColor.White, 0f, default(Vector2), SpriteEffects.None, 0.81f);
+			return null!;
+		}
+	}
+
+	[Serializable]
+	internal sealed class SpriteLayerDrawer : FSharpFunc<PresentationTypes.Sprite, Unit>
+	{
+		public Renderer OwnerRenderer;
+		public SpriteBatch batch;
+
+		internal SpriteLayerDrawer(Renderer ownerRenderer, SpriteBatch batch)
+		{
+			OwnerRenderer = ownerRenderer;
+			this.batch = batch;
+		}
+
+		public override Unit Invoke(PresentationTypes.Sprite sprite)
+		{
+			OwnerRenderer.drawSprite(batch, sprite);
+			return null!;
+		}
+	}
+
+	[Serializable]
+	internal sealed class TextDrawer : FSharpFunc<PresentationTypes.Text, Unit>
+	{
+		public Renderer OwnerRenderer;
+		public SpriteBatch batch;
+
+		internal TextDrawer(Renderer ownerRenderer, SpriteBatch batch)
+		{
+			OwnerRenderer = ownerRenderer;
+			this.batch = batch;
+		}
+
+		public override Unit Invoke(PresentationTypes.Text text)
+		{
+			OwnerRenderer.drawText(batch, text);
+			return null!;
+		}
+	}
+
+	[Serializable]
+	internal sealed class PathDrawer : FSharpFunc<PresentationTypes.Path, Unit>
+	{
+		public Renderer OwnerRenderer;
+		public SpriteBatch batch;
+
+		internal PathDrawer(Renderer ownerRenderer, SpriteBatch batch)
+		{
+			OwnerRenderer = ownerRenderer;
+			this.batch = batch;
+		}
+
+		public override Unit Invoke(PresentationTypes.Path path)
+		{
+			OwnerRenderer.drawPath(batch, path);
+			return null!;
+		}
+	}
+
+	[Serializable]
+	internal sealed class ScreenPathDrawer : FSharpFunc<PresentationTypes.ScreenPath, Unit>
+	{
+		public Renderer OwnerRenderer;
+		public SpriteBatch batch;
+
+		internal ScreenPathDrawer(Renderer ownerRenderer, SpriteBatch batch)
+		{
+			OwnerRenderer = ownerRenderer;
+			this.batch = batch;
+		}
+
+		public override Unit Invoke(PresentationTypes.ScreenPath path)
+		{
+			OwnerRenderer.drawScreenPath(batch, path);
+			return null!;
+		}
+	}
+
+	[Serializable]
+	internal sealed partial class PendingRenderClosure : FSharpFunc<SpriteBatch, Unit>
+	{
+		public Renderer OwnerRenderer;
+
+		internal PendingRenderClosure(Renderer ownerRenderer)
+		{
+			OwnerRenderer = ownerRenderer;
+		}
+	}
+
+	[Serializable]
+	internal sealed class ScreenSegmentDrawer : FSharpFunc<Tuple<VecI, VecI>, Unit>
+	{
+		public Renderer OwnerRenderer = null!;
+		public SpriteBatch batch = null!;
+		public PresentationTypes.ScreenPath path = null!;
+
+		public override Unit Invoke(Tuple<VecI, VecI> segment)
+		{
+			VecI to = segment.Item2;
+			VecI from = segment.Item1;
+			Tuple<int, double> components = Telnobex.Presentation.Detail.segmentToComponents(GeometryTypes.ToVec(from), GeometryTypes.ToVec(to));
+			double angle = components.Item2;
+			int length = (int)Math.Round((double)components.Item1);
+			Rectangle destination = new Rectangle(from.x, from.y, length, 1);
+			OwnerRenderer.renderInstructionCount = OwnerRenderer.renderInstructionCount + 1;
+			batch.Draw(OwnerRenderer.dummyTexture, destination, null, path.color, (float)angle, new Vector2(0f, 0.5f), SpriteEffects.None, path.layerDepth);
+			return null!;
+		}
+	}
+
+	[Serializable]
+	internal sealed class WorldSegmentDrawer : FSharpFunc<Tuple<Vec, Vec>, Unit>
+	{
+		public Renderer OwnerRenderer = null!;
+		public SpriteBatch batch = null!;
+		public PresentationTypes.Path path = null!;
+
+		public override Unit Invoke(Tuple<Vec, Vec> segment)
+		{
+			Vec to = segment.Item2;
+			Vec from = segment.Item1;
+			Tuple<int, double> components = Telnobex.Presentation.Detail.segmentToComponents(from, to);
+			double angle = components.Item2;
+			VecI screenFrom = Telnobex.Presentation.Camera.worldToScreen(from, OwnerRenderer.resolution, OwnerRenderer.camera);
+			int length = (int)Math.Round(components.Item1 * OwnerRenderer.camera.zoom);
+			Rectangle destination = new Rectangle(screenFrom.x, screenFrom.y, length, 1);
+			OwnerRenderer.renderInstructionCount = OwnerRenderer.renderInstructionCount + 1;
+			batch.Draw(OwnerRenderer.dummyTexture, destination, null, path.color, (float)angle, new Vector2(0f, 0.5f), SpriteEffects.None, path.layerDepth);
+			return null!;
+		}
+	}
+}

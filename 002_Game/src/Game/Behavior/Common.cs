@@ -1,0 +1,26 @@
+using System;
+using System.Linq;
+using EpPathFinding.cs;
+using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Collections;
+using Telnobex.DomainTypes;
+using Telnobex.Common.DomainTypes;
+using Telnobex.Geometry.DomainTypes;
+
+namespace Telnobex.Behavior {
+    public static class Common {
+      public static Vec desinkVelocity(UpdateInfo info, IWorld world, Vec velocity, IUnit @this) {
+        var others = world.Find(@this.Pos, @this.Radius).Where(unit =>
+          !Equals(unit, @this) &&
+          Geometry.Vec.length(unit.Pos - @this.Pos) <= unit.Radius + @this.Radius &&
+          (@this.Tags.Contains(Tag.Flying) && unit.Tags.Contains(Tag.Flying) ||
+            !@this.Tags.Contains(Tag.Flying) && !unit.Tags.Contains(Tag.Flying))
+        );
+        var colliding = Telnobex.Extensions.Seq.awg(others);
+        if (colliding != null) {
+          return colliding.Value.Aggregate(velocity, (current, other) => current - Geometry.Vec.normalize(other.Pos - @this.Pos) * (Geometry.Vec.distance(@this.Pos, other.Pos) == 0 ? (info.random.Float() * 1.0) : 10000.0 / Geometry.Vec.distance(@this.Pos, other.Pos) / Geometry.Vec.distance(@this.Pos, other.Pos) * 5.0) * info.deltaSeconds);
+        }
+        return Vec.Zero;
+      }
+    }
+}

@@ -1,0 +1,90 @@
+using System;
+using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Collections;
+using Telnobex.DomainTypes;
+using Telnobex.Geometry.DomainTypes;
+using Telnobex.Common.DomainTypes;
+using Telnobex.Presentation;
+using Telnobex.Presentation.DomainTypes;
+using Telnobex.Environment;
+using static Telnobex.Behavior.Common;
+
+namespace h.ac.Behavior {
+  static class FlyingBody {
+    static internal readonly double TargetDelta = 20.0 / 2.0;
+    static internal int Counter = 0;
+  }
+}
+
+namespace Telnobex.Behavior {
+
+  public static partial class FlyingBody {
+    public static double targetDelta => global::h.ac.Behavior.FlyingBody.TargetDelta;
+
+    public static DomainTypes.FlyingBody update(
+      UpdateInfo info,
+      IWorld world,
+      DomainTypes.FlyingBody @this
+    ) {
+      double dt = info.deltaSeconds;
+
+      var path = !@this.FlyingState ? @this.DestState switch {
+        DomainTypes.Detail.Dest.Pos pos => WorldMap.findPath(@this.PositionValue, pos.item, world.Map),
+        _ => null
+      } : null;
+
+      var (rotation, angularVelocity) = @this.DestState switch {
+        DomainTypes.Detail.Dest.Pos pos => Detail.rotationAndAngularVelocity(
+          @this.RotationAngle, @this.AngularSpeedValue, @this.AngularAccelerationValue, dt,
+          OptionModule.DefaultValue(pos.item, OptionModule.Bind(FSharpFunc<FSharpList<Vec>, FSharpOption<Vec>>.FromConverter(points => ListModule.TryHead(points)), @this.PathPoints)) - @this.PositionValue),
+        _ => new Tuple<double, double>(@this.RotationAngle, @this.AngularSpeedValue)
+      };
+
+      var desired = @this.DestState is DomainTypes.Detail.Dest._Hold ?
+        Vec.Zero : Geometry.Vec.truncate(@this.MaxSpeedValue, Common.desinkVelocity(info, world, @this.DesinkVelocityValue, @this.UnitRef));
+
+      double speed = Detail.nextSpeed(dt, @this);
+      var pos2 = Detail.nextPos(dt, new DomainTypes.FlyingBody(@this.UnitRef, @this.PositionValue, @this.DestState, @this.RotationAngle, @this.PathPoints, @this.MaxSpeedValue, speed, @this.AccelerationValue, @this.AngularSpeedValue, @this.AngularAccelerationValue, @this.RadiusValue, @this.DesinkVelocityValue, @this.FlyingState));
+      var newPos = desired * dt + pos2;
+      var projected = !@this.FlyingState ?
+        Common.courseCorrect(world.Map, @this.RadiusValue, @this.PositionValue, dt, newPos) :
+        Geometry.Vec.clampToSize(WorldMap.size.Invoke(world.Map)).Invoke(newPos);
+
+      return new DomainTypes.FlyingBody(@this.UnitRef, projected, @this.DestState is DomainTypes.Detail.Dest.Pos destPos && Geometry.Vec.inProximity(projected, targetDelta, destPos.item) ? DomainTypes.Detail.Dest.Stop : @this.DestState, rotation, path, @this.MaxSpeedValue, speed, @this.AccelerationValue, angularVelocity, @this.AngularAccelerationValue, @this.RadiusValue, desired, @this.FlyingState);
+    }
+
+    public static void render(Renderer renderer, DomainTypes.FlyingBody body) {
+      if (body.DestState is DomainTypes.Detail.Dest.Pos pos) {
+        renderer.paths.Add(new Path(
+          Color.wireframe,
+          OptionModule.DefaultValue(FSharpList<Vec>.Cons(body.PositionValue, FSharpList<Vec>.Cons(pos.item, FSharpList<Vec>.Empty)), body.PathPoints),
+          1f));
+      }
+    }
+
+    [RequireQualifiedAccess]
+    public static partial class Detail {
+
+      public static bool shouldAccelerate(DomainTypes.FlyingBody @this) {
+        var dest = @this.DestState;
+        if (dest is DomainTypes.Detail.Dest._Hold) {
+          return false;
+        }
+        if (dest is DomainTypes.Detail.Dest._Stop) {
+          return false;
+        }
+        var pos = (DomainTypes.Detail.Dest.Pos) dest;
+        var destination = pos.item;
+        double distance = Geometry.Vec.distance(@this.PositionValue, destination);
+
+        if (@this.SpeedValue > 0) {
+          double acceptedTime = distance / @this.AccelerationValue;
+          double time = distance / @this.SpeedValue;
+          return acceptedTime < time * time;
+        } else {
+          return (distance > @this.AccelerationValue * (0.016 * 0.016));
+        }
+      }
+    }
+  }
+}

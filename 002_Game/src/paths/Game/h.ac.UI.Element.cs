@@ -1,0 +1,10 @@
+using static Telnobex.Common.DomainTypes;
+
+namespace h.ac.UI
+{
+    static class Element
+    {
+        internal static readonly VecI BaseResolution = new VecI(800, 600);
+        internal static int DefaultScale;
+    }
+}
