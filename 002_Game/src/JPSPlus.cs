@@ -1,4 +1,4 @@
-using Telnobex.Common.DomainTypes;
+using static Telnobex.Common.DomainTypes;
 using Microsoft.FSharp.Collections;
 
 namespace h.ac.Pathfind

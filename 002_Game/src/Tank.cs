@@ -1169,7 +1169,7 @@ namespace Telnobex.Unit
             {
                 get
                 {
-                    return global::Adapters.Exports.Unit.Tank.AiConfig;
+                    return global::h.ac.Unit.Tank.AiConfig;
                 }
             }
 
@@ -1178,7 +1178,7 @@ namespace Telnobex.Unit
             {
                 get
                 {
-                    return global::Adapters.Exports.Unit.Tank.AttackMoveBehavior;
+                    return global::h.ac.Unit.Tank.AttackMoveBehavior;
                 }
             }
 
@@ -1187,7 +1187,7 @@ namespace Telnobex.Unit
             {
                 get
                 {
-                    return global::Adapters.Exports.Unit.Tank.SeekPassivelyFactory;
+                    return global::h.ac.Unit.Tank.SeekPassivelyFactory;
                 }
             }
 
@@ -1196,7 +1196,7 @@ namespace Telnobex.Unit
             {
                 get
                 {
-                    return global::Adapters.Exports.Unit.Tank.DefaultConfig;
+                    return global::h.ac.Unit.Tank.DefaultConfig;
                 }
             }
 

@@ -3,14 +3,27 @@ using Microsoft.FSharp.Core;
 
 namespace Telnobex.Presentation
 {
+  using Unit = Microsoft.FSharp.Core.Unit;
   [CompilationMapping(SourceConstructFlags.Module)]
   public static partial class Camera
   {
     public static Common.DomainTypes.VecI worldToScreen(Geometry.DomainTypes.Vec pos, Common.DomainTypes.VecI resolution, DomainTypes.Camera camera)
     {
       var topRight = Geometry.DomainTypes.ToVec(resolution);
-      var screen = (pos - camera.position) * camera.pixelsPerLocationUnit + topRight * 0.5;
+      var screen = (pos - camera.Offset) * camera.Scale + topRight * 0.5;
       return new Common.DomainTypes.VecI((int)screen.xComponent, (int)screen.yComponent);
+    }
+
+    public static Geometry.DomainTypes.Vec screenToWorld(Common.DomainTypes.VecI pos, Common.DomainTypes.VecI resolution, DomainTypes.Camera camera) =>
+      (Geometry.DomainTypes.ToVec(pos) - Geometry.DomainTypes.ToVec(resolution) * 0.5) * (1.0 / camera.Scale) + camera.Offset;
+
+    public static Tuple<Geometry.DomainTypes.Vec, Geometry.DomainTypes.Vec> screenToWorldRect(Common.DomainTypes.VecI pos, Common.DomainTypes.VecI size, Common.DomainTypes.VecI resolution, DomainTypes.Camera camera) =>
+      new Tuple<Geometry.DomainTypes.Vec, Geometry.DomainTypes.Vec>(screenToWorld(pos, resolution, camera), screenToWorld(pos + size, resolution, camera));
+
+    [CompilationMapping(SourceConstructFlags.Module)]
+    public static class Detail
+    {
+      public static double scrollDirection(int edge, int value, int res) => value < edge ? -1.0 : (value > res - edge ? 1.0 : 0.0);
     }
 
     internal static int CompareScrollResolutionBounds(UpdateInfo @this, UpdateInfo obj, Unit unitVar)
@@ -154,16 +167,16 @@ namespace Telnobex.Presentation
       Func<int, int, double> scrollDirection = (value, res) => Camera.Detail.scrollDirection(edge, value, res);
       double cameraSpeed = info.settings.cameraSpeed;
       Geometry.DomainTypes.Vec direction = Geometry.Vec.normalize(Geometry.DomainTypes.vec(scrollDirection(mouseX, resolutionX), scrollDirection(mouseY, resolutionY)));
-      double zoomSpeed = Math.Abs(camera.zoomStart - camera.zoomTarget) * 5.0;
-      double zoomTarget = camera.zoomTarget * Math.Pow(1.1, (double)info.scroll / 120.0);
-      double zoomStep = Math.Sign(zoomTarget - camera.pixelsPerLocationUnit) * zoomSpeed * info.dt;
-      double zoom = (Math.Abs(zoomStep) > Math.Abs(zoomTarget - camera.pixelsPerLocationUnit)) ? zoomTarget : (camera.pixelsPerLocationUnit + zoomStep);
-      double zoomStart = (zoomTarget != camera.zoomTarget) ? zoom : camera.zoomStart;
+      double zoomSpeed = Math.Abs(camera.OldScale - camera.TargetScale) * 5.0;
+      double zoomTarget = camera.TargetScale * Math.Pow(1.1, (double)info.scroll / 120.0);
+      double zoomStep = Math.Sign(zoomTarget - camera.Scale) * zoomSpeed * info.dt;
+      double zoom = (Math.Abs(zoomStep) > Math.Abs(zoomTarget - camera.Scale)) ? zoomTarget : (camera.Scale + zoomStep);
+      double zoomStart = (zoomTarget != camera.TargetScale) ? zoom : camera.OldScale;
       var bounds = info.MapBounds;
       Geometry.DomainTypes.Vec minBound = bounds.Item1;
       Geometry.DomainTypes.Vec maxBound = bounds.Item2;
-      Geometry.DomainTypes.Vec movement = direction * cameraSpeed * info.dt * (1.0 / camera.pixelsPerLocationUnit);
-      return new DomainTypes.Camera(Geometry.Vec.clamp(minBound, maxBound, camera.position + movement), zoom, zoomTarget, zoomStart);
+      Geometry.DomainTypes.Vec movement = direction * cameraSpeed * info.dt * (1.0 / camera.Scale);
+      return new DomainTypes.Camera(Geometry.Vec.clamp(minBound, maxBound, camera.Offset + movement), zoom, zoomTarget, zoomStart);
     }
 
     [Serializable]
@@ -314,6 +327,11 @@ namespace Telnobex.Presentation
     public static class Vec {
 
       public static Microsoft.Xna.Framework.Vector2 toXNA(Geometry.DomainTypes.Vec v) => new Microsoft.Xna.Framework.Vector2((float)v.xComponent, (float)v.yComponent);
+    }
+
+    [CompilationMapping(SourceConstructFlags.Module)]
+    public static class Texture2D {
+      public static Geometry.DomainTypes.Vec size(Microsoft.Xna.Framework.Graphics.Texture2D t) => Geometry.DomainTypes.vec(t.Width, t.Height);
     }
 
   }

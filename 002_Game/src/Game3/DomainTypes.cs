@@ -14,7 +14,7 @@ namespace Telnobex {
   [AutoOpen]
   [CompilationMapping(SourceConstructFlags.Module)]
   public static partial class DomainTypes {
-    internal static int ComputeHash(IEqualityComparer comp, WorldMap map, Unit unitVar) {
+    internal static int ComputeHash(IEqualityComparer comp, WorldMap map, Microsoft.FSharp.Core.Unit unitVar) {
       int h = 0;
       h = (h << 6) + (h >> 2) - 1640531527 + map.doodads.GetHashCode(comp);
       h = (h << 6) + (h >> 2) - 1640531527 + LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<Pathfind.JPSPlus.PathGrid>(comp, map.grid);
@@ -90,7 +90,7 @@ namespace Telnobex {
       public Geometry.DomainTypes.QuadTree<Tuple<Geometry.DomainTypes.Vec, double, double>> Doodads => this.doodads;
 
       public override string ToString() {
-        return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<WorldMap, string>>(new PrintfFormat<FSharpFunc<WorldMap, string>, Unit, string, string, WorldMap>("%+A")).Invoke(this);
+        return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<WorldMap, string>>(new PrintfFormat<FSharpFunc<WorldMap, string>, Microsoft.FSharp.Core.Unit, string, string, WorldMap>("%+A")).Invoke(this);
       }
       
       public int GetHashCode(IEqualityComparer comp) {
@@ -238,9 +238,9 @@ namespace Telnobex {
       [SpecialName]
       [DebuggerNonUserCode]
       internal object __DebugDisplay()
-        => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<BuildQueueTask, string>>(new PrintfFormat<FSharpFunc<BuildQueueTask, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
+        => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<BuildQueueTask, string>>(new PrintfFormat<FSharpFunc<BuildQueueTask, string>, Microsoft.FSharp.Core.Unit, string, string, string>("%+0.8A")).Invoke(this);
       public override string ToString()
-        => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<BuildQueueTask, string>>(new PrintfFormat<FSharpFunc<BuildQueueTask, string>, Unit, string, string, BuildQueueTask>("%+A")).Invoke(this);
+        => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<BuildQueueTask, string>>(new PrintfFormat<FSharpFunc<BuildQueueTask, string>, Microsoft.FSharp.Core.Unit, string, string, BuildQueueTask>("%+A")).Invoke(this);
       public int CompareTo(BuildQueueTask obj) {
         if (this != null) {
           if (obj != null) {
@@ -524,9 +524,9 @@ namespace Telnobex {
       [SpecialName]
       [DebuggerNonUserCode]
       internal object __DebugDisplay()
-        => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Action, string>>(new PrintfFormat<FSharpFunc<Action, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
+        => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Action, string>>(new PrintfFormat<FSharpFunc<Action, string>, Microsoft.FSharp.Core.Unit, string, string, string>("%+0.8A")).Invoke(this);
       public override string ToString()
-        => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Action, string>>(new PrintfFormat<FSharpFunc<Action, string>, Unit, string, string, Action>("%+A")).Invoke(this);
+        => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Action, string>>(new PrintfFormat<FSharpFunc<Action, string>, Microsoft.FSharp.Core.Unit, string, string, Action>("%+A")).Invoke(this);
       public int CompareTo(Action obj) {
         if (this != null) {
           if (obj != null) {
@@ -960,9 +960,9 @@ namespace Telnobex {
       [SpecialName]
       [DebuggerNonUserCode]
       internal object __DebugDisplay()
-        => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Command, string>>(new PrintfFormat<FSharpFunc<Command, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
+        => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Command, string>>(new PrintfFormat<FSharpFunc<Command, string>, Microsoft.FSharp.Core.Unit, string, string, string>("%+0.8A")).Invoke(this);
       public override string ToString()
-        => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Command, string>>(new PrintfFormat<FSharpFunc<Command, string>, Unit, string, string, Command>("%+A")).Invoke(this);
+        => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Command, string>>(new PrintfFormat<FSharpFunc<Command, string>, Microsoft.FSharp.Core.Unit, string, string, Command>("%+A")).Invoke(this);
       public int CompareTo(Command obj) {
         if (this != null) {
           if (obj != null) {
@@ -1268,9 +1268,9 @@ namespace Telnobex {
       [SpecialName]
       [DebuggerNonUserCode]
       internal object __DebugDisplay()
-        => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Team, string>>(new PrintfFormat<FSharpFunc<Team, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
+        => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Team, string>>(new PrintfFormat<FSharpFunc<Team, string>, Microsoft.FSharp.Core.Unit, string, string, string>("%+0.8A")).Invoke(this);
       public override string ToString()
-        => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Team, string>>(new PrintfFormat<FSharpFunc<Team, string>, Unit, string, string, Team>("%+A")).Invoke(this);
+        => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Team, string>>(new PrintfFormat<FSharpFunc<Team, string>, Microsoft.FSharp.Core.Unit, string, string, Team>("%+A")).Invoke(this);
       public int CompareTo(Team obj) {
         if (this != null) {
           if (obj != null) {
@@ -1525,9 +1525,9 @@ namespace Telnobex {
       [SpecialName]
       [DebuggerNonUserCode]
       internal object __DebugDisplay()
-        => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Tag, string>>(new PrintfFormat<FSharpFunc<Tag, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
+        => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Tag, string>>(new PrintfFormat<FSharpFunc<Tag, string>, Microsoft.FSharp.Core.Unit, string, string, string>("%+0.8A")).Invoke(this);
       public override string ToString()
-        => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Tag, string>>(new PrintfFormat<FSharpFunc<Tag, string>, Unit, string, string, Tag>("%+A")).Invoke(this);
+        => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Tag, string>>(new PrintfFormat<FSharpFunc<Tag, string>, Microsoft.FSharp.Core.Unit, string, string, Tag>("%+A")).Invoke(this);
       public int CompareTo(Tag obj) {
         if (this != null) {
           if (obj != null) {
@@ -1703,9 +1703,9 @@ namespace Telnobex {
       [SpecialName]
       [DebuggerNonUserCode]
       internal object __DebugDisplay()
-        => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<ActionInfo, string>>(new PrintfFormat<FSharpFunc<ActionInfo, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
+        => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<ActionInfo, string>>(new PrintfFormat<FSharpFunc<ActionInfo, string>, Microsoft.FSharp.Core.Unit, string, string, string>("%+0.8A")).Invoke(this);
       public override string ToString()
-        => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<ActionInfo, string>>(new PrintfFormat<FSharpFunc<ActionInfo, string>, Unit, string, string, ActionInfo>("%+A")).Invoke(this);
+        => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<ActionInfo, string>>(new PrintfFormat<FSharpFunc<ActionInfo, string>, Microsoft.FSharp.Core.Unit, string, string, ActionInfo>("%+A")).Invoke(this);
 
       [Serializable]
       [SpecialName]
@@ -1958,7 +1958,7 @@ namespace Telnobex {
       public FSharpList<CommandButtonInfo<ActionInfo, Microsoft.Xna.Framework.Graphics.Texture2D, Microsoft.Xna.Framework.Color, string, Microsoft.Xna.Framework.Graphics.Texture2D, string, Common.DomainTypes.VecI, string>> Commands => this.commands;
 
       public override string ToString() {
-        return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<UnitUIInfo, string>>(new PrintfFormat<FSharpFunc<UnitUIInfo, string>, Unit, string, string, UnitUIInfo>("%+A")).Invoke(this);
+        return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<UnitUIInfo, string>>(new PrintfFormat<FSharpFunc<UnitUIInfo, string>, Microsoft.FSharp.Core.Unit, string, string, UnitUIInfo>("%+A")).Invoke(this);
       }
     }
 
@@ -1982,7 +1982,7 @@ namespace Telnobex {
       public Tag Tag => this.selectionTag;
 
       public override string ToString() {
-        return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Selection, string>>(new PrintfFormat<FSharpFunc<Selection, string>, Unit, string, string, Selection>("%+A")).Invoke(this);
+        return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Selection, string>>(new PrintfFormat<FSharpFunc<Selection, string>, Microsoft.FSharp.Core.Unit, string, string, Selection>("%+A")).Invoke(this);
       }
       
       public int GetHashCode(IEqualityComparer comp) {
@@ -2182,9 +2182,9 @@ namespace Telnobex {
       [SpecialName]
       [DebuggerNonUserCode]
       internal object __DebugDisplay()
-        => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Effect, string>>(new PrintfFormat<FSharpFunc<Effect, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
+        => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Effect, string>>(new PrintfFormat<FSharpFunc<Effect, string>, Microsoft.FSharp.Core.Unit, string, string, string>("%+0.8A")).Invoke(this);
       public override string ToString()
-        => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Effect, string>>(new PrintfFormat<FSharpFunc<Effect, string>, Unit, string, string, Effect>("%+A")).Invoke(this);
+        => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Effect, string>>(new PrintfFormat<FSharpFunc<Effect, string>, Microsoft.FSharp.Core.Unit, string, string, Effect>("%+A")).Invoke(this);
       public int GetHashCode(IEqualityComparer comp) {
         if (this != null) {
           int h = 0;
@@ -2858,7 +2858,7 @@ namespace Telnobex {
       public abstract double Radius { get; }
       public abstract bool Dead { get; }
       public abstract FSharpSet<Tag> Tags { get; }
-      public abstract FSharpFunc<Unit, Unit> Update(IContext p0);
+      public abstract FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> Update(IContext p0);
       [CompilationArgumentCounts(new int[] { 1, 1, 1 })]
       public abstract void Render(Presentation.Renderer p0, Common.DomainTypes.Settings p1, Selection p2);
       [CompilationArgumentCounts(new int[] { 1, 1 })]

@@ -3,7 +3,7 @@ namespace Telnobex
     using System;
     using Microsoft.FSharp.Core;
     using Microsoft.FSharp.Collections;
-    using Telnobex.Geometry.DomainTypes;
+    using static Telnobex.Geometry.DomainTypes;
 
     [Serializable]
     [System.Diagnostics.DebuggerDisplay("{__DebugDisplay(),nq}")]
@@ -117,12 +117,12 @@ namespace Telnobex
 
         internal object __DebugDisplay()
         {
-            return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<GlobalActions, string>>(new PrintfFormat<FSharpFunc<GlobalActions, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
+            return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<GlobalActions, string>>(new PrintfFormat<FSharpFunc<GlobalActions, string>, Microsoft.FSharp.Core.Unit, string, string, string>("%+0.8A")).Invoke(this);
         }
 
         public override string ToString()
         {
-            return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<GlobalActions, string>>(new PrintfFormat<FSharpFunc<GlobalActions, string>, Unit, string, string, GlobalActions>("%+A")).Invoke(this);
+            return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<GlobalActions, string>>(new PrintfFormat<FSharpFunc<GlobalActions, string>, Microsoft.FSharp.Core.Unit, string, string, GlobalActions>("%+A")).Invoke(this);
         }
 
         internal readonly int _tag;

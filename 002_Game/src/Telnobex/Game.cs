@@ -2,13 +2,13 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Telnobex.Common;
-using Telnobex.Common.DomainTypes;
-using Telnobex.Geometry.DomainTypes;
+using static Telnobex.Common.DomainTypes;
+using static Telnobex.Geometry.DomainTypes;
 using Telnobex.Presentation;
-using Telnobex.Presentation.DomainTypes;
-using Telnobex.Telemetry.DomainTypes;
+using static Telnobex.Presentation.DomainTypes;
+using static Telnobex.Telemetry.DomainTypes;
 using Telnobex.UI;
-using Telnobex.UI.DomainTypes;
+using static Telnobex.UI.DomainTypes;
 using Microsoft.FSharp.Core;
 using System;
 

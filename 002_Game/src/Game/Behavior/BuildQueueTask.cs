@@ -1,10 +1,10 @@
 using Microsoft.FSharp.Core;
-using Telnobex.DomainTypes;
+using static Telnobex.DomainTypes;
 
 namespace Telnobex.Behavior {
   public static class BuildQueueTask {
     public static double time(Telnobex.DomainTypes.BuildQueueTask task) => task switch {
-      { IsMinion: true } => 5.0,
+      { IsMarine: true } => 5.0,
       { IsWorker: true } => 3.0,
       { IsTank: true } => 5.0,
       { IsWraith: true } => 5.0,
@@ -12,7 +12,7 @@ namespace Telnobex.Behavior {
     };
 
     public static string name(Telnobex.DomainTypes.BuildQueueTask task) => task switch {
-      { IsMinion: true } => "Minion",
+      { IsMarine: true } => "Minion",
       { IsWorker: true } => "Worker",
       { IsTank: true } => "Tank",
       { IsWraith: true } => "Wraith",
@@ -20,7 +20,7 @@ namespace Telnobex.Behavior {
     };
 
     public static int cost(Telnobex.DomainTypes.BuildQueueTask task) => task switch {
-      { IsMinion: true } => 50,
+      { IsMarine: true } => 50,
       { IsWorker: true } => 50,
       { IsTank: true } => 100,
       { IsWraith: true } => 75,

@@ -3,9 +3,9 @@ using System.Linq;
 using EpPathFinding.cs;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
-using Telnobex.DomainTypes;
-using Telnobex.Common.DomainTypes;
-using Telnobex.Geometry.DomainTypes;
+using static Telnobex.DomainTypes;
+using static Telnobex.Common.DomainTypes;
+using static Telnobex.Geometry.DomainTypes;
 
 namespace Telnobex.Behavior {
     public static class Common {
@@ -16,11 +16,19 @@ namespace Telnobex.Behavior {
           (@this.Tags.Contains(Tag.Flying) && unit.Tags.Contains(Tag.Flying) ||
             !@this.Tags.Contains(Tag.Flying) && !unit.Tags.Contains(Tag.Flying))
         );
-        var colliding = Telnobex.Extensions.Seq.awg(others);
+        var colliding = Telnobex.Extensions.Seq.tryNotEmpty(others);
         if (colliding != null) {
           return colliding.Value.Aggregate(velocity, (current, other) => current - Geometry.Vec.normalize(other.Pos - @this.Pos) * (Geometry.Vec.distance(@this.Pos, other.Pos) == 0 ? (info.random.Float() * 1.0) : 10000.0 / Geometry.Vec.distance(@this.Pos, other.Pos) / Geometry.Vec.distance(@this.Pos, other.Pos) * 5.0) * info.deltaSeconds);
         }
         return Vec.Zero;
+      }
+
+      public static Vec courseCorrect(WorldMap map, double radius, Vec oldPos, double dt, Vec newPos) {
+        if (!Telnobex.Environment.WorldMap.collidesWith(newPos, radius, map)) return newPos;
+        var slideX = new Vec(newPos.x, oldPos.y);
+        if (!Telnobex.Environment.WorldMap.collidesWith(slideX, radius, map)) return slideX;
+        var slideY = new Vec(oldPos.x, newPos.y);
+        return !Telnobex.Environment.WorldMap.collidesWith(slideY, radius, map) ? slideY : oldPos;
       }
     }
 }

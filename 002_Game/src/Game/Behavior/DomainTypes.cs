@@ -9,6 +9,7 @@ using System.Runtime.CompilerServices;
 
 namespace Telnobex.Behavior
 {
+  using Unit = Microsoft.FSharp.Core.Unit;
   [AutoOpen]
   [CompilationMapping(SourceConstructFlags.Module)]
   public static partial class DomainTypes
@@ -17,6 +18,11 @@ namespace Telnobex.Behavior
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class FlyingBody : IEquatable<FlyingBody>, IStructuralEquatable
     {
+      public FlyingBody(Telnobex.DomainTypes.IUnit @this, Telnobex.Geometry.DomainTypes.Vec pos, DomainTypes.Detail.Dest dest, double rotation, FSharpOption<FSharpList<Telnobex.Geometry.DomainTypes.Vec>> path, double maxSpeed, double speed, double acceleration, double angularSpeed, double angularAcceleration, double radius, Telnobex.Geometry.DomainTypes.Vec desinkVelocity, bool flying)
+      {
+        UnitRef = @this; PositionValue = pos; DestState = dest; RotationAngle = rotation; PathPoints = path; MaxSpeedValue = maxSpeed; SpeedValue = speed;
+        AccelerationValue = acceleration; AngularSpeedValue = angularSpeed; AngularAccelerationValue = angularAcceleration; RadiusValue = radius; DesinkVelocityValue = desinkVelocity; FlyingState = flying;
+      }
       public override string ToString() => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<DomainTypes.FlyingBody, string>>((PrintfFormat<FSharpFunc<DomainTypes.FlyingBody, string>, Unit, string, string>)(new PrintfFormat<FSharpFunc<DomainTypes.FlyingBody, string>, Unit, string, string, DomainTypes.FlyingBody>("%+A"))).Invoke(this);
       public int GetHashCode(IEqualityComparer comp) => (this != null) ? FlyingBodyHash(comp, this, null) : 0;
       public sealed override int GetHashCode() => GetHashCode((Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer));
@@ -54,6 +60,10 @@ namespace Telnobex.Behavior
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class GroundBody : IEquatable<GroundBody>, IStructuralEquatable
     {
+      public GroundBody(Telnobex.DomainTypes.IUnit @this, Telnobex.Geometry.DomainTypes.Vec pos, FSharpOption<Telnobex.Geometry.DomainTypes.Vec> dest, double rotation, FSharpOption<FSharpList<Telnobex.Geometry.DomainTypes.Vec>> path, double speed, double radius, Telnobex.Geometry.DomainTypes.Vec desinkVelocity)
+      {
+        UnitRef = @this; PositionValue = pos; DestValue = dest; RotationAngle = rotation; PathPoints = path; SpeedValue = speed; RadiusValue = radius; SinkVelocityValue = desinkVelocity;
+      }
       public override string ToString() => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<DomainTypes.GroundBody, string>>((PrintfFormat<FSharpFunc<DomainTypes.GroundBody, string>, Unit, string, string>)(new PrintfFormat<FSharpFunc<DomainTypes.GroundBody, string>, Unit, string, string, DomainTypes.GroundBody>("%+A"))).Invoke(this);
       public int GetHashCode(IEqualityComparer comp) => (this != null) ? GroundBodyHash(comp, this, null) : 0;
       public sealed override int GetHashCode() => GetHashCode((Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer));
@@ -196,6 +206,11 @@ namespace Telnobex.Behavior
         }
       }
     }
+    private static bool ER(double a, double b) => a == b || (double.IsNaN(a) && double.IsNaN(b));
+    internal static bool ame(DomainTypes.FlyingBody @this, DomainTypes.FlyingBody objTemp, IEqualityComparer comp, Unit unitVar) => (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<FSharpOption<FSharpList<Telnobex.Geometry.DomainTypes.Vec>>>(comp, (@this.PathPoints), (objTemp.PathPoints))) && ((@this.MaxSpeedValue) == (objTemp.MaxSpeedValue)) && ((@this.SpeedValue) == (objTemp.SpeedValue)) && ((@this.AccelerationValue) == (objTemp.AccelerationValue)) && ((@this.AngularSpeedValue) == (objTemp.AngularSpeedValue)) && ((@this.AngularAccelerationValue) == (objTemp.AngularAccelerationValue)) && ((@this.RadiusValue) == (objTemp.RadiusValue)) && (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<Telnobex.Geometry.DomainTypes.Vec>(comp, (@this.DesinkVelocityValue), (objTemp.DesinkVelocityValue))) && ((@this.FlyingState) == (objTemp.FlyingState));
+    internal static bool amg(DomainTypes.FlyingBody @this, DomainTypes.FlyingBody obj, Unit unitVar) => ER(@this.RotationAngle, obj.RotationAngle) && (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<FSharpOption<FSharpList<Telnobex.Geometry.DomainTypes.Vec>>>((@this.PathPoints), (obj.PathPoints))) && ER(@this.MaxSpeedValue, obj.MaxSpeedValue) && ER(@this.SpeedValue, obj.SpeedValue) && ER(@this.AccelerationValue, obj.AccelerationValue) && ER(@this.AngularSpeedValue, obj.AngularSpeedValue) && ER(@this.AngularAccelerationValue, obj.AngularAccelerationValue) && ER(@this.RadiusValue, obj.RadiusValue) && (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<Telnobex.Geometry.DomainTypes.Vec>((@this.DesinkVelocityValue), (obj.DesinkVelocityValue))) && ((@this.FlyingState) == (obj.FlyingState));
+    internal static bool amj(DomainTypes.GroundBody @this, DomainTypes.GroundBody obj, Unit unitVar) => ER(@this.RotationAngle, obj.RotationAngle) && (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<FSharpOption<FSharpList<Telnobex.Geometry.DomainTypes.Vec>>>((@this.PathPoints), (obj.PathPoints))) && ER(@this.SpeedValue, obj.SpeedValue) && ER(@this.RadiusValue, obj.RadiusValue) && (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<Telnobex.Geometry.DomainTypes.Vec>((@this.SinkVelocityValue), (obj.SinkVelocityValue)));
+    internal static int amk(DomainTypes.BuildQueue @this, DomainTypes.BuildQueue obj, Unit unitVar) => @this.CompareTo((object)obj, Microsoft.FSharp.Core.LanguagePrimitives.GenericComparer);
     private static int CombineHash(int hash, int value) => -1640531527 + (value + ((hash << 6) + (hash >> 2)));
     internal static int FlyingBodyHash(IEqualityComparer comp, DomainTypes.FlyingBody @this, Unit unitVar)
     {

@@ -1,11 +1,12 @@
 using System;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
-using Telnobex.DomainTypes;
-using Telnobex.Geometry.DomainTypes;
-using Telnobex.Common.DomainTypes;
+using static Telnobex.DomainTypes;
+using static Telnobex.Geometry.DomainTypes;
+using static Telnobex.Common.DomainTypes;
 using Telnobex.Presentation;
-using Telnobex.Presentation.DomainTypes;
+using static Telnobex.Presentation.DomainTypes;
+using WorldMap = Telnobex.Environment.WorldMap;
 using Telnobex.Environment;
 using static Telnobex.Behavior.Common;
 
@@ -29,7 +30,7 @@ namespace Telnobex.Behavior {
       double dt = info.deltaSeconds;
 
       var path = !@this.FlyingState ? @this.DestState switch {
-        DomainTypes.Detail.Dest.Pos pos => WorldMap.findPath(@this.PositionValue, pos.item, world.Map),
+        DomainTypes.Detail.Dest.Pos pos => WorldMap.Detail.findPath(@this.PositionValue, pos.item, world.Map),
         _ => null
       } : null;
 
@@ -53,6 +54,18 @@ namespace Telnobex.Behavior {
       return new DomainTypes.FlyingBody(@this.UnitRef, projected, @this.DestState is DomainTypes.Detail.Dest.Pos destPos && Geometry.Vec.inProximity(projected, targetDelta, destPos.item) ? DomainTypes.Detail.Dest.Stop : @this.DestState, rotation, path, @this.MaxSpeedValue, speed, @this.AccelerationValue, angularVelocity, @this.AngularAccelerationValue, @this.RadiusValue, desired, @this.FlyingState);
     }
 
+    public static DomainTypes.FlyingBody create(IUnit @this, Vec pos, double rotation) =>
+      new DomainTypes.FlyingBody(@this, pos, DomainTypes.Detail.Dest.Stop, rotation, null, 100.0, 0.0, 300.0, 0.0, 8.0 * Math.PI, 15.0, Vec.Zero, false);
+
+    static DomainTypes.FlyingBody withDest(DomainTypes.Detail.Dest dest, DomainTypes.FlyingBody b) =>
+      new DomainTypes.FlyingBody(b.UnitRef, b.PositionValue, dest, b.RotationAngle, b.PathPoints, b.MaxSpeedValue, b.SpeedValue, b.AccelerationValue, b.AngularSpeedValue, b.AngularAccelerationValue, b.RadiusValue, b.DesinkVelocityValue, b.FlyingState);
+
+    public static DomainTypes.FlyingBody goTo(Vec pos, DomainTypes.FlyingBody @this) => withDest(DomainTypes.Detail.Dest.NewPos(pos), @this);
+
+    public static DomainTypes.FlyingBody stop(DomainTypes.FlyingBody @this) => withDest(DomainTypes.Detail.Dest.Stop, @this);
+
+    public static DomainTypes.FlyingBody hold(DomainTypes.FlyingBody @this) => withDest(DomainTypes.Detail.Dest.Hold, @this);
+
     public static void render(Renderer renderer, DomainTypes.FlyingBody body) {
       if (body.DestState is DomainTypes.Detail.Dest.Pos pos) {
         renderer.paths.Add(new Path(
@@ -64,6 +77,20 @@ namespace Telnobex.Behavior {
 
     [RequireQualifiedAccess]
     public static partial class Detail {
+
+      public static Tuple<double, double> rotationAndAngularVelocity(double rotation, double angularSpeed, double angularAcceleration, double dt, Vec direction) {
+        if (direction.x == 0.0 && direction.y == 0.0) return new Tuple<double, double>(rotation, 0.0);
+        double diff = Math.IEEERemainder(Geometry.Vec.atan(direction) - rotation, 2.0 * Math.PI);
+        double desired = Math.Sign(diff) * Math.Sqrt(2.0 * angularAcceleration * Math.Abs(diff));
+        double speed = Math.Max(angularSpeed - angularAcceleration * dt, Math.Min(angularSpeed + angularAcceleration * dt, desired));
+        return Math.Abs(diff) <= Math.Abs(speed) * dt ? new Tuple<double, double>(rotation + diff, 0.0) : new Tuple<double, double>(rotation + speed * dt, speed);
+      }
+
+      public static double nextSpeed(double dt, DomainTypes.FlyingBody @this) =>
+        shouldAccelerate(@this) ? Math.Min(@this.MaxSpeedValue, @this.SpeedValue + @this.AccelerationValue * dt) : Math.Max(0.0, @this.SpeedValue - @this.AccelerationValue * dt);
+
+      public static Vec nextPos(double dt, DomainTypes.FlyingBody @this) =>
+        @this.PositionValue + Geometry.Vec.rotate(@this.RotationAngle, new Vec(@this.SpeedValue * dt, 0.0));
 
       public static bool shouldAccelerate(DomainTypes.FlyingBody @this) {
         var dest = @this.DestState;

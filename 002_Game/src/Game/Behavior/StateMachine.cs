@@ -1,7 +1,7 @@
 using Microsoft.FSharp.Core;
-using Telnobex.DomainTypes;
-using Telnobex.Geometry.DomainTypes;
-using Telnobex.Presentation.DomainTypes;
+using static Telnobex.DomainTypes;
+using static Telnobex.Geometry.DomainTypes;
+using static Telnobex.Presentation.DomainTypes;
 using Telnobex.Behavior;
 
 namespace h.ac.Behavior {

@@ -4,9 +4,9 @@ namespace Adapters
     using Microsoft.FSharp.Core;
     using Microsoft.FSharp.Collections;
     using System;
-    using Telnobex.Common.DomainTypes;
-    using Telnobex.UI.DomainTypes;
-    using Telnobex.Presentation.DomainTypes;
+    using static Telnobex.Common.DomainTypes;
+    using static Telnobex.UI.DomainTypes;
+    using static Telnobex.Presentation.DomainTypes;
     using Telnobex.Presentation;
 
     internal static class SelectionFunctions
@@ -69,7 +69,7 @@ namespace Telnobex.UI
     using Microsoft.FSharp.Core.CompilerServices;
     using Microsoft.Xna.Framework.Input;
     using System;
-    using Telnobex.Common.DomainTypes;
+    using static Telnobex.Common.DomainTypes;
     using System.Collections.Generic;
     using Telnobex.Common;
     using Telnobex.Extensions;

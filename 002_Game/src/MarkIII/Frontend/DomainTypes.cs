@@ -11,6 +11,7 @@ using SpriteImage = Telnobex.Presentation.DomainTypes.SpriteImage;
 
 namespace Telnobex.UI
 {
+    using Unit = Microsoft.FSharp.Core.Unit;
     [AutoOpen]
     public static class DomainTypes
     {
@@ -211,6 +212,7 @@ namespace Telnobex.UI
 
             public static ButtonPress NewKey(Keys item) => new Key(item);
             public bool IsKey => Tag == 4;
+            public bool IsMouse => Tag <= 2;
 
             public int Tag => _tag;
 

@@ -3,10 +3,11 @@ using System.Diagnostics;
 using System.Collections.Generic;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
-using Telnobex.Common.DomainTypes;
+using static Telnobex.Common.DomainTypes;
 using Telnobex.Extensions;
 
 namespace Telnobex.Environment {
+	using Unit = Microsoft.FSharp.Core.Unit;
 	
 	
 	public static class Generation {
@@ -47,7 +48,7 @@ namespace Telnobex.Environment {
 
 			
 			public override FSharpMap<VecI, DomainTypes.Chunk> Invoke(Unit unit) {
-				return Generation.Step(random, chunkSet, map);
+				return SeqModule.Exists<VecI>(FuncConvert.FromFunc<VecI, bool>(pos => new PickChunkAt(random, chunkSet, map).Invoke(pos) != null), ChunkMap.openPositions(map)) ? Generation.Step(random, chunkSet, map) : map;
 			}
 		}
 
@@ -176,6 +177,18 @@ namespace Telnobex.Environment {
 			[DebuggerNonUserCode]
 			internal ChunkSetInserter(DomainTypes.ChunkSet chunkSet) {
 				this.chunkSet = chunkSet;
+			}
+
+			/// closes an open position with the fitting chunk that opens the fewest sides
+			public override FSharpMap<VecI, DomainTypes.Chunk> Invoke(FSharpMap<VecI, DomainTypes.Chunk> map, VecI pos) {
+				return map.ContainsKey(pos) ? map : map.Add(pos, SeqModule.MinBy<DomainTypes.Chunk, int>(new OpenSideCount(), SeqModule.Filter<DomainTypes.Chunk>(new CanInsertChunk(map, pos), chunkSet.chunkList)));
+			}
+		}
+
+		[Serializable]
+		internal sealed class OpenSideCount : FSharpFunc<DomainTypes.Chunk, int> {
+			public override int Invoke(DomainTypes.Chunk chunk) {
+				return (chunk.connections.Item1 ? 1 : 0) + (chunk.connections.Item2 ? 1 : 0) + (chunk.connections.Item3 ? 1 : 0) + (chunk.connections.Item4 ? 1 : 0);
 			}
 		}
 

@@ -1,7 +1,7 @@
 using Microsoft.FSharp.Core;
 using EpPathFinding.cs;
 using System;
-using Telnobex.Common.DomainTypes;
+using static Telnobex.Common.DomainTypes;
 using System.Collections.Generic;
 using Microsoft.FSharp.Collections;
 using System.Linq;

@@ -9,6 +9,7 @@ using Triangle = System.Tuple<Telnobex.Geometry.DomainTypes.Vec, Telnobex.Geomet
 
 namespace Telnobex.Environment
 {
+    using Unit = Microsoft.FSharp.Core.Unit;
     [AutoOpen]
     public static class DomainTypes
     {
@@ -186,6 +187,20 @@ namespace Telnobex.Environment
             var mesh = chunk.Mesh;
             return Telnobex.Geometry.Mesh.contains(gridPosToAbsolute(new VecI(x, y)), mesh);
         }
+
+        /// tile index 0..19 of a chunk -> mesh space [-1, 1]
+        public static Telnobex.Geometry.DomainTypes.Vec gridPosToAbsolute(VecI pos) =>
+            new Telnobex.Geometry.DomainTypes.Vec(pos.x * 0.1 - 1.0, pos.y * 0.1 - 1.0);
+
+        public static DomainTypes.Chunk mirrorX(DomainTypes.Chunk c) =>
+            new DomainTypes.Chunk(Tuple.Create(c.connections.Item3, c.connections.Item2, c.connections.Item1, c.connections.Item4), Telnobex.Geometry.Mesh.mirrorX(c.meshTriangles), c.modelAsset, c.rotationAngle);
+
+        public static DomainTypes.Chunk mirrorY(DomainTypes.Chunk c) =>
+            new DomainTypes.Chunk(Tuple.Create(c.connections.Item1, c.connections.Item4, c.connections.Item3, c.connections.Item2), Telnobex.Geometry.Mesh.mirrorY(c.meshTriangles), c.modelAsset, c.rotationAngle);
+
+        /// the chunk turned a quarter clockwise: (right, down, left, up) <- (up, right, down, left)
+        private static DomainTypes.Chunk VariantStep(DomainTypes.Chunk c, int step) =>
+            new DomainTypes.Chunk(Tuple.Create(c.connections.Item4, c.connections.Item1, c.connections.Item2, c.connections.Item3), Telnobex.Geometry.Mesh.rotateClockwise(c.meshTriangles), c.modelAsset, c.rotationAngle + Math.PI / 2.0);
 
         /// returns the given chunk followed by four successive variants of it
         public static IEnumerable<DomainTypes.Chunk> allVariants(DomainTypes.Chunk baseChunk)

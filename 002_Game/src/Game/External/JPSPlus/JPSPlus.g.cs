@@ -5,7 +5,8 @@ namespace Telnobex.Pathfind {
   using Microsoft.FSharp.Core;
   using Microsoft.FSharp.Core.CompilerServices;
   using Microsoft.FSharp.Collections;
-  using Telnobex.Common.DomainTypes;
+  using static Telnobex.Common.DomainTypes;
+  using Unit = Microsoft.FSharp.Core.Unit;
 
   [Microsoft.FSharp.Core.CompilationMappingAttribute(Microsoft.FSharp.Core.SourceConstructFlags.Module)]
   public static partial class JPSPlus {

@@ -1,11 +1,12 @@
 using System.Collections.Generic;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
-using Telnobex.DomainTypes;
-using Telnobex.Geometry.DomainTypes;
+using static Telnobex.DomainTypes;
+using static Telnobex.Geometry.DomainTypes;
 
 namespace Telnobex.Environment
 {
+  using Unit = Microsoft.FSharp.Core.Unit;
   public static partial class World
   {
     internal static FSharpOption<IUnit> FindUninspectedUnit(HashSet<IUnit> inspected, HashSet<IUnit> cluster, Unit unitVar0) =>
@@ -64,6 +65,8 @@ namespace Telnobex.Environment
       {
         this.inspected = inspected;
       }
+
+      public override bool Invoke(IUnit x) => !inspected.Contains(x);
     }
 
     internal sealed partial class ClusterNeighborMapper : FSharpFunc<IUnit, IEnumerable<IUnit>>
@@ -76,6 +79,8 @@ namespace Telnobex.Environment
         this.pred = pred;
         this.world = world;
       }
+
+      public override IEnumerable<IUnit> Invoke(IUnit unit) => World.findClusterFor(unit, pred, world);
     }
 
     internal sealed class IsFriendlyPredicate : FSharpFunc<IUnit, bool>

@@ -7,6 +7,7 @@ using static Telnobex.Presentation.DomainTypes;
 
 namespace Telnobex.UI
 {
+    using Unit = Microsoft.FSharp.Core.Unit;
     public static class Element
     {
         public static VecI size
@@ -55,8 +56,8 @@ namespace Telnobex.UI
                 return scaled / resolution.y;
             }
 
-            VecI scaledPos = pos * resolution.y;
-            return scaledPos / size.y;
+            VecI scaledPos = pos * size.y;
+            return scaledPos / resolution.y;
         }
 
         internal static void DrawTooltip<A>(Telnobex.Presentation.Renderer renderer, SpriteFont font, DomainTypes.Element<A> element, VecI pos, VecI size, ButtonSpec<Microsoft.Xna.Framework.Graphics.Texture2D, Microsoft.Xna.Framework.Color, string, Microsoft.Xna.Framework.Graphics.Texture2D, string, FSharpFunc<Unit, A>, string> button, float textScale, Unit unitVar)

@@ -5,6 +5,7 @@ using static Telnobex.Common.DomainTypes;
 
 namespace Telnobex.UI
 {
+    using Unit = Microsoft.FSharp.Core.Unit;
     public static class Root
     {
         public static IEnumerable<Action> handle<Action>(DomainTypes.Event @event, VecI resolution, DomainTypes.Root<Action> root)

@@ -3,9 +3,9 @@ using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using Microsoft.Xna.Framework.Input;
 using Telnobex;
-using Telnobex.Common.DomainTypes;
-using Telnobex.Presentation.DomainTypes;
-using Telnobex.UI.DomainTypes;
+using static Telnobex.Common.DomainTypes;
+using static Telnobex.Presentation.DomainTypes;
+using static Telnobex.UI.DomainTypes;
 using Unit = Microsoft.FSharp.Core.Unit;
 
 namespace Adapters

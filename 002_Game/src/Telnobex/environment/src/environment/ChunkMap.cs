@@ -11,6 +11,7 @@ using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 
 using VecI = Telnobex.Common.DomainTypes.VecI;
+using Vec = Telnobex.Geometry.DomainTypes.Vec;
 
 namespace Telnobex.Environment
 {
@@ -32,13 +33,13 @@ namespace Telnobex.Environment
 
         private static bool DefaultToTrue(FSharpOption<bool> option) => OptionModule.DefaultValue(true, option);
         
-        private static bool LeftEdge(DomainTypes.Chunk chunk) => chunk.any.Item3;
+        private static bool LeftEdge(DomainTypes.Chunk chunk) => chunk.connections.Item3;
         
-        private static bool RightEdge(DomainTypes.Chunk chunk) => chunk.any.Item1;
+        private static bool RightEdge(DomainTypes.Chunk chunk) => chunk.connections.Item1;
         
-        private static bool TopEdge(DomainTypes.Chunk chunk) => chunk.any.Item2;
+        private static bool TopEdge(DomainTypes.Chunk chunk) => chunk.connections.Item2;
         
-        private static bool BottomEdge(DomainTypes.Chunk chunk) => chunk.any.Item4;
+        private static bool BottomEdge(DomainTypes.Chunk chunk) => chunk.connections.Item4;
 
         private static FSharpOption<bool> neighbourState(FSharpMap<VecI, DomainTypes.Chunk> map, VecI pos, Func<DomainTypes.Chunk, bool> state) =>
             OptionModule.Map(FuncConvert.FromFunc(state), map.TryFind(pos));
@@ -59,13 +60,13 @@ namespace Telnobex.Environment
         public static bool canInsert(DomainTypes.Chunk chunk, VecI pos, FSharpMap<VecI, DomainTypes.Chunk> map)
         {
             var right = neighbourState(map, pos + new VecI(1, 0),
-                rightChunk_ => !xor(rightChunk_.any.Item3, chunk.any.Item1));
+                rightChunk_ => !xor(rightChunk_.connections.Item3, chunk.connections.Item1));
             var left = neighbourState(map, pos - new VecI(1, 0),
-                leftChunk_ => !xor(leftChunk_.any.Item1, chunk.any.Item3));
+                leftChunk_ => !xor(leftChunk_.connections.Item1, chunk.connections.Item3));
             var top = neighbourState(map, pos - new VecI(0, 1),
-                topChunk_ => !xor(topChunk_.any.Item2, chunk.any.Item4));
+                topChunk_ => !xor(topChunk_.connections.Item2, chunk.connections.Item4));
             var bottom = neighbourState(map, pos + new VecI(0, 1),
-                bottomChunk_ => !xor(bottomChunk_.any.Item4, chunk.any.Item2));
+                bottomChunk_ => !xor(bottomChunk_.connections.Item4, chunk.connections.Item2));
             
             return 
                 new []
@@ -85,6 +86,14 @@ namespace Telnobex.Environment
             
             return new Tuple<VecI, VecI>(new VecI(x1, y1), new VecI(x2, y2));
         }
+
+        /// the tile at the centre of the chunk at chunk index idx
+        public static VecI toWorldMap(FSharpMap<VecI, DomainTypes.Chunk> chunkMap, VecI idx) =>
+            (idx - bounds(chunkMap).Item1) * 20 + new VecI(10, 10);
+
+        /// the centre tile of the chunk farthest from the choke chunk at (0, 0)
+        public static VecI enemySpawnPoint(FSharpMap<VecI, DomainTypes.Chunk> chunkMap) =>
+            toWorldMap(chunkMap, chunkMap.Select(kv => kv.Key).OrderByDescending(k => k.x * k.x + k.y * k.y).First());
 
         public static bool[,] grid(FSharpMap<VecI, DomainTypes.Chunk> chunkMap)
         {

@@ -1,6 +1,6 @@
 namespace h.ac.Unit
 {
-    using Telnobex.DomainTypes;
+    using static Telnobex.DomainTypes;
     using Microsoft.FSharp.Collections;
     using Microsoft.FSharp.Core;
     using System.Collections.Generic;
