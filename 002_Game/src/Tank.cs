@@ -43,6 +43,22 @@ namespace Telnobex.Unit
 
             internal int initState;
 
+            public Shell(Telnobex.DomainTypes.IWorld world, Telnobex.Geometry.DomainTypes.Vec pos, Telnobex.DomainTypes.Team team)
+            {
+                this.world = world;
+                this.team = team;
+                texture = world.ResourceManager.Texture("Tank");
+                targetTexture = world.ResourceManager.Texture("Target");
+                siegedTexture = world.ResourceManager.Texture("Tank-Sieged");
+                attackIcon = world.ResourceManager.Texture("UI/Attack");
+                stopIcon = world.ResourceManager.Texture("UI/Stop");
+                holdIcon = world.ResourceManager.Texture("UI/Hold");
+                buttonBackground = world.ResourceManager.Texture("UI/Border");
+                core = Tank.Core.create(this, pos, 0.0);
+                health = 100;
+                initState = 1;
+            }
+
             public override bool Dead
             {
                 get
@@ -385,6 +401,14 @@ namespace Telnobex.Unit
 
             public Tank.DomainTypes.Core newCore;
 
+            [DebuggerNonUserCode]
+            internal UpdateContinuation(Tank.Shell @this, Telnobex.DomainTypes.IContext ctx, Tank.DomainTypes.Core newCore)
+            {
+                this.@this = @this;
+                this.ctx = ctx;
+                this.newCore = newCore;
+            }
+
             public override Microsoft.FSharp.Core.Unit Invoke(Microsoft.FSharp.Core.Unit unitVar0)
             {
                 @this.core = newCore;
@@ -626,6 +650,13 @@ namespace Telnobex.Unit
                 );
             }
 
+            [CompilationArgumentCounts(new int[] { 1, 1, 1 })]
+            public static Tank.DomainTypes.Core create(Telnobex.DomainTypes.IUnit @this, Telnobex.Geometry.DomainTypes.Vec pos, double rotation)
+            {
+                Telnobex.Behavior.DomainTypes.FlyingBody body = new Telnobex.Behavior.DomainTypes.FlyingBody(@this, pos, Telnobex.Behavior.DomainTypes.Detail.Dest.Stop, rotation, null, 80.0, 0.0, 200.0, 0.0, 4.0 * Math.PI, 20.0, Telnobex.Geometry.DomainTypes.Vec.Zero, false);
+                return new Tank.DomainTypes.Core(Tank.DomainTypes.Mode.NewUnsieged(body, Tank.AI.seekPassively, Telnobex.Behavior.CooldownCoreModule.create(0.5)), FSharpList<Telnobex.DomainTypes.Action>.Empty, null);
+            }
+
             public static Telnobex.Geometry.DomainTypes.Vec Position(Tank.DomainTypes.Core core)
             {
                 var mode = core.Mode;
@@ -796,6 +827,11 @@ namespace Telnobex.Unit
                     this.world = world;
                     this.info = info;
                 }
+
+                public override Telnobex.Behavior.DomainTypes.FlyingBody Invoke(Telnobex.Behavior.DomainTypes.FlyingBody body)
+                {
+                    return Telnobex.Behavior.FlyingBody.update(info, world, body);
+                }
             }
 
             [Serializable]
@@ -843,6 +879,11 @@ namespace Telnobex.Unit
                 {
                     this.producer = producer;
                 }
+
+                public override Tuple<Telnobex.Behavior.CooldownCore, FSharpOption<FSharpOption<Microsoft.FSharp.Core.Unit>>> Invoke(Telnobex.Behavior.CooldownCore cooldown)
+                {
+                    return Telnobex.Behavior.CooldownCoreModule.trigger<FSharpOption<Microsoft.FSharp.Core.Unit>>(producer, cooldown);
+                }
             }
 
             [Serializable]
@@ -874,6 +915,14 @@ namespace Telnobex.Unit
                 public Telnobex.DomainTypes.IWorld world;
 
                 public Telnobex.DomainTypes.IUnit @this;
+
+                [DebuggerNonUserCode]
+                internal SiegeModeStepper(Telnobex.DomainTypes.IContext ctx, Telnobex.DomainTypes.IWorld world, Telnobex.DomainTypes.IUnit @this)
+                {
+                    this.ctx = ctx;
+                    this.world = world;
+                    this.@this = @this;
+                }
 
                 public override Tuple<Tank.DomainTypes.SiegeMode, Tuple<FSharpOption<Telnobex.DomainTypes.IUnit>, FSharpList<Telnobex.DomainTypes.Effect>>> Invoke(Tank.DomainTypes.SiegeMode core)
                 {
@@ -923,6 +972,11 @@ namespace Telnobex.Unit
                 internal CooldownProducerMapperAlt(FSharpFunc<Microsoft.FSharp.Core.Unit, FSharpOption<Microsoft.FSharp.Core.Unit>> producer)
                 {
                     this.producer = producer;
+                }
+
+                public override Tuple<Telnobex.Behavior.CooldownCore, FSharpOption<FSharpOption<Microsoft.FSharp.Core.Unit>>> Invoke(Telnobex.Behavior.CooldownCore cooldown)
+                {
+                    return Telnobex.Behavior.CooldownCoreModule.trigger<FSharpOption<Microsoft.FSharp.Core.Unit>>(producer, cooldown);
                 }
             }
 
@@ -1002,7 +1056,7 @@ namespace Telnobex.Unit
                     FSharpFunc<Telnobex.Behavior.CooldownCore, Telnobex.Behavior.CooldownCore> advance = new Tank.SiegeMode.CooldownAdvance(ctx.Dt);
                     FSharpFunc<Microsoft.FSharp.Core.Unit, Telnobex.DomainTypes.Effect> spawn = new Tank.SiegeMode.SiegeProjectileSpawner(ctx, world, core, target);
                     FSharpFunc<Telnobex.Behavior.CooldownCore, Tuple<Telnobex.Behavior.CooldownCore, FSharpOption<Telnobex.DomainTypes.Effect>>> fire = new Tank.SiegeMode.CooldownEffectProducer(spawn);
-                    effect = cooldown.Do2<FSharpOption<Telnobex.DomainTypes.Effect>>(new Tank.SiegeMode.CooldownChain(advance, fire));
+                    effect = cooldown.Do2<FSharpOption<Telnobex.DomainTypes.Effect>>(fire);
                 }
                 else
                 {
@@ -1038,6 +1092,13 @@ namespace Telnobex.Unit
 
                 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
                 public FSharpFunc<Telnobex.DomainTypes.IUnit, bool> right;
+
+                [DebuggerNonUserCode]
+                internal EnemyUnitFilter(Telnobex.DomainTypes.IUnit @this, FSharpFunc<Telnobex.DomainTypes.IUnit, bool> right)
+                {
+                    this.@this = @this;
+                    this.right = right;
+                }
 
                 public override bool Invoke(Telnobex.DomainTypes.IUnit value)
                 {
@@ -1097,6 +1158,11 @@ namespace Telnobex.Unit
                 {
                     this.dt = dt;
                 }
+
+                public override Telnobex.Behavior.CooldownCore Invoke(Telnobex.Behavior.CooldownCore cooldown)
+                {
+                    return Telnobex.Behavior.CooldownCoreModule.update(dt, cooldown);
+                }
             }
 
             [Serializable]
@@ -1135,6 +1201,11 @@ namespace Telnobex.Unit
                 internal CooldownEffectProducer(FSharpFunc<Microsoft.FSharp.Core.Unit, Telnobex.DomainTypes.Effect> producer)
                 {
                     this.producer = producer;
+                }
+
+                public override Tuple<Telnobex.Behavior.CooldownCore, FSharpOption<Telnobex.DomainTypes.Effect>> Invoke(Telnobex.Behavior.CooldownCore cooldown)
+                {
+                    return Telnobex.Behavior.CooldownCoreModule.trigger<Telnobex.DomainTypes.Effect>(producer, cooldown);
                 }
             }
 
@@ -1197,6 +1268,15 @@ namespace Telnobex.Unit
                 get
                 {
                     return global::h.ac.Unit.Tank.DefaultConfig;
+                }
+            }
+
+            [CompilationMapping(SourceConstructFlags.Value)]
+            public static double unsiegedRange
+            {
+                get
+                {
+                    return 200.0;
                 }
             }
 

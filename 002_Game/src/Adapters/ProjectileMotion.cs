@@ -1,6 +1,8 @@
 namespace Adapters
 {
-    using Telnobex.DomainTypes;
+    using static Telnobex.DomainTypes;
+    using Unit = Microsoft.FSharp.Core.Unit;
+    using Projectile = Telnobex.Unit.BoundProjectile;
     using Telnobex.Unit;
     using Microsoft.FSharp.Core;
     using System;

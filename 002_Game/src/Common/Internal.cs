@@ -42,7 +42,7 @@ namespace Telnobex
       else if (string.Equals(head, "logging"))
       {
         if (isToggle)
-          return global::Microsoft.FSharp.Core.FSharpResult<global::Telnobex.GlobalActions, string>.NewOk(global::Telnobex.GlobalActions.ToggleGrid);
+          return global::Microsoft.FSharp.Core.FSharpResult<global::Telnobex.GlobalActions, string>.NewOk(global::Telnobex.GlobalActions.ToggleLogging);
       }
       else if (string.Equals(head, "exit"))
       {
@@ -315,7 +315,7 @@ namespace Telnobex
             return 1;
           case 3:
             State = 4;
-            current = new global::Telnobex.Unit.Marine.Shell(world, pos + global::Telnobex.Geometry.DomainTypes.vec(20.0, 0.0), global::Telnobex.DomainTypes.Team.Enemy);
+            current = new global::Telnobex.Unit.Marine.Shell(world, pos + global::Telnobex.Geometry.DomainTypes.vec(0.0, 20.0), global::Telnobex.DomainTypes.Team.Enemy);
             return 1;
           case 4:
             State = 5;
@@ -327,7 +327,7 @@ namespace Telnobex
             return 1;
           case 6:
             State = 7;
-            current = new global::Telnobex.Unit.Marine.Shell(world, pos - global::Telnobex.Geometry.DomainTypes.vec(20.0, 0.0), global::Telnobex.DomainTypes.Team.Enemy);
+            current = new global::Telnobex.Unit.Marine.Shell(world, pos - global::Telnobex.Geometry.DomainTypes.vec(0.0, 20.0), global::Telnobex.DomainTypes.Team.Enemy);
             return 1;
           case 7:
             State = 8;
@@ -410,7 +410,7 @@ namespace Telnobex
             return 1;
           case 3:
             State = 4;
-            current = new global::Telnobex.Unit.Wraith.Shell(world, pos + global::Telnobex.Geometry.DomainTypes.vec(20.0, 0.0), global::Telnobex.DomainTypes.Team.Enemy);
+            current = new global::Telnobex.Unit.Wraith.Shell(world, pos + global::Telnobex.Geometry.DomainTypes.vec(0.0, 20.0), global::Telnobex.DomainTypes.Team.Enemy);
             return 1;
           case 4:
             State = 5;
@@ -422,7 +422,7 @@ namespace Telnobex
             return 1;
           case 6:
             State = 7;
-            current = new global::Telnobex.Unit.Wraith.Shell(world, pos - global::Telnobex.Geometry.DomainTypes.vec(20.0, 0.0), global::Telnobex.DomainTypes.Team.Enemy);
+            current = new global::Telnobex.Unit.Wraith.Shell(world, pos - global::Telnobex.Geometry.DomainTypes.vec(0.0, 20.0), global::Telnobex.DomainTypes.Team.Enemy);
             return 1;
           case 7:
             State = 8;

@@ -30,6 +30,11 @@ namespace Telnobex {
       );
     }
 
+    // The cluster holding the most positions.
+    internal static Tuple<Telnobex.Geometry.DomainTypes.Vec, double> air(IEnumerable<Tuple<Telnobex.Geometry.DomainTypes.Vec, double>> clusters) {
+      return SeqModule.MaxBy<Tuple<Telnobex.Geometry.DomainTypes.Vec, double>, double>(FSharpFunc<Tuple<Telnobex.Geometry.DomainTypes.Vec, double>, double>.FromConverter(x => x.Item2), clusters);
+    }
+
     public static FSharpFunc<FSharpList<Telnobex.UI.DomainTypes.Event>, int> pickScroll {
       get { return Adapters.SelectorTable.ScrollPicker; }
     }

@@ -78,7 +78,7 @@ namespace Telnobex.Grid {
       public override bool Invoke(Telnobex.Common.DomainTypes.VecI pos) {
         return
           (
-            isTraversable.Invoke(pos)
+            !isTraversable.Invoke(pos)
           ) ?
             false :
             (

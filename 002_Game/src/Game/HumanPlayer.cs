@@ -98,7 +98,7 @@ namespace Telnobex
                  mouseMove.item : @this.mouse,
                  @this.camera,
                  updateGroups(@event, @this),
-                 @this.grouper,
+                 @this.minerals,
                  @this.pressed);
         }
 
@@ -123,7 +123,7 @@ namespace Telnobex
                                                                              Detail.pickScroll.Invoke(events),
                                                                              resolution,
                                                                              new Tuple<Vec, Vec>(Vec.Zero, Environment.WorldMap.size.Invoke(world.Map))), newState.camera),
-                                         newState.groups, newState.grouper, newState.pressed);
+                                         newState.groups, newState.minerals, newState.pressed);
 
         }
 
@@ -136,7 +136,7 @@ namespace Telnobex
                                                    var worldPos = Presentation.Camera.screenToWorld(buttonDown.item3, resolution, @this.camera);
                                                    var mods = buttonDown.item2;
 
-                                                   if (buttonDown.item1.IsLeft)
+                                                   if (buttonDown.item1.IsRight)
                                                    {
                                                        var target = SeqModule.TryHead(world.Find(worldPos, 0));
                                                        Action action;

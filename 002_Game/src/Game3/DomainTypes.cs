@@ -27,6 +27,12 @@ namespace Telnobex {
       h = (h << 6) + (h >> 2) - 1640531527 + LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<bool[,]>(comp, map.tiles);
       return h;
     }
+    internal static bool WorldMapEqualsWithComparer(WorldMap @this, WorldMap obj, IEqualityComparer comp, Microsoft.FSharp.Core.Unit unitVar) =>
+      @this.model.Equals(obj.model, comp) && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<double[,]>(comp, @this.fogOfWar, obj.fogOfWar) && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<double[,]>(comp, @this.shroud, obj.shroud) && @this.edges.Equals(obj.edges, comp)
+      && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<Geometry.DomainTypes.Vec>(comp, @this.spawnPos, obj.spawnPos) && @this.enemySpawnPoints.Equals(obj.enemySpawnPoints, comp) && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<Pathfind.JPSPlus.PathGrid>(comp, @this.grid, obj.grid) && @this.doodads.Equals(obj.doodads, comp);
+    internal static bool WorldMapEquals(WorldMap @this, WorldMap obj, Microsoft.FSharp.Core.Unit unitVar) =>
+      obj != null && LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<bool[,]>(@this.tiles, obj.tiles) && LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.model, obj.model) && LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<double[,]>(@this.fogOfWar, obj.fogOfWar) && LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<double[,]>(@this.shroud, obj.shroud)
+      && LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.edges, obj.edges) && LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.spawnPos, obj.spawnPos) && LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.enemySpawnPoints, obj.enemySpawnPoints) && LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.grid, obj.grid) && LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.doodads, obj.doodads);
 
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
@@ -226,6 +232,12 @@ namespace Telnobex {
         }
       }
       
+      public static class Tags {
+        public const int Marine = 0;
+        public const int Worker = 1;
+        public const int Tank = 2;
+        public const int Wraith = 3;
+      }
       [DebuggerNonUserCode]
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public int Tag {
@@ -512,6 +524,18 @@ namespace Telnobex {
         }
       }
       
+      public static class Tags {
+        public const int Move = 0;
+        public const int Stop = 1;
+        public const int Ability1 = 2;
+        public const int Ability2 = 3;
+        public const int Ability3 = 4;
+        public const int Ability4 = 5;
+        public const int AttackMove = 6;
+        public const int RallyPoint = 7;
+        public const int WorkerRallyPoint = 8;
+        public const int Cancel = 9;
+      }
       [DebuggerNonUserCode]
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public int Tag {

@@ -8,14 +8,14 @@ using Adapters;
 using static Telnobex.DomainTypes;
 using static Telnobex.Geometry.DomainTypes;
 using static Telnobex.World;
-using static Telnobex.World.Functions;
+using static Telnobex.Functions;
 
 namespace Telnobex
 {
     public static partial class Functions
     {
-        public static SpatialIndex<IUnit> makeUnitsQuadTree(Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<IUnit>> units) {
-            return SpatialIndex.FromRects<IUnit>(new WorldClosures.UnitBoundsMapper(), ListModule.Concat<IUnit>(units).ToArray());
+        public static QuadTree<IUnit> makeUnitsQuadTree(Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<IUnit>> units) {
+            return Telnobex.Geometry.QuadTree.init<IUnit>(new WorldClosures.UnitBoundsMapper(), ListModule.Concat<IUnit>(units).ToArray());
         }
     }
     

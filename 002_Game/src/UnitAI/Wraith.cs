@@ -3,12 +3,12 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using Microsoft.Xna.Framework.Graphics;
 using Telnobex.Presentation;
-using Telnobex.Unit.Ranged;
+using static Telnobex.Unit.Ranged;
 using static Telnobex.Common.DomainTypes;
 using static Telnobex.Geometry.DomainTypes;
 using static Telnobex.Presentation.DomainTypes;
-using static Telnobex.Unit.DomainTypes;
-using Action = Telnobex.Unit.DomainTypes.Action;
+using static Telnobex.DomainTypes;
+using Action = Telnobex.DomainTypes.Action;
 using Color = Microsoft.Xna.Framework.Color;
 
 namespace Telnobex.Unit
@@ -29,10 +29,24 @@ namespace Telnobex.Unit
             internal Core core;
             internal int initState;
 
+            public Shell(IWorld world, Vec pos, Team team)
+            {
+                this.world = world;
+                this.team = team;
+                texture = world.ResourceManager.Texture("X-Wing");
+                flightIndicator = world.ResourceManager.Texture("Flight-Indicator");
+                attackIcon = world.ResourceManager.Texture("UI/Attack");
+                buttonBorder = world.ResourceManager.Texture("UI/Border");
+                stopIcon = world.ResourceManager.Texture("UI/Stop");
+                holdIcon = world.ResourceManager.Texture("UI/Hold");
+                core = CoreModule.mapBody(new Wraith.FlyingBodyRadiusMapper(), CoreModule.create(this, pos, team, world.ResourceManager.Texture("Particle")));
+                initState = 1;
+            }
+
             public override bool Dead { get { if (initState < 1) LanguagePrimitives.IntrinsicFunctions.FailInit(); ; return core.healthPoints <= 0; } }
             public override Vec Pos { get { if (initState < 1) LanguagePrimitives.IntrinsicFunctions.FailInit(); ; return core.flightBody.PositionValue; } set { if (initState < 1) LanguagePrimitives.IntrinsicFunctions.FailInit(); ; core = CoreModule.mapBody(new Wraith.PositionMapper(value), core); } }
             public override double Radius { get { if (initState < 1) LanguagePrimitives.IntrinsicFunctions.FailInit(); ; return core.flightBody.RadiusValue; } }
-            public override FSharpSet<Tag> Tags { get { if (initState < 1) LanguagePrimitives.IntrinsicFunctions.FailInit(); ; return new FSharpSet<Tag>(FSharpList<Tag>.Cons(Tag.Offensive, FSharpList<Tag>.Cons(Tag.Flying, FSharpList<Tag>.Empty))); } }
+            public override FSharpSet<Telnobex.DomainTypes.Tag> Tags { get { if (initState < 1) LanguagePrimitives.IntrinsicFunctions.FailInit(); ; return new FSharpSet<Telnobex.DomainTypes.Tag>(FSharpList<Telnobex.DomainTypes.Tag>.Cons(Telnobex.DomainTypes.Tag.Offensive, FSharpList<Telnobex.DomainTypes.Tag>.Cons(Telnobex.DomainTypes.Tag.Flying, FSharpList<Telnobex.DomainTypes.Tag>.Empty))); } }
 
             public override void Command(IContext _ctx, Command command)
             {
@@ -48,7 +62,7 @@ namespace Telnobex.Unit
                 return new Wraith.CoreUpdater(this, newCore);
             }
 
-            public override void Render(Renderer renderer, Settings settings, Selection selection)
+            public override void Render(Renderer renderer, Settings settings, Telnobex.DomainTypes.Selection selection)
             {
                 if (initState < 1) LanguagePrimitives.IntrinsicFunctions.FailInit();
                 renderer.sprites.Add(new Sprite(SpriteTarget.NewWorld(new ValueTuple<Vec, Vec>(core.flightBody.PositionValue + Geometry.DomainTypes.vec(Radius + 12.5, 0.000), Geometry.Vec.xy(12.5))), 45.000 / 180.000 * global::Common.Pi, Unit.color(selection, this), 0.600f, SpriteImage.NewTexture(flightIndicator)));
@@ -93,12 +107,18 @@ namespace Telnobex.Unit
             public Vec value;
             [System.Diagnostics.DebuggerNonUserCode()]
             internal PositionMapper(Vec value) { this.value = value; }
+            public override Telnobex.Behavior.DomainTypes.FlyingBody Invoke(Telnobex.Behavior.DomainTypes.FlyingBody body)
+            {
+                return new Telnobex.Behavior.DomainTypes.FlyingBody(body.UnitRef, value, body.DestState, body.RotationAngle, body.PathPoints, body.MaxSpeedValue, body.SpeedValue, body.AccelerationValue, body.AngularSpeedValue, body.AngularAccelerationValue, body.RadiusValue, body.DesinkVelocityValue, body.FlyingState);
+            }
         }
         [Serializable]
         internal sealed class CoreUpdater : FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit>
         {
             public Wraith.Shell @this;
             public Core newCore;
+            [System.Diagnostics.DebuggerNonUserCode()]
+            internal CoreUpdater(Wraith.Shell @this, Core newCore) { this.@this = @this; this.newCore = newCore; }
             public override Microsoft.FSharp.Core.Unit Invoke(Microsoft.FSharp.Core.Unit unitVar0)
             {
                 @this.core = newCore;

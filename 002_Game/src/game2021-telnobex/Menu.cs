@@ -23,7 +23,7 @@ namespace Telnobex {
     }
 
     public static FSharpList<UDomainTypes.Element<GlobalActions>> pause (PDomainTypes.IResourceManager resourceManager) {
-      return Operators.op_Append<UDomainTypes.Element<GlobalActions>>(FSharpList<UDomainTypes.Element<GlobalActions>>.Cons(new UDomainTypes.Element<GlobalActions>(new CDomainTypes.VecI(250, 20), new CDomainTypes.VecI(294, 168), 0.95f, UDomainTypes.ElementContent<GlobalActions>.NewImage(PDomainTypes.SpriteImage.NewTexture(resourceManager.Texture("Logo")),  Microsoft.Xna.Framework.Color.White, 0.0, true)), FSharpList<UDomainTypes.Element<GlobalActions>>.Cons(new UDomainTypes.Element<GlobalActions>(new CDomainTypes.VecI(460, 178), new CDomainTypes.VecI(40, 20), 0.95f, UDomainTypes.ElementContent<GlobalActions>.NewText(1.0f, "rev 0.1alpha")), buttonList.Invoke(FSharpList<Tuple<string, GlobalActions>>.Cons(new Tuple<string, GlobalActions>("Resume", GlobalActions.Resume), FSharpList<Tuple<string, GlobalActions>>.Cons(new Tuple<string, GlobalActions>("Reset", GlobalActions.NewConfirm(GlobalActions.Reset, "Reload the game?")), FSharpList<Tuple<string, GlobalActions>>.Cons(new Tuple<string, GlobalActions>("Options", GlobalActions.OptionsMenu), FSharpList<Tuple<string, GlobalActions>>.Cons(new Tuple<string, GlobalActions>("Quit", GlobalActions.NewConfirm(GlobalActions.Exit, "Quit the game?")), FSharpList<Tuple<string, GlobalActions>>.Empty))))))), FSharpList<UDomainTypes.Element<GlobalActions>>.Cons(hook<GlobalActions>(Keys.Escape, FSharpFunc<Unit, GlobalActions>.FromConverter(_ => GlobalActions.Pause)), FSharpList<UDomainTypes.Element<GlobalActions>>.Empty));
+      return Operators.op_Append<UDomainTypes.Element<GlobalActions>>(FSharpList<UDomainTypes.Element<GlobalActions>>.Cons(new UDomainTypes.Element<GlobalActions>(new CDomainTypes.VecI(250, 20), new CDomainTypes.VecI(294, 168), 0.95f, UDomainTypes.ElementContent<GlobalActions>.NewImage(PDomainTypes.SpriteImage.NewTexture(resourceManager.Texture("Logo")),  Microsoft.Xna.Framework.Color.White, 0.0, true)), FSharpList<UDomainTypes.Element<GlobalActions>>.Cons(new UDomainTypes.Element<GlobalActions>(new CDomainTypes.VecI(460, 178), new CDomainTypes.VecI(40, 20), 0.95f, UDomainTypes.ElementContent<GlobalActions>.NewText(1.0f, "rev 0.1alpha")), buttonList.Invoke(FSharpList<Tuple<string, GlobalActions>>.Cons(new Tuple<string, GlobalActions>("Resume", GlobalActions.Resume), FSharpList<Tuple<string, GlobalActions>>.Cons(new Tuple<string, GlobalActions>("Reset", GlobalActions.NewConfirm(GlobalActions.Reset, "Reload the game?")), FSharpList<Tuple<string, GlobalActions>>.Cons(new Tuple<string, GlobalActions>("Options", GlobalActions.OptionsMenu), FSharpList<Tuple<string, GlobalActions>>.Cons(new Tuple<string, GlobalActions>("Quit", GlobalActions.NewConfirm(GlobalActions.Exit, "Quit the game?")), FSharpList<Tuple<string, GlobalActions>>.Empty))))))), FSharpList<UDomainTypes.Element<GlobalActions>>.Cons(hook<GlobalActions>(Keys.Escape, FSharpFunc<Microsoft.FSharp.Core.Unit, GlobalActions>.FromConverter(_ => GlobalActions.Pause)), FSharpList<UDomainTypes.Element<GlobalActions>>.Empty));
     }
 
     public static FSharpList<UDomainTypes.Element<GlobalActions>> victory {
@@ -102,13 +102,13 @@ namespace Telnobex {
             foreach (var (index, task) in Extensions.Seq.enumerate(buildQueue.Queue)) {
               string textureName;
               switch (task.Tag) {
-                case DomainTypes.BuildQueueTask.Tags.Worker:
+                case 1: // Worker
                   textureName = "Worker";
                   break;
-                case DomainTypes.BuildQueueTask.Tags.Tank:
+                case 2: // Tank
                   textureName = "Tank";
                   break;
-                case DomainTypes.BuildQueueTask.Tags.XWing:
+                case 3: // Wraith
                   textureName = "X-Wing";
                   break;
                 default:
@@ -116,7 +116,6 @@ namespace Telnobex {
                   break;
               }
               var texture = world.ResourceManager.Texture(textureName);
-              Console.Out.WriteLine("{0}", texture.GetHashCode());
               yield return new UDomainTypes.Element<GlobalActions>(new CDomainTypes.VecI((int) 330 + (int) index * 40, (int) 530), new CDomainTypes.VecI((int) 30, (int) 30), 0.81f, 
                 UDomainTypes.ElementContent<GlobalActions>.NewImage(PDomainTypes.SpriteImage.NewTexture(texture), Color.AntiqueWhite, 45.0 / 180.0 * -global::Common.Pi, true)
               );
@@ -148,7 +147,7 @@ namespace Telnobex {
           new CDomainTypes.VecI(485, 455),
           new CDomainTypes.VecI(100, 30),
           0.95f,
-          UDomainTypes.ElementContent<GlobalActions>.NewButton("Menu", Presentation.Color.wall, FSharpFunc<Unit, GlobalActions>.FromConverter(_ => GlobalActions.Pause))
+          UDomainTypes.ElementContent<GlobalActions>.NewButton("Menu", Presentation.Color.wall, FSharpFunc<Microsoft.FSharp.Core.Unit, GlobalActions>.FromConverter(_ => GlobalActions.Pause))
         );
         // command buttons of the first selected unit
         foreach (var unit in OptionModule.ToList(SeqModule.TryHead(world.SelectedUnits))) {
@@ -157,12 +156,12 @@ namespace Telnobex {
               new CDomainTypes.VecI(597, 437) + command.Pos * 40,
               new CDomainTypes.VecI(38, 38),
               0.95f,
-              UDomainTypes.ElementContent<GlobalActions>.NewCommandButton(new ButtonSpec<Texture2D, Color, string, Texture2D, string, FSharpFunc<Unit, GlobalActions>, string>(buttonBorder, command.Color, command.Hotkey, command.Icon, command.Label, FSharpFunc<Unit, GlobalActions>.FromConverter(_ => commandAction(command.Action)), command.Tooltip))
+              UDomainTypes.ElementContent<GlobalActions>.NewCommandButton(new ButtonSpec<Texture2D, Color, string, Texture2D, string, FSharpFunc<Microsoft.FSharp.Core.Unit, GlobalActions>, string>(buttonBorder, command.Color, command.Hotkey, command.Icon, command.Label, FSharpFunc<Microsoft.FSharp.Core.Unit, GlobalActions>.FromConverter(_ => commandAction(command.Action)), command.Tooltip))
             );
           }
         }
-        yield return hook<GlobalActions>(Keys.F10, FSharpFunc<Unit, GlobalActions>.FromConverter(_ => GlobalActions.Pause));
-        yield return hook<GlobalActions>(Keys.F12, FSharpFunc<Unit, GlobalActions>.FromConverter(_ => GlobalActions.ToggleLogging));
+        yield return hook<GlobalActions>(Keys.F10, FSharpFunc<Microsoft.FSharp.Core.Unit, GlobalActions>.FromConverter(_ => GlobalActions.Pause));
+        yield return hook<GlobalActions>(Keys.F12, FSharpFunc<Microsoft.FSharp.Core.Unit, GlobalActions>.FromConverter(_ => GlobalActions.ToggleLogging));
       }
     }
 

@@ -16,7 +16,7 @@ namespace Telnobex.Presentation
           SeqModule.ToList(
             particles
               .Select(p => Particle.update(ctx, p))
-              .Where(p => p.Age < p.Lifetime));
+              .Where(p => Particle.isAlive(p)));
     }
 
     public void Render(Renderer renderer)

@@ -6,6 +6,7 @@ using static Telnobex.Common.DomainTypes;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Vec = Telnobex.Geometry.DomainTypes.Vec;
+using XnaColor = Microsoft.Xna.Framework.Color;
 
 namespace Telnobex.Presentation
 {
@@ -56,11 +57,11 @@ namespace Telnobex.Presentation
       paths.Add(path);
     }
 
-    public void Draw(float layer, Model model, Vec pos, double rotation, Color color)
+    public void Draw(float layer, Model model, Vec pos, double rotation, XnaColor color)
     {
       var (_, items) = layers.Item(layer);
 
-      items.Add(new Tuple<Model, Vec, double, Color>(model, pos, rotation, color));
+      items.Add(new Tuple<Model, Vec, double, XnaColor>(model, pos, rotation, color));
     }
 
     public void DrawMinimap(VecI pos, VecI size)
@@ -68,7 +69,7 @@ namespace Telnobex.Presentation
       minimapDrawTarget = FSharpOption<Tuple<VecI, VecI>>.Some(new Tuple<VecI, VecI>(pos, size));
     }
 
-    public void DrawMinimap(VecI pos, VecI size, float depth, Color color)
+    public void DrawMinimap(VecI pos, VecI size, float depth, XnaColor color)
     {
       minimapPixels.Add(new MinimapRenderingInstruction(pos, new VecI(Math.Max(1, size.x), Math.Max(1, size.y)), depth, color));
     }
@@ -79,7 +80,7 @@ namespace Telnobex.Presentation
       {
         minimapBase = tiles;
         MinimapResolution = new VecI(tiles.GetLength(0), tiles.GetLength(1));
-        var colors = Extensions.Array2D.enumerate(tiles)
+        var colors = Telnobex.Extensions.Array2D.enumerate(tiles)
             .Select(x =>
             {
               var (pos, flag) = x;
@@ -89,7 +90,7 @@ namespace Telnobex.Presentation
       }
 
       {
-        var colors = Extensions.Array2D.enumerate(shroud)
+        var colors = Telnobex.Extensions.Array2D.enumerate(shroud)
             .Select(x =>
             {
               var (pos, value) = x;
@@ -99,7 +100,7 @@ namespace Telnobex.Presentation
       }
 
       {
-        var colors = Extensions.Array2D.enumerate(fog)
+        var colors = Telnobex.Extensions.Array2D.enumerate(fog)
             .Select(x =>
             {
               var (pos, value) = x;
@@ -150,15 +151,15 @@ namespace Telnobex.Presentation
           minimapShroud =
               new Texture2D(
                   graphicsDevice,
-                  (value / 4).x,
-                  (value / 4).y);
+                  (value.x + 3) / 4,
+                  (value.y + 3) / 4);
 
           minimapFog.Dispose();
           minimapFog =
               new Texture2D(
                   graphicsDevice,
-                  (value / 4).x,
-                  (value / 4).y);
+                  (value.x + 3) / 4,
+                  (value.y + 3) / 4);
 
         }
       }
@@ -210,7 +211,7 @@ namespace Telnobex.Presentation
     internal void drawSprite(SpriteBatch batch, DomainTypes.Sprite sprite)
     {
       var (screenPos, size) =
-          Detail.posAndSize(camera, resolution, sprite.Pos);
+          Detail.posAndSize(camera, resolution, sprite.Target);
 
       Rectangle? rectOption;
       Texture2D tex;
@@ -221,12 +222,12 @@ namespace Telnobex.Presentation
         case DomainTypes.SpriteImage.Frame f:
           {
             var (sheet, index) = (f.Item1, f.Item2);
-            var offset = new VecI(index.x * sheet.Size.x, index.y * sheet.Size.y);
-            var r = new Rectangle(offset.x, offset.y, sheet.Size.x, sheet.Size.y);
+            var offset = new VecI(index.x * sheet.FrameSize.x, index.y * sheet.FrameSize.y);
+            var r = new Rectangle(offset.x, offset.y, sheet.FrameSize.x, sheet.FrameSize.y);
 
             tex = sheet.Texture;
             rectOption = r;
-            texSize = Geometry.DomainTypes.ToVec(sheet.Size);
+            texSize = Geometry.DomainTypes.ToVec(sheet.FrameSize);
           }
 
           break;
@@ -264,40 +265,38 @@ namespace Telnobex.Presentation
 
     internal void drawText(SpriteBatch batch, DomainTypes.Text text)
     {
-      var (screenPos, size) = Detail.posAndSize(camera, resolution, text.Pos);
+      var (screenPos, size) = Detail.posAndSize(camera, resolution, text.Target);
 
       ++renderInstructionCount;
 
-      batch.DrawString(text.Font, text.Content, Extensions.Vec.toXNA(screenPos), text.Color, 0f, Extensions.Vec.toXNA(Vec.Zero), new Vector2(text.Scale, text.Scale), SpriteEffects.None, text.Layer);
+      batch.DrawString(text.Font, text.Message, Extensions.Vec.toXNA(screenPos), text.Color, 0f, Extensions.Vec.toXNA(Vec.Zero), new Vector2(text.Scale, text.Scale), SpriteEffects.None, text.Layer);
     }
 
     internal void drawScreenPath(SpriteBatch batch, DomainTypes.ScreenPath path)
     {
-      var pairs = SeqModule.Pairwise(path.Path);
+      var pairs = SeqModule.Pairwise(path.Points);
 
-      foreach (var t in pairs)
-        drawLine(batch, t.Item1, t.Item2, path.Width, path.Color, path.Layer);
+      SeqModule.Iterate(new global::Adapters.KeyValueAdapters.ScreenSegmentDrawer { OwnerRenderer = this, batch = batch, path = path }, pairs);
     }
 
     internal void drawPath(SpriteBatch batch, DomainTypes.Path path)
     {
-      var pairs = SeqModule.Pairwise(path.Path);
+      var pairs = SeqModule.Pairwise(path.Points);
 
-      foreach (var t in pairs)
-        drawLine(batch, t.Item1, t.Item2, path.Width, path.Color, path.Layer);
+      SeqModule.Iterate(new global::Adapters.KeyValueAdapters.WorldSegmentDrawer { OwnerRenderer = this, batch = batch, path = path }, pairs);
     }
 
-    internal void drawModel(Model model, Vec pos, double rotation, Color color)
+    internal void drawModel(Model model, Vec pos, double rotation, XnaColor color)
     {
       ++renderInstructionCount;
 
       var posX = (float)pos.xComponent;
       var posY = -(float)pos.yComponent;
 
-      var camZoom = (float)camera.Zoom;
+      var camZoom = (float)camera.Scale;
 
-      var camX = (float)camera.Pos.xComponent * camZoom;
-      var camY = (float)camera.Pos.yComponent * camZoom * -1;
+      var camX = (float)camera.Offset.xComponent * camZoom;
+      var camY = (float)camera.Offset.yComponent * camZoom * -1;
 
       var view = Matrix.CreateLookAt(
             new Vector3(camX, camY, 1000),
@@ -325,7 +324,7 @@ namespace Telnobex.Presentation
                 basicEffect.View = view;
                 basicEffect.Projection = proj;
 
-                basicEffect.AmbientLightColor = Color.White.ToVector3();
+                basicEffect.AmbientLightColor = XnaColor.White.ToVector3();
                 basicEffect.Alpha = 1f;
                 basicEffect.DiffuseColor = color.ToVector3();
               }
@@ -335,8 +334,6 @@ namespace Telnobex.Presentation
         }
         mesh.Draw();
       }
-
-      model.Draw(trans, view, proj);
     }
   }
 }

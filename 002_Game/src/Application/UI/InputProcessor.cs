@@ -5,6 +5,7 @@ using Microsoft.Xna.Framework.Input;
 using static Telnobex.Common.DomainTypes;
 using Telnobex.Presentation;
 using static Telnobex.Presentation.DomainTypes;
+using Color = Microsoft.Xna.Framework.Color;
 
 namespace Telnobex.UI
 {
@@ -13,6 +14,22 @@ namespace Telnobex.UI
   {
     internal MouseState mouseState;
     internal KeyboardState keyboardState;
+
+    public InputProcessor()
+    {
+      mouseState = Mouse.GetState();
+      keyboardState = Keyboard.GetState();
+    }
+
+    public Microsoft.FSharp.Collections.FSharpList<DomainTypes.Event> Update()
+    {
+      MouseState mouse = Mouse.GetState();
+      KeyboardState keyboard = Keyboard.GetState();
+      var events = Event.fromStateChange(mouseState, keyboardState, mouse, keyboard);
+      mouseState = mouse;
+      keyboardState = keyboard;
+      return events;
+    }
 
     public void Render(Renderer renderer, Settings settings)
     {

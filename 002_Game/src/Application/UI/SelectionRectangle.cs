@@ -6,6 +6,7 @@ using Telnobex.Presentation;
 using static Telnobex.Presentation.DomainTypes;
 using Microsoft.FSharp.Collections;
 using static Telnobex.UI.DomainTypes;
+using Color = Microsoft.Xna.Framework.Color;
 
 namespace Telnobex.UI
 {
@@ -14,24 +15,24 @@ namespace Telnobex.UI
   {
     internal FSharpOption<VecI> selectStart;
 
-    public FSharpOption<Event> Update(Event @event)
+    public FSharpOption<DomainTypes.Event> Update(DomainTypes.Event @event)
     {
       switch (@event)
       {
-        case Event.ButtonDown evnt when evnt.Item1.IsLeft:
+        case DomainTypes.Event.ButtonDown evnt when evnt.Item1.IsLeft:
           {
             var m = evnt.Item3;
 
             selectStart = FSharpOption<VecI>.Some(m);
 
-            return FSharpOption<Event>.None;
+            return FSharpOption<DomainTypes.Event>.None;
           }
 
-        case Event.ButtonUp evnt when evnt.Item1.IsLeft:
+        case DomainTypes.Event.ButtonUp evnt when evnt.Item1.IsLeft:
           {
             var (mods, m) = (evnt.Item2, evnt.Item3);
 
-            var rect = OptionModule.Map(FuncConvert.FromFunc<VecI, Event>(start => Event.NewOnObjectRect(start, m, mods)), selectStart);
+            var rect = OptionModule.Map(new Adapters.SelectionFunctions.SelectEventFactory(m, mods), selectStart);
 
             selectStart = FSharpOption<VecI>.None;
 
@@ -39,18 +40,12 @@ namespace Telnobex.UI
           }
       }
 
-      return FSharpOption<Event>.None;
+      return FSharpOption<DomainTypes.Event>.None;
     }
 
     public void Render(Renderer renderer, VecI mousePos)
     {
-      OptionModule.Iterate(FuncConvert.FromAction<VecI>(start =>
-        renderer.sprites.Add(new Presentation.DomainTypes.Sprite(
-          SpriteTarget.NewScreen((start, mousePos - start)),
-          0d,
-          Color.FromNonPremultiplied(0,255,255,128),
-          0.9f,
-          SpriteImage.WhiteSquare))), selectStart);
+      OptionModule.Iterate(new Adapters.SelectionFunctions.SelectionSpriteDrawer(renderer, mousePos), selectStart);
     }
   }
 }

@@ -1,6 +1,6 @@
 namespace Telnobex.Geometry
 {
-  public static class Other
+  public static partial class Other
   {
   }
 }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DomainTypes;
+using static Telnobex.Geometry.DomainTypes;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using static Common.Pair;
@@ -21,9 +21,9 @@ namespace Telnobex.Geometry
           return false;
         }
 
-        internal static void AddSegmentForVertex(Dictionary<DomainTypes.Vec, List<Tuple<DomainTypes.Vec, DomainTypes.Vec>>> vertexToSegments, DomainTypes.Vec b, DomainTypes.Vec a, DomainTypes.Vec vertex) {
+        internal static void AddSegmentForVertex(Dictionary<DomainTypes.Vec, List<Tuple<DomainTypes.Vec, DomainTypes.Vec>>> vertexToSegments, DomainTypes.Vec b, DomainTypes.Vec a, DomainTypes.Vec vertex, DomainTypes.Vec removed) {
           var segments = vertexToSegments[vertex];
-          segments[SeqModule.FindIndex<Tuple<DomainTypes.Vec, DomainTypes.Vec>>(new SegmentTouchesVertex(vertex), segments)] = new Tuple<DomainTypes.Vec, DomainTypes.Vec>(a, b);
+          segments[SeqModule.FindIndex<Tuple<DomainTypes.Vec, DomainTypes.Vec>>(new SegmentTouchesVertex(removed), segments)] = new Tuple<DomainTypes.Vec, DomainTypes.Vec>(a, b);
         }
 
         public static FSharpList<Tuple<DomainTypes.Vec, DomainTypes.Vec>> combineRedundantSegments(FSharpList<Tuple<DomainTypes.Vec, DomainTypes.Vec>> segments) {
@@ -58,7 +58,7 @@ namespace Telnobex.Geometry
             var a = outerPoints.HeadOrDefault;
             vertexToSegments.Remove(vertex);
             foreach (var fp in FSharpList<DomainTypes.Vec>.Cons(a, FSharpList<DomainTypes.Vec>.Cons(b, FSharpList<DomainTypes.Vec>.Empty))) {
-              AddSegmentForVertex(vertexToSegments, b, a, fp);
+              AddSegmentForVertex(vertexToSegments, b, a, fp, vertex);
             }
           }
 
@@ -140,6 +140,19 @@ namespace Telnobex.Geometry
           }
         }
 
+        internal static Tuple<double, double> ToOffsetAndLength(DomainTypes.Vec a, DomainTypes.Vec b) {
+          return new Tuple<double, double>(Vec.length(a), Segment.length(a, b));
+        }
+
+        internal sealed class TupleListSelector : FSharpFunc<Tuple<DomainTypes.Vec, List<Tuple<DomainTypes.Vec, DomainTypes.Vec>>>, List<Tuple<DomainTypes.Vec, DomainTypes.Vec>>> {
+          internal TupleListSelector() {
+          }
+
+          public override List<Tuple<DomainTypes.Vec, DomainTypes.Vec>> Invoke(Tuple<DomainTypes.Vec, List<Tuple<DomainTypes.Vec, DomainTypes.Vec>>> tupledArg) {
+            return tupledArg.Item2;
+          }
+        }
+
         internal sealed class OrientSegment : FSharpFunc<Tuple<DomainTypes.Vec, DomainTypes.Vec>, Tuple<DomainTypes.Vec, DomainTypes.Vec>> {
           internal OrientSegment() {
           }
@@ -159,7 +172,7 @@ namespace Telnobex.Geometry
           }
 
           public override bool Invoke(Tuple<DomainTypes.Vec, DomainTypes.Vec> x) {
-            return ContainsVertex(vertex, toList(x.Item1, x.Item2));
+            return ContainsItem(vertex, toList(x.Item1, x.Item2));
           }
         }
 
@@ -263,6 +276,10 @@ namespace Telnobex.Geometry
           internal FillingLengthMapper(FSharpList<double> needleLengths, FSharpList<double> haystackLengths) {
             this.needleLengths = needleLengths;
             this.haystackLengths = haystackLengths;
+          }
+
+          public override double Invoke(int i) {
+            return ListModule.Sum<double>(ListModule.Take<double>(i, haystackLengths));
           }
         }
     }

@@ -120,6 +120,21 @@ internal static class KeyValueAdapters
 		{
 			OwnerRenderer = ownerRenderer;
 		}
+
+		public override Unit Invoke(SpriteBatch batch)
+		{
+			Rectangle full = new Rectangle(0, 0, OwnerRenderer.MinimapResolution.x, OwnerRenderer.MinimapResolution.y);
+			XnaColor shade = Telnobex.Presentation.Color.Solarized.Base03;
+			batch.Draw(OwnerRenderer.minimapBaseRender, full, null, XnaColor.White, 0f, default(Vector2), SpriteEffects.None, 0f);
+			batch.Draw(OwnerRenderer.minimapFog, full, null, Telnobex.Presentation.Color.withOpacity(0.5, shade), 0f, default(Vector2), SpriteEffects.None, 0.1f);
+			batch.Draw(OwnerRenderer.minimapShroud, full, null, shade, 0f, default(Vector2), SpriteEffects.None, 0.2f);
+			foreach (Telnobex.Presentation.MinimapRenderingInstruction pixel in OwnerRenderer.minimapPixels)
+			{
+				OwnerRenderer.renderInstructionCount = OwnerRenderer.renderInstructionCount + 1;
+				batch.Draw(OwnerRenderer.dummyTexture, new Rectangle(pixel.Pos.x, pixel.Pos.y, pixel.Size.x, pixel.Size.y), null, pixel.Color, 0f, default(Vector2), SpriteEffects.None, pixel.Depth);
+			}
+			return null!;
+		}
 	}
 
 	[Serializable]
@@ -268,6 +283,20 @@ internal static class KeyValueAdapters
 		{
 			OwnerRenderer = ownerRenderer;
 		}
+
+		public override Unit Invoke(SpriteBatch batch)
+		{
+			Rectangle screen = new Rectangle(0, 0, OwnerRenderer.resolution.x, OwnerRenderer.resolution.y);
+			OptionModule.Iterate(new MinimapDrawer(OwnerRenderer, batch), OwnerRenderer.minimapDrawTarget);
+			SeqModule.Iterate(new SpriteLayerDrawer(OwnerRenderer, batch), (IEnumerable<PresentationTypes.Sprite>)OwnerRenderer.sprites);
+			foreach (Tuple<float, RenderTarget2D, List<Tuple<Model, Vec, double, XnaColor>>> layer in OwnerRenderer.layers)
+				batch.Draw(layer.Item2, screen, null, XnaColor.White, 0f, default(Vector2), SpriteEffects.None, layer.Item1);
+			batch.Draw(OwnerRenderer.fogLayer, screen, null, Telnobex.Presentation.Color.withOpacity(0.5, XnaColor.White), 0f, default(Vector2), SpriteEffects.None, 0.59f);
+			SeqModule.Iterate(new TextDrawer(OwnerRenderer, batch), (IEnumerable<PresentationTypes.Text>)OwnerRenderer.texts);
+			SeqModule.Iterate(new PathDrawer(OwnerRenderer, batch), (IEnumerable<PresentationTypes.Path>)OwnerRenderer.paths);
+			SeqModule.Iterate(new ScreenPathDrawer(OwnerRenderer, batch), (IEnumerable<PresentationTypes.ScreenPath>)OwnerRenderer.screenPaths);
+			return null!;
+		}
 	}
 
 	[Serializable]
@@ -286,7 +315,7 @@ internal static class KeyValueAdapters
 			int length = (int)Math.Round((double)components.Item1);
 			Rectangle destination = new Rectangle(from.x, from.y, length, 1);
 			OwnerRenderer.renderInstructionCount = OwnerRenderer.renderInstructionCount + 1;
-			batch.Draw(OwnerRenderer.dummyTexture, destination, null, path.color, (float)angle, new Vector2(0f, 0.5f), SpriteEffects.None, path.layerDepth);
+			batch.Draw(OwnerRenderer.dummyTexture, destination, null, path.color, (float)angle, new Vector2(0f, 0.5f), SpriteEffects.None, path.Layer);
 			return null!;
 		}
 	}
@@ -305,10 +334,10 @@ internal static class KeyValueAdapters
 			Tuple<int, double> components = Telnobex.Presentation.Detail.segmentToComponents(from, to);
 			double angle = components.Item2;
 			VecI screenFrom = Telnobex.Presentation.Camera.worldToScreen(from, OwnerRenderer.resolution, OwnerRenderer.camera);
-			int length = (int)Math.Round(components.Item1 * OwnerRenderer.camera.zoom);
+			int length = (int)Math.Round(components.Item1 * OwnerRenderer.camera.Scale);
 			Rectangle destination = new Rectangle(screenFrom.x, screenFrom.y, length, 1);
 			OwnerRenderer.renderInstructionCount = OwnerRenderer.renderInstructionCount + 1;
-			batch.Draw(OwnerRenderer.dummyTexture, destination, null, path.color, (float)angle, new Vector2(0f, 0.5f), SpriteEffects.None, path.layerDepth);
+			batch.Draw(OwnerRenderer.dummyTexture, destination, null, path.color, (float)angle, new Vector2(0f, 0.5f), SpriteEffects.None, path.Layer);
 			return null!;
 		}
 	}

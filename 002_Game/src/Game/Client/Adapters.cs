@@ -8,6 +8,7 @@ namespace Adapters
     using static Telnobex.UI.DomainTypes;
     using static Telnobex.Presentation.DomainTypes;
     using Telnobex.Presentation;
+    using Color = Microsoft.Xna.Framework.Color;
 
     internal static class SelectionFunctions
     {
@@ -74,6 +75,7 @@ namespace Telnobex.UI
     using Telnobex.Common;
     using Telnobex.Extensions;
     using System.Diagnostics;
+    using VecI = Telnobex.Common.DomainTypes.VecI;
 
     [CompilationMapping(SourceConstructFlags.Module)]
     public static partial class Event
@@ -108,6 +110,17 @@ namespace Telnobex.UI
                 return ListModule.Append<global::Telnobex.UI.DomainTypes.Event>(
                     ListModule.Map<Keys, global::Telnobex.UI.DomainTypes.Event>(new KeyDownEvent(modifiers, screenPos), pressed),
                     ListModule.Map<Keys, global::Telnobex.UI.DomainTypes.Event>(new KeyUpEvent(modifiers, screenPos), released));
+            }
+
+            public static FSharpOption<global::Telnobex.UI.DomainTypes.Event> fromButtonChange(MouseState old, MouseState cur, FSharpSet<DomainTypes.ButtonModifier> modifiers, VecI pos, FSharpFunc<MouseState, ButtonState> button, DomainTypes.ButtonPress press)
+            {
+                ButtonState before = button.Invoke(old);
+                ButtonState now = button.Invoke(cur);
+                if (before == ButtonState.Released && now == ButtonState.Pressed)
+                    return FSharpOption<global::Telnobex.UI.DomainTypes.Event>.Some(global::Telnobex.UI.DomainTypes.Event.NewButtonDown(press, modifiers, pos));
+                if (before == ButtonState.Pressed && now == ButtonState.Released)
+                    return FSharpOption<global::Telnobex.UI.DomainTypes.Event>.Some(global::Telnobex.UI.DomainTypes.Event.NewButtonUp(press, modifiers, pos));
+                return null;
             }
 
             public static FSharpSet<DomainTypes.ButtonModifier> modifiers(KeyboardState state)

@@ -17,6 +17,29 @@ namespace Telnobex.Unit {
       return OptionModule.Bind(new ProjectileAdvance(dt, @this), velocity(@this));
     }
 
+    public static FSharpOption<Vec> velocity(Core @this) {
+      return (@this.target.Pos - @this.position) / @this.remaining;
+    }
+
+    public static Vec visualPos(Core @this) {
+      double arc = Math.Sin(@this.remaining / @this.total * Math.PI) * @this.swing;
+      return @this.position + Telnobex.Geometry.Vec.rotate(Math.PI * 0.5, @this.target.Pos - @this.position) * arc;
+    }
+
+    internal static bool alb(Core @this, Core obj, Microsoft.FSharp.Core.Unit unitVar) {
+      if (HashCompare.GenericEqualityERIntrinsic(@this.position, obj.position)) {
+        if (@this.remaining == obj.remaining || double.IsNaN(@this.remaining) && double.IsNaN(obj.remaining)) {
+          if (@this.total == obj.total || double.IsNaN(@this.total) && double.IsNaN(obj.total)) {
+            if (HashCompare.GenericEqualityERIntrinsic(@this.target, obj.target)) {
+              return @this.swing == obj.swing || double.IsNaN(@this.swing) && double.IsNaN(obj.swing);
+            }
+          }
+        }
+      }
+
+      return false;
+    }
+
     [CompilationMapping(SourceConstructFlags.RecordType)]
     [Serializable]
     public sealed class Core
@@ -124,6 +147,12 @@ namespace Telnobex.Unit {
 
       public Core @this;
 
+      [DebuggerNonUserCode]
+      internal ProjectileAdvance(double dt, Core @this) {
+        this.dt = dt;
+        this.@this = @this;
+      }
+
       public override FSharpOption<Core> Invoke(Vec velocity) {
         if (@this.remaining > dt) {
           Vec pos = @this.position;
@@ -176,6 +205,10 @@ namespace Adapters {
 
       [DebuggerNonUserCode]
       internal TimeoutProjectile(double dt) { this.dt = dt; }
+
+      public override FSharpOption<Telnobex.Unit.BoundProjectileModule.Core> Invoke(Telnobex.Unit.BoundProjectileModule.Core core) {
+        return Telnobex.Unit.BoundProjectileModule.update(dt, core);
+      }
     }
 
     [Serializable]
@@ -184,6 +217,13 @@ namespace Adapters {
       public Telnobex.DomainTypes.IContext ctx;
 
       public double rnd;
+
+      [DebuggerNonUserCode]
+      internal SpawnTrail(global::Telnobex.Unit.BoundProjectile @this, Telnobex.DomainTypes.IContext ctx, double rnd) {
+        this.@this = @this;
+        this.ctx = ctx;
+        this.rnd = rnd;
+      }
 
       public override Unit Invoke(Telnobex.Unit.BoundProjectileModule.Core core) {
         var angle = OptionModule.GetValue(@this.rotation());
@@ -214,6 +254,12 @@ namespace Adapters {
       public global::Telnobex.Unit.BoundProjectile @this;
 
       public FSharpOption<Telnobex.Unit.BoundProjectileModule.Core> newCore;
+
+      [DebuggerNonUserCode]
+      internal AssignCore(global::Telnobex.Unit.BoundProjectile @this, FSharpOption<Telnobex.Unit.BoundProjectileModule.Core> newCore) {
+        this.@this = @this;
+        this.newCore = newCore;
+      }
 
       public override Unit Invoke(Unit unitVar0) {
         @this.core = newCore;

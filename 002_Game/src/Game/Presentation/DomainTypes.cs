@@ -1603,6 +1603,52 @@ namespace Telnobex.Presentation
             }
         }
 
+        internal static int CompareDoubles(System.Collections.IComparer comp, double num, double num2) => num < num2 ? -1 : (num > num2 ? 1 : (num == num2 ? 0 : Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<double>(comp, num, num2)));
+
+        internal static bool DoublesEqual(double num, double num2) => num == num2 || (num != num && num2 != num2);
+
+        internal static int CompareCameraScales(Camera @this, Camera obj, Microsoft.FSharp.Core.Unit unitVar) => DomainTypes.CompareCameraScalesWithComparer(Microsoft.FSharp.Core.LanguagePrimitives.GenericComparer, @this, obj, null);
+
+        internal static int CompareCameraScalesWithComparer(System.Collections.IComparer comp, Camera @this, Camera obj, Microsoft.FSharp.Core.Unit unitVar)
+        {
+            int num = DomainTypes.CompareDoubles(comp, @this.scale, obj.scale);
+            if (num != 0) return num;
+            num = DomainTypes.CompareDoubles(comp, @this.targetScale, obj.targetScale);
+            if (num != 0) return num;
+            return DomainTypes.CompareDoubles(comp, @this.oldScale, obj.oldScale);
+        }
+
+        internal static bool CameraFieldsEqual(Camera @this, Camera obj, Microsoft.FSharp.Core.Unit unitVar) => obj != null && Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.offset, obj.offset) && DomainTypes.DoublesEqual(@this.scale, obj.scale) && DomainTypes.DoublesEqual(@this.targetScale, obj.targetScale) && DomainTypes.DoublesEqual(@this.oldScale, obj.oldScale);
+
+        internal static int CompareDiscreteBars(DiscreteBar @this, DiscreteBar obj, Microsoft.FSharp.Core.Unit unitVar) => DomainTypes.CompareDiscreteBarsWithComparer(Microsoft.FSharp.Core.LanguagePrimitives.GenericComparer, @this, obj, null);
+
+        internal static int CompareDiscreteBarsWithComparer(System.Collections.IComparer comp, DiscreteBar @this, DiscreteBar obj, Microsoft.FSharp.Core.Unit unitVar)
+        {
+            int num = @this.count < obj.count ? -1 : (@this.count > obj.count ? 1 : 0);
+            if (num != 0) return num;
+            num = @this.max < obj.max ? -1 : (@this.max > obj.max ? 1 : 0);
+            if (num != 0) return num;
+            num = Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic(comp, @this.pos, obj.pos);
+            if (num != 0) return num;
+            return DomainTypes.CompareDoubles(comp, @this.width, obj.width);
+        }
+
+        internal static int CompareSolidBars(SolidBar @this, SolidBar obj, Microsoft.FSharp.Core.Unit unitVar) => DomainTypes.CompareSolidBarsWithComparer(Microsoft.FSharp.Core.LanguagePrimitives.GenericComparer, @this, obj, null);
+
+        internal static int CompareSolidBarsWithComparer(System.Collections.IComparer comp, SolidBar @this, SolidBar obj, Microsoft.FSharp.Core.Unit unitVar)
+        {
+            int num = DomainTypes.CompareDoubles(comp, @this.ratio, obj.ratio);
+            if (num != 0) return num;
+            num = Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic(comp, @this.pos, obj.pos);
+            if (num != 0) return num;
+            return DomainTypes.CompareDoubles(comp, @this.width, obj.width);
+        }
+
+        public static partial class Particle
+        {
+            internal static bool SimpleTailEquals(Simple @this, Simple obj, Microsoft.FSharp.Core.Unit unitVar) => DomainTypes.DoublesEqual(@this.lifespan, obj.lifespan) && DomainTypes.DoublesEqual(@this.remaining, obj.remaining) && DomainTypes.DoublesEqual(@this.rotation, obj.rotation) && DomainTypes.DoublesEqual(@this.angularVelocity, obj.angularVelocity);
+        }
+
         [Microsoft.FSharp.Core.CompilationMappingAttribute(Microsoft.FSharp.Core.SourceConstructFlags.ObjectType)]
         public interface IResourceManager
         {

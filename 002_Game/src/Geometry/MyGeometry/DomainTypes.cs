@@ -10,6 +10,8 @@ using static Microsoft.FSharp.Core.ExtraTopLevelOperators;
 using Unit = Microsoft.FSharp.Core.Unit;
 using TupleIV = System.Tuple<string, string>;
 namespace Telnobex.Geometry;
+using Unit = Microsoft.FSharp.Core.Unit;
+using QTreeRect = QuadTrees.QTreeRect;
 
 [AutoOpen]
 [CompilationMapping(SourceConstructFlags.Module)]
@@ -23,6 +25,8 @@ public static partial class DomainTypes
         double num4 = (double)num2;
         return DomainTypes.vec(num3, num4);
     }
+
+    public static DomainTypes.Vec vec(double x, double y) => new DomainTypes.Vec(x, y);
 
     internal static int CompareLines(DomainTypes.Line @this, DomainTypes.Line obj, Unit unitVar)
     {
@@ -801,5 +805,13 @@ public static partial class DomainTypes
         internal T value;
 
         internal RectangleF bounds;
+
+        public QuadTreeContainer(T value, RectangleF bounds)
+        {
+            this.value = value;
+            this.bounds = bounds;
+        }
+
+        public RectangleF Rect => bounds;
     }
 }

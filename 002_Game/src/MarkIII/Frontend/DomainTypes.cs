@@ -215,6 +215,7 @@ namespace Telnobex.UI
             public bool IsMouse => Tag <= 2;
 
             public int Tag => _tag;
+            public static class Tags { public const int Left = 0; public const int Right = 1; public const int Middle = 2; public const int Scroll = 3; public const int Key = 4; }
 
             public override string ToString()
             {
@@ -377,6 +378,7 @@ namespace Telnobex.UI
             public bool IsSelect => Tag == 3;
 
             public int Tag => _tag;
+            public static class Tags { public const int MouseMove = 0; public const int ButtonUp = 1; public const int ButtonDown = 2; public const int Select = 3; }
 
             public override string ToString()
             {

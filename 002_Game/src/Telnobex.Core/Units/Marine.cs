@@ -4,16 +4,16 @@ using System.Linq;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using Microsoft.Xna.Framework.Graphics;
-using IUnit = Telnobex.Unit.DomainTypes.IUnit;
-using IWorld = Telnobex.Unit.DomainTypes.IWorld;
-using IContext = Telnobex.Unit.DomainTypes.IContext;
-using Team = Telnobex.Unit.DomainTypes.Team;
-using Tag = Telnobex.Unit.DomainTypes.Tag;
-using Command = Telnobex.Unit.DomainTypes.Command;
-using Selection = Telnobex.Unit.DomainTypes.Selection;
-using UnitUIInfo = Telnobex.Unit.DomainTypes.UnitUIInfo;
-using ActionInfo = Telnobex.Unit.DomainTypes.ActionInfo;
-using Action = Telnobex.Unit.DomainTypes.Action;
+using IUnit = Telnobex.DomainTypes.IUnit;
+using IWorld = Telnobex.DomainTypes.IWorld;
+using IContext = Telnobex.DomainTypes.IContext;
+using Team = Telnobex.DomainTypes.Team;
+using Tag = Telnobex.DomainTypes.Tag;
+using Command = Telnobex.DomainTypes.Command;
+using Selection = Telnobex.DomainTypes.Selection;
+using UnitUIInfo = Telnobex.DomainTypes.UnitUIInfo;
+using ActionInfo = Telnobex.DomainTypes.ActionInfo;
+using Action = Telnobex.DomainTypes.Action;
 using Core = Telnobex.Unit.Ranged.Core;
 using CoreModule = Telnobex.Unit.Ranged.CoreModule;
 using Vec = Telnobex.Geometry.DomainTypes.Vec;
@@ -46,6 +46,21 @@ namespace Telnobex.Unit
 
             internal Core core;
 
+            internal List<Ranged.AI.Action> actionLog;
+
+            public Shell(IWorld world, Vec pos, Team team)
+            {
+                this.world = world;
+                this.team = team;
+                texture = world.ResourceManager.Texture("Triangle");
+                attackIcon = world.ResourceManager.Texture("UI/Attack");
+                stopIcon = world.ResourceManager.Texture("UI/Stop");
+                holdIcon = world.ResourceManager.Texture("UI/Hold");
+                buttonBackground = world.ResourceManager.Texture("UI/Border");
+                actionLog = new List<Ranged.AI.Action>();
+                core = CoreModule.create(this, pos, team, world.ResourceManager.Texture("Particle"));
+            }
+
             /// <inheritdoc/>
             public override bool Dead => core.healthPoints <= 0;
 
@@ -60,7 +75,7 @@ namespace Telnobex.Unit
             public override double Radius => core.flightBody.RadiusValue;
 
             /// <inheritdoc/>
-            public override FSharpSet<Tag> Tags => SetModule.OfSeq(new List<Tag>() { Tag.Offensive });
+            public override FSharpSet<Telnobex.DomainTypes.Tag> Tags => SetModule.OfSeq(new List<Telnobex.DomainTypes.Tag>() { Telnobex.DomainTypes.Tag.Offensive });
 
             /// <inheritdoc/>
             public override void Command(IContext _ctx, Command command)
@@ -87,7 +102,7 @@ namespace Telnobex.Unit
             }
 
             /// <inheritdoc/>
-            public override void Render(Renderer renderer, Settings settings, Selection selection)
+            public override void Render(Renderer renderer, Settings settings, Telnobex.DomainTypes.Selection selection)
             {
                 renderer.sprites.Add(
                     new Telnobex.Presentation.DomainTypes.Sprite(
@@ -149,6 +164,9 @@ namespace Telnobex.Unit
             {
                 this.value = value;
             }
+
+            public override FlyingBody Invoke(FlyingBody body) =>
+                new FlyingBody(body.UnitRef, value, body.DestState, body.RotationAngle, body.PathPoints, body.MaxSpeedValue, body.SpeedValue, body.AccelerationValue, body.AngularSpeedValue, body.AngularAccelerationValue, body.RadiusValue, body.DesinkVelocityValue, body.FlyingState);
         }
     }
 }

@@ -58,6 +58,14 @@ namespace Telnobex.Unit
                         }), 0.5f));
         }
 
+        public static void renderBuildIndicator(Renderer renderer, Behavior.DomainTypes.BuildQueue queue, Vec pos)
+        {
+            if (!queue.Tasks.IsEmpty)
+            {
+                Telnobex.Presentation.SolidBar.render(renderer, new Presentation.DomainTypes.SolidBar(queue.Progress / Behavior.BuildQueueTask.time(queue.Tasks.Head), pos - vec(0, 75), 100));
+            }
+        }
+
         [Serializable]
         internal sealed class RallyMoveHandler : FSharpFunc<Vec, Microsoft.FSharp.Core.Unit>
         {

@@ -204,6 +204,38 @@ namespace Telnobex.Unit
                 return new Tuple<Core, FSharpList<AI.Action>>(core_3, aiActions);
             }
 
+            /// <summary>
+            /// Create the core of a ranged unit standing at a position.
+            /// </summary>
+            public static Core create(DomainTypes.IUnit @this, Telnobex.Geometry.DomainTypes.Vec pos, DomainTypes.Team team, Microsoft.Xna.Framework.Graphics.Texture2D particleTexture) =>
+                new Core(
+                    @this,
+                    100,
+                    new Behavior.DomainTypes.FlyingBody(@this, pos, Behavior.DomainTypes.Detail.Dest.Stop, 0.0, null, 100.0, 0.0, 400.0, 0.0, 8.0 * Math.PI, 10.0, Telnobex.Geometry.DomainTypes.Vec.Zero, false),
+                    Behavior.CooldownCoreModule.create(0.5),
+                    Behavior.CooldownCoreModule.create(0.1),
+                    particleTexture,
+                    AI.seekPassively,
+                    team,
+                    FSharpList<DomainTypes.Action>.Empty);
+
+            /// <summary>
+            /// Apply a function to the body of the core.
+            /// </summary>
+            public static Core mapBody(FSharpFunc<Behavior.DomainTypes.FlyingBody, Behavior.DomainTypes.FlyingBody> f, Core core) =>
+                new Core(core.This, core.Health, f.Invoke(core.Body), core.Cooldown, core.ParticleCooldown, core.ParticleTexture, core.Ai, core.Team, core.Queue);
+
+            /// <summary>
+            /// Leave a tail particle behind whenever the particle cooldown allows.
+            /// </summary>
+            public static Core spawnParticles(DomainTypes.IContext ctx, Microsoft.Xna.Framework.Graphics.Texture2D texture, DomainTypes.IWorld world, Core core)
+            {
+                var triggered = Behavior.CooldownCoreModule.trigger<Presentation.DomainTypes.Particle.Any>(new SpawnParticleFunc(ctx, texture, core), Behavior.CooldownCoreModule.update(ctx.Dt, core.ParticleCooldown));
+                if (triggered.Item2 != null)
+                    ctx.Yield(triggered.Item2.Value);
+                return new Core(core.This, core.Health, core.Body, core.Cooldown, triggered.Item1, core.ParticleTexture, core.Ai, core.Team, core.Queue);
+            }
+
             [Serializable]
             internal sealed class GoToBodyFunc : FSharpFunc<Behavior.DomainTypes.FlyingBody, Behavior.DomainTypes.FlyingBody>
             {
@@ -267,6 +299,9 @@ namespace Telnobex.Unit
                     this.texture = texture;
                     this.core = core;
                 }
+
+                public override Presentation.DomainTypes.Particle.Any Invoke(Microsoft.FSharp.Core.Unit unitVar0) =>
+                    Detail.tail(ctx.Random, texture, core.Team, core.Body);
             }
 
             [Serializable]
@@ -281,6 +316,9 @@ namespace Telnobex.Unit
                     this.world = world;
                     this.info = info;
                 }
+
+                public override Behavior.DomainTypes.FlyingBody Invoke(Behavior.DomainTypes.FlyingBody body) =>
+                    Behavior.FlyingBody.update(info, world, body);
             }
         }
     }
@@ -598,6 +636,12 @@ namespace Telnobex.Unit
             /// <value>Config</value>
             [Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.Value)]
             internal static Ranged.AI.Config DefaultConfig => global::h.ac.Unit.Ranged.ActiveConfig;
+
+            /// <summary>
+            /// Attack range.
+            /// </summary>
+            [Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.Value)]
+            public static double range => 150.0;
 
             /// <summary>
             /// Configuration for movement AI.

@@ -54,5 +54,37 @@ namespace Telnobex.Geometry
             }
             yield return cur;
         }
+
+        public static DomainTypes.Line toLine(DomainTypes.Vec a, DomainTypes.Vec b)
+        {
+            if (Operators.op_EqualsTwiddle(a.xComponent, b.xComponent))
+            {
+                return DomainTypes.Line.NewVertical(a.xComponent);
+            }
+            double slope = (b.yComponent - a.yComponent) / (b.xComponent - a.xComponent);
+            return DomainTypes.Line.NewNonVertical(slope, a.yComponent - slope * a.xComponent);
+        }
+
+        public static Tuple<DomainTypes.Vec, DomainTypes.Vec> orient(DomainTypes.Vec a, DomainTypes.Vec b)
+        {
+            return ((IComparable<DomainTypes.Vec>)a).CompareTo(b) <= 0
+                ? new Tuple<DomainTypes.Vec, DomainTypes.Vec>(a, b)
+                : new Tuple<DomainTypes.Vec, DomainTypes.Vec>(b, a);
+        }
+
+        public static double length(DomainTypes.Vec a, DomainTypes.Vec b)
+        {
+            return Vec.length(b - a);
+        }
+
+        public static DomainTypes.Vec dir(DomainTypes.Vec a, DomainTypes.Vec b)
+        {
+            return Vec.normalize(b - a);
+        }
+
+        private static DomainTypes.Vec fragmentVec(DomainTypes.Vec origin, DomainTypes.Vec direction, int step)
+        {
+            return origin + direction * (double)step;
+        }
     }
 }

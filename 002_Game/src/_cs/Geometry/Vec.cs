@@ -79,5 +79,41 @@ namespace Telnobex.Geometry
         {
             return DomainTypes.vec(@this.X, @this.Y);
         }
+
+        public static double distance(DomainTypes.Vec a, DomainTypes.Vec b)
+        {
+            return length(a - b);
+        }
+
+        public static DomainTypes.Vec normalize(DomainTypes.Vec v)
+        {
+            double len = length(v);
+            return len == 0d ? DomainTypes.Vec.Zero : v * (1d / len);
+        }
+
+        public static Telnobex.Common.DomainTypes.VecI discrete(DomainTypes.Vec v)
+        {
+            return new Telnobex.Common.DomainTypes.VecI((int)v.xComponent, (int)v.yComponent);
+        }
+
+        public static bool inProximity(DomainTypes.Vec center, double radius, DomainTypes.Vec pos)
+        {
+            return distance(center, pos) <= radius;
+        }
+
+        public static DomainTypes.Vec xy(double value)
+        {
+            return DomainTypes.vec(value, value);
+        }
+
+        public static DomainTypes.Vec truncate(double max, DomainTypes.Vec v)
+        {
+            return length(v) > max ? normalize(v) * max : v;
+        }
+
+        public static Microsoft.FSharp.Core.FSharpFunc<DomainTypes.Vec, DomainTypes.Vec> clampToSize(DomainTypes.Vec size)
+        {
+            return Microsoft.FSharp.Core.FuncConvert.FromFunc<DomainTypes.Vec, DomainTypes.Vec>(pos => clamp(DomainTypes.Vec.Zero, size, pos));
+        }
     }
 }

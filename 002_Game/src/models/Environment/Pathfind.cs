@@ -50,7 +50,7 @@ namespace Telnobex.Environment
 
             public override FSharpOption<FSharpList<Tuple<int, int>>> Invoke(Tuple<int, int> goal)
             {
-                return Detail.aStar(traversable, OriginX, OriginY, goal.Item1, goal.Item2);
+                return Detail.aStarImperative(traversable, OriginX, OriginY, goal.Item1, goal.Item2);
             }
         }
 

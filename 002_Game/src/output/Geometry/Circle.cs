@@ -35,7 +35,23 @@ namespace Telnobex.Geometry
       int b = (int)Math.Ceiling(circle_1);
       int a_0 = a.x;
       int a_1 = a.y;
-      return new Tuple<VecI, VecI>(new VecI(a_0 - b, a_1 - b), new VecI(a_0 + b, a_1 + b));
+      return new Tuple<VecI, VecI>(new VecI(a_0 - b, a_1 - b), new VecI(2 * b, 2 * b));
+    }
+    [CompilationArgumentCounts(new int[] { 2, 2 })]
+    public static bool collidesWithMiddleOfSegment(DomainTypes.Vec segment_0, DomainTypes.Vec segment_1, DomainTypes.Vec circle_0, double circle_1)
+    {
+      DomainTypes.Vec along = segment_1 - segment_0;
+      double lengthSquared = along * along;
+      if (lengthSquared == 0.0)
+      {
+        return false;
+      }
+      double t = ((circle_0 - segment_0) * along) / lengthSquared;
+      return t >= 0.0 && t <= 1.0 && Vec.distance(circle_0, segment_0 + along * t) <= circle_1;
+    }
+    public static double circumference(DomainTypes.Vec circle_0, double circle_1)
+    {
+      return 2.0 * global::Common.Pi * circle_1;
     }
     [CompilationArgumentCounts(new int[] { 1, 2 })]
     public static IEnumerable<VecI> discreteSteps(double gridTileSize, DomainTypes.Vec this_0, double this_1)

@@ -9,7 +9,7 @@ namespace h.ac.Geometry
 {
   static class Model3D
   {
-    internal static readonly FSharpFunc<Model, FSharpOption<IEnumerable<Tuple<double, FSharpList<Tuple<Telnobex.Geometry.DomainTypes.Vec, Telnobex.Geometry.DomainTypes.Vec, Telnobex.Geometry.DomainTypes.Vec>>>>>> TriangleExtractor = new Telnobex.Geometry.Model3D.ModelTriangleParser();
+    internal static readonly FSharpFunc<Model, FSharpOption<IEnumerable<Tuple<double, FSharpList<Tuple<Telnobex.Geometry.DomainTypes.Vec, Telnobex.Geometry.DomainTypes.Vec, Telnobex.Geometry.DomainTypes.Vec>>>>>> TriangleExtractor = Telnobex.Geometry.Model3D.parse;
     internal static int ExtractorGeneration;
   }
 }

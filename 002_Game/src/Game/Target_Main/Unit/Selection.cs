@@ -11,85 +11,92 @@ namespace Telnobex.Unit
     public static class Selection
     {
         [CompilationMapping(SourceConstructFlags.Value)]
-        public static FSharpFunc<FSharpList<IUnit>, FSharpSet<Tag>> tags => h.ac.Unit.Selection.TagsOfUnitsToSet;
+        public static FSharpFunc<FSharpList<IUnit>, FSharpSet<DomainTypes.Tag>> tags => h.ac.Unit.Selection.TagsOfUnitsToSet;
         [CompilationMapping(SourceConstructFlags.Value)]
-        internal static FSharpFunc<FSharpList<IUnit>, IEnumerable<Tag>> TagsOfUnits => h.ac.Unit.Selection.CollectTagsFn;
+        internal static FSharpFunc<FSharpList<IUnit>, IEnumerable<DomainTypes.Tag>> TagsOfUnits => h.ac.Unit.Selection.CollectTagsFn;
         [CompilationMapping(SourceConstructFlags.Value)]
-        internal static FSharpFunc<IUnit, FSharpSet<Tag>> TagsOfUnit => h.ac.Unit.Selection.TagsOfUnitFn;
+        internal static FSharpFunc<IUnit, FSharpSet<DomainTypes.Tag>> TagsOfUnit => h.ac.Unit.Selection.TagsOfUnitFn;
         [CompilationMapping(SourceConstructFlags.Value)]
-        internal static FSharpFunc<FSharpSet<Tag>, FSharpSet<Tag>> IntersectSelectable => h.ac.Unit.Selection.IntersectFn;
+        internal static FSharpFunc<FSharpSet<DomainTypes.Tag>, FSharpSet<DomainTypes.Tag>> IntersectSelectable => h.ac.Unit.Selection.IntersectFn;
         public static DomainTypes.Selection alternate(DomainTypes.Selection @this)
         {
-            FSharpOption<Tag> tag;
-            FSharpSet<Tag> tags = Selection.tags.Invoke(@this.units);
-            Tag y = @this.selectionTag;
-            tag = Seq.tryFindNextOrHead<Tag>(new EqualsTag(y), tags);
-            return new DomainTypes.Selection(@this.units, OptionModule.DefaultValue<Tag>(@this.selectionTag, tag));
+            FSharpOption<DomainTypes.Tag> tag;
+            FSharpSet<DomainTypes.Tag> tags = Selection.tags.Invoke(@this.units);
+            DomainTypes.Tag y = @this.selectionTag;
+            tag = Seq.tryFindNextOrHead<DomainTypes.Tag>(new EqualsTag(y), tags);
+            return new DomainTypes.Selection(@this.units, OptionModule.DefaultValue<DomainTypes.Tag>(@this.selectionTag, tag));
+        }
+        // The units, keeping the active tag while one of them has it, else the first selectable tag they have.
+        public static DomainTypes.Selection set(FSharpList<IUnit> units, DomainTypes.Selection @this)
+        {
+            FSharpSet<DomainTypes.Tag> tags = Selection.tags.Invoke(units);
+            DomainTypes.Tag tag = tags.Contains(@this.selectionTag) ? @this.selectionTag : OptionModule.DefaultValue<DomainTypes.Tag>(@this.selectionTag, SeqModule.TryHead<DomainTypes.Tag>(tags));
+            return new DomainTypes.Selection(units, tag);
         }
         [Serializable]
-        internal sealed class IntersectWithSelectable : FSharpFunc<FSharpSet<Tag>, FSharpSet<Tag>>
+        internal sealed class IntersectWithSelectable : FSharpFunc<FSharpSet<DomainTypes.Tag>, FSharpSet<DomainTypes.Tag>>
         {
             [DebuggerNonUserCode]
             internal IntersectWithSelectable()
             {
             }
             [DebuggerNonUserCode]
-            public override FSharpSet<Tag> Invoke(FSharpSet<Tag> set2)
+            public override FSharpSet<DomainTypes.Tag> Invoke(FSharpSet<DomainTypes.Tag> set2)
             {
-                return SetModule.Intersect<Tag>(Tag.selectable, set2);
+                return SetModule.Intersect<DomainTypes.Tag>(Tag.selectable, set2);
             }
         }
         [Serializable]
-        internal sealed class TagsOfUnitFn : FSharpFunc<IUnit, FSharpSet<Tag>>
+        internal sealed class TagsOfUnitFn : FSharpFunc<IUnit, FSharpSet<DomainTypes.Tag>>
         {
             [DebuggerNonUserCode]
             internal TagsOfUnitFn()
             {
             }
             [DebuggerNonUserCode]
-            public override FSharpSet<Tag> Invoke(IUnit x)
+            public override FSharpSet<DomainTypes.Tag> Invoke(IUnit x)
             {
                 return Selection.IntersectSelectable.Invoke(x.Tags);
             }
         }
         [Serializable]
-        internal sealed class CollectTags : FSharpFunc<FSharpList<IUnit>, IEnumerable<Tag>>
+        internal sealed class CollectTags : FSharpFunc<FSharpList<IUnit>, IEnumerable<DomainTypes.Tag>>
         {
             [DebuggerNonUserCode]
             internal CollectTags()
             {
             }
             [DebuggerNonUserCode]
-            public override IEnumerable<Tag> Invoke(FSharpList<IUnit> source)
+            public override IEnumerable<DomainTypes.Tag> Invoke(FSharpList<IUnit> source)
             {
-                return SeqModule.Collect<IUnit, FSharpSet<Tag>, Tag>(Selection.TagsOfUnit, source);
+                return SeqModule.Collect<IUnit, FSharpSet<DomainTypes.Tag>, DomainTypes.Tag>(Selection.TagsOfUnit, source);
             }
         }
         [Serializable]
-        internal sealed class ToTagSet : FSharpFunc<FSharpList<IUnit>, FSharpSet<Tag>>
+        internal sealed class ToTagSet : FSharpFunc<FSharpList<IUnit>, FSharpSet<DomainTypes.Tag>>
         {
             [DebuggerNonUserCode]
             internal ToTagSet()
             {
             }
             [DebuggerNonUserCode]
-            public override FSharpSet<Tag> Invoke(FSharpList<IUnit> x)
+            public override FSharpSet<DomainTypes.Tag> Invoke(FSharpList<IUnit> x)
             {
-                return new FSharpSet<Tag>(Selection.TagsOfUnits.Invoke(x));
+                return new FSharpSet<DomainTypes.Tag>(Selection.TagsOfUnits.Invoke(x));
             }
         }
         [Serializable]
-        internal sealed class EqualsTag : FSharpFunc<Tag, bool>
+        internal sealed class EqualsTag : FSharpFunc<DomainTypes.Tag, bool>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public Tag x;
+            public DomainTypes.Tag x;
             [DebuggerNonUserCode]
-            internal EqualsTag(Tag x)
+            internal EqualsTag(DomainTypes.Tag x)
             {
                 this.x = x;
             }
             [DebuggerNonUserCode]
-            public override bool Invoke(Tag y)
+            public override bool Invoke(DomainTypes.Tag y)
             {
                 return this.x.Equals(y, LanguagePrimitives.GenericEqualityComparer);
             }

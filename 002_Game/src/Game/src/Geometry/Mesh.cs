@@ -218,4 +218,8 @@ public static partial class Mesh {
                                                       p3);
                          }),
                          @this);
+
+    public static FSharpFunc<FSharpList<DomainTypes.Vec>, FSharpList<DomainTypes.Vec>> verticesBetween(DomainTypes.Vec p1, DomainTypes.Vec p2) =>
+        FSharpFunc<FSharpList<DomainTypes.Vec>, FSharpList<DomainTypes.Vec>>.FromConverter(
+            vertices => ListModule.Filter(FSharpFunc<DomainTypes.Vec, bool>.FromConverter(v => Vec.inRect(p1, p2, v)), vertices));
 }}

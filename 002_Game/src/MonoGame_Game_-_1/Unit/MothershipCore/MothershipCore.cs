@@ -9,14 +9,14 @@ namespace Telnobex.Unit
     using FlyingBody = Telnobex.Behavior.DomainTypes.FlyingBody;
     using BuildQueue = Telnobex.Behavior.DomainTypes.BuildQueue;
     using SpinningActor = Telnobex.Presentation.DomainTypes.SpinningActor;
-    using Unit = Microsoft.FSharp.Core.Unit;
+    using FUnit = Microsoft.FSharp.Core.Unit;
 
     [Serializable]
     public sealed class MothershipCore
     {
 
-        public override string ToString() => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<MothershipCore, string>>(new PrintfFormat<FSharpFunc<MothershipCore, string>, Unit, string, string, MothershipCore>("%+A")).Invoke(this);
-        public MothershipCore(StateMachine.Detail.Step<Unit, AI.IContext, MothershipAI.Action> ai, int health, FlyingBody body, BuildQueue buildQueue, FSharpOption<Vec> rallyPoint, FSharpOption<Vec> workerRallyPoint, SpinningActor actor, FSharpList<DomainTypes.Action> queue)
+        public override string ToString() => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<MothershipCore, string>>(new PrintfFormat<FSharpFunc<MothershipCore, string>, FUnit, string, string, MothershipCore>("%+A")).Invoke(this);
+        public MothershipCore(StateMachine.Detail.Step<FUnit, AI.IContext, MothershipAI.Action> ai, int health, FlyingBody body, BuildQueue buildQueue, FSharpOption<Vec> rallyPoint, FSharpOption<Vec> workerRallyPoint, SpinningActor actor, FSharpList<DomainTypes.Action> queue)
         {
             this.stateMachine = ai;
             this.hitPoints = health;
@@ -27,7 +27,7 @@ namespace Telnobex.Unit
             this.spinningActor = actor;
             this.actionQueue = queue;
         }
-        internal StateMachine.Detail.Step<Unit, AI.IContext, MothershipAI.Action> stateMachine;
+        internal StateMachine.Detail.Step<FUnit, AI.IContext, MothershipAI.Action> stateMachine;
         internal int hitPoints;
         internal FlyingBody flyingBody;
         internal BuildQueue buildingQueue;
@@ -39,7 +39,7 @@ namespace Telnobex.Unit
         /// [Read-Only] Property
         /// </summary>
         [CompilationMapping(SourceConstructFlags.Field, 0)]
-        public StateMachine.Detail.Step<Unit, AI.IContext, MothershipAI.Action> Ai
+        public StateMachine.Detail.Step<FUnit, AI.IContext, MothershipAI.Action> Ai
         {
             get
             {

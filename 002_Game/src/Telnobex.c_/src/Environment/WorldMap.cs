@@ -27,7 +27,7 @@ namespace Telnobex.Environment
             bool precomputePathfinding)
         {
             return WorldMap.Detail.create(
-                Telnobex.Extensions.Array2D.initV<bool>(size, new WorldMap.AlwaysFalsePredicate()),
+                Telnobex.Extensions.Array2D.initV<bool>(size, new WorldMap.AlwaysTruePredicate()),
                 Telnobex.Geometry.QuadTree.empty<Tuple<Microsoft.Xna.Framework.Graphics.Model, Vec, double>>(),
                 ListModule.Empty<FSharpList<Vec>>(),
                 Vec.Zero,
@@ -54,7 +54,7 @@ namespace Telnobex.Environment
                     new WorldMap.NonZeroFilter(),
                     Telnobex.Extensions.Array2D.cullByRecti(
                         bounds.Item1,
-                        bounds.Item2,
+                        bounds.Item2 - bounds.Item1,
                         @this.shroud)));
         }
 

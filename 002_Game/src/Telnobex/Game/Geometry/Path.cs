@@ -5,7 +5,7 @@ using Operators = Microsoft.FSharp.Core.Operators;
 using PrintfModule = Microsoft.FSharp.Core.PrintfModule;
 namespace Telnobex.Geometry
 {
-  using DomainTypes;
+  using static DomainTypes;
   using System;
   using System.Diagnostics;
   using Microsoft.FSharp.Core;
@@ -14,56 +14,56 @@ namespace Telnobex.Geometry
   public static class Path
   {
     [Serializable]
-    internal sealed class VecXSelector : FSharpFunc<Vec, double>
+    internal sealed class VecXSelector : FSharpFunc<DomainTypes.Vec, double>
     {
       [DebuggerNonUserCode]
       internal VecXSelector()
       {
       }
 
-      public override double Invoke(Vec @this)
+      public override double Invoke(DomainTypes.Vec @this)
       {
         return @this.xComponent;
       }
     }
 
     [Serializable]
-    internal sealed class VecYSelector : FSharpFunc<Vec, double>
+    internal sealed class VecYSelector : FSharpFunc<DomainTypes.Vec, double>
     {
       [DebuggerNonUserCode]
       internal VecYSelector()
       {
       }
 
-      public override double Invoke(Vec @this)
+      public override double Invoke(DomainTypes.Vec @this)
       {
         return @this.yComponent;
       }
     }
 
     [Serializable]
-    internal sealed class VecXMapper : FSharpFunc<Vec, double>
+    internal sealed class VecXMapper : FSharpFunc<DomainTypes.Vec, double>
     {
       [DebuggerNonUserCode]
       internal VecXMapper()
       {
       }
 
-      public override double Invoke(Vec @this)
+      public override double Invoke(DomainTypes.Vec @this)
       {
         return @this.xComponent;
       }
     }
 
     [Serializable]
-    internal sealed class VecYMapper : FSharpFunc<Vec, double>
+    internal sealed class VecYMapper : FSharpFunc<DomainTypes.Vec, double>
     {
       [DebuggerNonUserCode]
       internal VecYMapper()
       {
       }
 
-      public override double Invoke(Vec @this)
+      public override double Invoke(DomainTypes.Vec @this)
       {
         return @this.yComponent;
       }

@@ -11,7 +11,7 @@ namespace Telnobex.Geometry
   using Microsoft.FSharp.Collections;
   using QuadTrees.Common;
   using QuadTrees.QTreeRect;
-  using DomainTypes;
+  using static DomainTypes;
   using System;
   using System.Diagnostics;
   using System.Drawing;
@@ -23,9 +23,9 @@ namespace Telnobex.Geometry
   public static partial class QuadTree
   {
     [CompilationArgumentCounts(new int[] { 2, 1 })]
-    public static IEnumerable<T> find<T>(Vec bounds_0, Vec bounds_1, QuadTree<T> @this)
+    public static IEnumerable<T> find<T>(DomainTypes.Vec bounds_0, DomainTypes.Vec bounds_1, QuadTree<T> @this)
     {
-      Tuple<Vec, Vec> tuple;
+      Tuple<DomainTypes.Vec, DomainTypes.Vec> tuple;
       tuple = Rectangle.normalize(bounds_0, bounds_1);
       RectangleF toRectangleF;
       toRectangleF = Rectangle.toRectangleF(tuple.Item1, tuple.Item2);
@@ -35,11 +35,19 @@ namespace Telnobex.Geometry
     }
 
     [CompilationArgumentCounts(new int[]{2, 1})]
-    public static IEnumerable<T> findInCircle<T>(Vec circle_0, double circle_1, QuadTree<T> @this)
+    public static IEnumerable<T> findInCircle<T>(DomainTypes.Vec circle_0, double circle_1, QuadTree<T> @this)
     {
       List<QuadTreeContainer<T>> GetObjects;
       GetObjects = ((QuadTreeCommon<QuadTreeContainer<T>, QuadTreeRectNode<QuadTreeContainer<T>, RectangleF>, RectangleF>)@this.storage).GetObjects(Circle.boundingRectangleF(circle_0, circle_1));
       return Microsoft.FSharp.Collections.SeqModule.Map<QuadTreeContainer<T>, T>(new CircleValueSelector<T>(), GetObjects);
+    }
+
+    [CompilationArgumentCounts(new int[] { 1, 1 })]
+    public static QuadTree<T> init<T>(FSharpFunc<T, RectangleF> bounds, IEnumerable<T> items)
+    {
+      QuadTrees.QuadTreeRect<QuadTreeContainer<T>> storage = new QuadTrees.QuadTreeRect<QuadTreeContainer<T>>();
+      storage.AddRange(Microsoft.FSharp.Collections.SeqModule.Map<T, QuadTreeContainer<T>>(new BoundedContainerFactory<T>(bounds), items));
+      return new QuadTree<T>(storage);
     }
 
     public static QuadTree<T> empty<T>()
@@ -56,6 +64,11 @@ namespace Telnobex.Geometry
       internal BoundedContainerFactory(FSharpFunc<T, RectangleF> bounds)
       {
         this.bounds = bounds;
+      }
+
+      public override QuadTreeContainer<T> Invoke(T x)
+      {
+        return new QuadTreeContainer<T>(x, bounds.Invoke(x));
       }
     }
 

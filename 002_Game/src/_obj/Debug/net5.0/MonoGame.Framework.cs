@@ -162,6 +162,15 @@ namespace Telnobex.Common
         {
             return rect_1.x * rect_1.y;
         }
+
+        // Two corners to (position, size), grown by one cell on every side.
+        public static global::System.Tuple<global::Telnobex.Common.DomainTypes.VecI, global::Telnobex.Common.DomainTypes.VecI> enlarge(
+            global::Telnobex.Common.DomainTypes.VecI topLeft, global::Telnobex.Common.DomainTypes.VecI bottomRight)
+        {
+            var one = new global::Telnobex.Common.DomainTypes.VecI(1, 1);
+            return new global::System.Tuple<global::Telnobex.Common.DomainTypes.VecI, global::Telnobex.Common.DomainTypes.VecI>(
+                topLeft - one, bottomRight - topLeft + one + one);
+        }
     }
 }
 namespace Adapters
@@ -206,6 +215,8 @@ namespace Adapters
                         else
                             this.@this.enqueue(result.ResultValue);
                     }
+                    else
+                        return; // stdin closed: stop instead of spinning
                 }
             }
         }
@@ -298,6 +309,17 @@ namespace Telnobex.Common
         {
             return new global::Telnobex.Common.DomainTypes.VecI((global::System.Int32) @this.X,
                 (global::System.Int32) @this.Y);
+        }
+
+        // The four orthogonal neighbours: right, down, left, up.
+        public static global::Microsoft.FSharp.Collections.FSharpList<global::Telnobex.Common.DomainTypes.VecI> neighbors(
+            global::Telnobex.Common.DomainTypes.VecI @this)
+        {
+            return global::Microsoft.FSharp.Collections.ListModule.OfArray(new[] {
+                new global::Telnobex.Common.DomainTypes.VecI(@this.x + 1, @this.y),
+                new global::Telnobex.Common.DomainTypes.VecI(@this.x, @this.y + 1),
+                new global::Telnobex.Common.DomainTypes.VecI(@this.x - 1, @this.y),
+                new global::Telnobex.Common.DomainTypes.VecI(@this.x, @this.y - 1) });
         }
     }
 }

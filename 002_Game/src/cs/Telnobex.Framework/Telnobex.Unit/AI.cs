@@ -19,7 +19,7 @@ namespace Telnobex.Unit
             internal Telnobex.Common.DomainTypes.IRandom random;
             internal double dt;
 
-            public Context(DomainTypes.IWorld world, DomainTypes.IUnit thisUnit, Telnobex.Common.DomainTypes.IRandom random, double dt)
+            public Context(double dt, DomainTypes.IWorld world, Telnobex.Common.DomainTypes.IRandom random, DomainTypes.IUnit thisUnit)
             {
                 this.world = world;
                 this.thisUnit = thisUnit;
@@ -63,61 +63,61 @@ namespace Telnobex.Unit
             return FuncConvert.FromFunc(func);
         }
 
-        private static FSharpFunc<TConfig, Detail.Step<TValue, TContext, TEffect>> FromConfig<TConfig, TValue, TContext, TEffect>(
+        private static FSharpFunc<TConfig, StateMachine.Detail.Step<TValue, TContext, TEffect>> FromConfig<TConfig, TValue, TContext, TEffect>(
             Func<TConfig, TValue> select)
         {
-            return Fn<TConfig, Detail.Step<TValue, TContext, TEffect>>(config =>
-                Detail.Step<TValue, TContext, TEffect>.NewValue(select(config), FSharpList<TEffect>.Empty));
+            return Fn<TConfig, StateMachine.Detail.Step<TValue, TContext, TEffect>>(config =>
+                StateMachine.Detail.Step<TValue, TContext, TEffect>.NewValue(select(config), FSharpList<TEffect>.Empty));
         }
 
-        private static FSharpFunc<TConfig, Detail.Step<FUnit, TContext, TEffect>> Zero<TConfig, TContext, TEffect>()
+        private static FSharpFunc<TConfig, StateMachine.Detail.Step<FUnit, TContext, TEffect>> Zero<TConfig, TContext, TEffect>()
         {
             return FromConfig<TConfig, FUnit, TContext, TEffect>(config => null);
         }
 
-        private static FSharpFunc<TConfig, Detail.Step<FUnit, TContext, TEffect>> Yield<TConfig, TContext, TEffect>(TEffect item)
+        private static FSharpFunc<TConfig, StateMachine.Detail.Step<FUnit, TContext, TEffect>> Yield<TConfig, TContext, TEffect>(TEffect item)
         {
-            return Fn<TConfig, Detail.Step<FUnit, TContext, TEffect>>(config =>
-                Detail.Step<FUnit, TContext, TEffect>.NewValue(null, FSharpList<TEffect>.Cons(item, FSharpList<TEffect>.Empty)));
+            return Fn<TConfig, StateMachine.Detail.Step<FUnit, TContext, TEffect>>(config =>
+                StateMachine.Detail.Step<FUnit, TContext, TEffect>.NewValue(null, FSharpList<TEffect>.Cons(item, FSharpList<TEffect>.Empty)));
         }
 
-        private static FSharpFunc<TConfig, Detail.Step<TValue, TContext, TEffect>> FromContext<TConfig, TValue, TContext, TEffect>(
+        private static FSharpFunc<TConfig, StateMachine.Detail.Step<TValue, TContext, TEffect>> FromContext<TConfig, TValue, TContext, TEffect>(
             Func<TContext, TValue> read)
             where TContext : IContext
         {
             var func = Fn(read);
-            return Fn<TConfig, Detail.Step<TValue, TContext, TEffect>>(config =>
+            return Fn<TConfig, StateMachine.Detail.Step<TValue, TContext, TEffect>>(config =>
                 StateMachine.state<TContext, TValue, TConfig, TEffect>(func, config));
         }
 
-        private static FSharpFunc<TConfig, Detail.Step<TValue, TContext, TEffect>> Delay<TConfig, TValue, TContext, TEffect>(
-            Func<FSharpFunc<TConfig, Detail.Step<TValue, TContext, TEffect>>> body)
+        private static FSharpFunc<TConfig, StateMachine.Detail.Step<TValue, TContext, TEffect>> Delay<TConfig, TValue, TContext, TEffect>(
+            Func<FSharpFunc<TConfig, StateMachine.Detail.Step<TValue, TContext, TEffect>>> body)
             where TContext : IContext
         {
-            var func = Fn<FUnit, FSharpFunc<TConfig, Detail.Step<TValue, TContext, TEffect>>>(unused => body());
-            return Fn<TConfig, Detail.Step<TValue, TContext, TEffect>>(config =>
-                Detail.delay<TConfig, TValue, TContext, TEffect>(func, config));
+            var func = Fn<FUnit, FSharpFunc<TConfig, StateMachine.Detail.Step<TValue, TContext, TEffect>>>(unused => body());
+            return Fn<TConfig, StateMachine.Detail.Step<TValue, TContext, TEffect>>(config =>
+                StateMachine.Detail.delay<TConfig, TValue, TContext, TEffect>(func, config));
         }
 
-        private static FSharpFunc<TConfig, Detail.Step<TResult, TContext, TEffect>> Bind<TConfig, TValue, TResult, TContext, TEffect>(
-            FSharpFunc<TConfig, Detail.Step<TValue, TContext, TEffect>> source,
-            Func<TValue, FSharpFunc<TConfig, Detail.Step<TResult, TContext, TEffect>>> binder)
+        private static FSharpFunc<TConfig, StateMachine.Detail.Step<TResult, TContext, TEffect>> Bind<TConfig, TValue, TResult, TContext, TEffect>(
+            FSharpFunc<TConfig, StateMachine.Detail.Step<TValue, TContext, TEffect>> source,
+            Func<TValue, FSharpFunc<TConfig, StateMachine.Detail.Step<TResult, TContext, TEffect>>> binder)
             where TContext : IContext
         {
             var func = Fn(binder);
-            return Fn<TConfig, Detail.Step<TResult, TContext, TEffect>>(config =>
-                Detail.bind<TValue, TConfig, TResult, TContext, TEffect>(func, source, config));
+            return Fn<TConfig, StateMachine.Detail.Step<TResult, TContext, TEffect>>(config =>
+                StateMachine.Detail.bind<TValue, TConfig, TResult, TContext, TEffect>(func, source, config));
         }
 
-        private static FSharpFunc<TConfig, Detail.Step<FUnit, TContext, TEffect>> YieldFrom<TConfig, TContext, TEffect>(
-            FSharpFunc<TConfig, Detail.Step<TEffect, TContext, TEffect>> source)
+        private static FSharpFunc<TConfig, StateMachine.Detail.Step<FUnit, TContext, TEffect>> YieldFrom<TConfig, TContext, TEffect>(
+            FSharpFunc<TConfig, StateMachine.Detail.Step<TEffect, TContext, TEffect>> source)
             where TContext : IContext
         {
             return Bind<TConfig, TEffect, FUnit, TContext, TEffect>(source, item => Yield<TConfig, TContext, TEffect>(item));
         }
 
-        private static FSharpFunc<TConfig, Detail.Step<FUnit, TContext, TEffect>> Do<TConfig, TValue, TContext, TEffect>(
-            FSharpFunc<TConfig, Detail.Step<TValue, TContext, TEffect>> source)
+        private static FSharpFunc<TConfig, StateMachine.Detail.Step<FUnit, TContext, TEffect>> Do<TConfig, TValue, TContext, TEffect>(
+            FSharpFunc<TConfig, StateMachine.Detail.Step<TValue, TContext, TEffect>> source)
             where TContext : IContext
         {
             return Bind<TConfig, TValue, FUnit, TContext, TEffect>(source, value => Zero<TConfig, TContext, TEffect>());
@@ -132,13 +132,13 @@ namespace Telnobex.Unit
             double TargetDelta { get; }
         }
 
-        public static FSharpFunc<TConfig, Detail.Step<TEffect, TContext, TItem>> GoTo<TConfig, TEffect, TContext, TItem>(Geometry.DomainTypes.Vec pos)
+        public static FSharpFunc<TConfig, StateMachine.Detail.Step<TEffect, TContext, TItem>> GoTo<TConfig, TEffect, TContext, TItem>(Geometry.DomainTypes.Vec pos)
             where TConfig : IMobile<TEffect>
         {
             return FromConfig<TConfig, TEffect, TContext, TItem>(config => config.GoTo.Invoke(pos));
         }
 
-        public static FSharpFunc<TConfig, Detail.Step<TEffect, TContext, TItem>> Consume<TConfig, TEffect, TContext, TItem>()
+        public static FSharpFunc<TConfig, StateMachine.Detail.Step<TEffect, TContext, TItem>> Consume<TConfig, TEffect, TContext, TItem>()
             where TConfig : IMobile<TEffect>
         {
             return FromConfig<TConfig, TEffect, TContext, TItem>(config => config.Consume);
@@ -159,7 +159,7 @@ namespace Telnobex.Unit
             return config.TargetDelta;
         }
 
-        public static FSharpFunc<TConfig, Detail.Step<FUnit, TContext, TEffect>> goToUnit<TConfig, TEffect, TContext>(DomainTypes.IUnit target)
+        public static FSharpFunc<TConfig, StateMachine.Detail.Step<FUnit, TContext, TEffect>> goToUnit<TConfig, TEffect, TContext>(DomainTypes.IUnit target)
             where TConfig : IMobile<TEffect>
             where TContext : IContext
         {
@@ -178,7 +178,7 @@ namespace Telnobex.Unit
                                     target, thisAndWorld.Item1, thisAndWorld.Item2, range, targetDelta, filter))))));
         }
 
-        private static FSharpFunc<TConfig, Detail.Step<FUnit, TContext, TEffect>> approach<TConfig, TEffect, TContext>(
+        private static FSharpFunc<TConfig, StateMachine.Detail.Step<FUnit, TContext, TEffect>> approach<TConfig, TEffect, TContext>(
             DomainTypes.IUnit target,
             DomainTypes.IUnit thisUnit,
             DomainTypes.IWorld world,
@@ -198,12 +198,12 @@ namespace Telnobex.Unit
             var step = Telnobex.Environment.WorldMap.traversable.Invoke(locus).Invoke(world.Map) && filter.Invoke(target)
                 ? YieldFrom<TConfig, TContext, TEffect>(GoTo<TConfig, TEffect, TContext, TEffect>(locus))
                 : YieldFrom<TConfig, TContext, TEffect>(GoTo<TConfig, TEffect, TContext, TEffect>(target.Pos));
-            return Detail.combine<TConfig, TContext, TEffect, FUnit>(
+            return StateMachine.Detail.combine<TConfig, TContext, TEffect, FUnit>(
                 step,
                 Delay<TConfig, FUnit, TContext, TEffect>(() => goToUnit<TConfig, TEffect, TContext>(target)));
         }
 
-        public static FSharpFunc<TConfig, Detail.Step<DomainTypes.IUnit, TContext, TEffect>> keepSearching<TConfig, TContext, TEffect>(
+        public static FSharpFunc<TConfig, StateMachine.Detail.Step<DomainTypes.IUnit, TContext, TEffect>> keepSearching<TConfig, TContext, TEffect>(
             FSharpFunc<DomainTypes.IUnit, bool> unitFilter)
             where TContext : IContext
         {
@@ -352,14 +352,14 @@ namespace Telnobex.Unit
             }
         }
 
-        public static FSharpFunc<TConfig, Detail.Step<TEffect, TContext, TItem>> Attack<TConfig, TEffect, TContext, TItem>(DomainTypes.IUnit target)
+        public static FSharpFunc<TConfig, StateMachine.Detail.Step<TEffect, TContext, TItem>> Attack<TConfig, TEffect, TContext, TItem>(DomainTypes.IUnit target)
             where TConfig : IAttackMoveConfig<TEffect>
         {
             return FromConfig<TConfig, TEffect, TContext, TItem>(config => config.Attack.Invoke(target));
         }
 
         /// Chase a unit until it dies.
-        public static FSharpFunc<IAttackMoveConfig<TEffect>, Detail.Step<FUnit, TContext, TEffect>> attack<TEffect, TContext>(DomainTypes.IUnit target)
+        public static FSharpFunc<IAttackMoveConfig<TEffect>, StateMachine.Detail.Step<FUnit, TContext, TEffect>> attack<TEffect, TContext>(DomainTypes.IUnit target)
             where TContext : IContext
         {
             return Delay<IAttackMoveConfig<TEffect>, FUnit, TContext, TEffect>(() =>
@@ -372,20 +372,20 @@ namespace Telnobex.Unit
                             ? Zero<IAttackMoveConfig<TEffect>, TContext, TEffect>()
                             : YieldFrom<IAttackMoveConfig<TEffect>, TContext, TEffect>(
                                 Attack<IAttackMoveConfig<TEffect>, TEffect, TContext, TEffect>(target))));
-                return Fn<IAttackMoveConfig<TEffect>, Detail.Step<FUnit, TContext, TEffect>>(config =>
-                    Detail.whileLoop<IAttackMoveConfig<TEffect>, FUnit, TContext, TEffect>(alive, body, config));
+                return Fn<IAttackMoveConfig<TEffect>, StateMachine.Detail.Step<FUnit, TContext, TEffect>>(config =>
+                    StateMachine.Detail.whileLoop<IAttackMoveConfig<TEffect>, FUnit, TContext, TEffect>(alive, body, config));
             });
         }
 
         /// Passively keep scanning for enemies to attack.
-        public static FSharpFunc<IAttackMoveConfig<TEffect>, Detail.Step<TResult, TContext, TEffect>> seekPassively<TEffect, TResult, TContext>()
+        public static FSharpFunc<IAttackMoveConfig<TEffect>, StateMachine.Detail.Step<TResult, TContext, TEffect>> seekPassively<TEffect, TResult, TContext>()
             where TContext : IContext
         {
             return Delay<IAttackMoveConfig<TEffect>, TResult, TContext, TEffect>(() =>
                 Bind<IAttackMoveConfig<TEffect>, FSharpFunc<DomainTypes.IUnit, bool>, TResult, TContext, TEffect>(
                     FromConfig<IAttackMoveConfig<TEffect>, FSharpFunc<DomainTypes.IUnit, bool>, TContext, TEffect>(
                         config => Filter<IAttackMoveConfig<TEffect>, TEffect>(config)),
-                    filter => Detail.combine<IAttackMoveConfig<TEffect>, TContext, TEffect, TResult>(
+                    filter => StateMachine.Detail.combine<IAttackMoveConfig<TEffect>, TContext, TEffect, TResult>(
                         Bind<IAttackMoveConfig<TEffect>, FSharpOption<DomainTypes.IUnit>, FUnit, TContext, TEffect>(
                             FromContext<IAttackMoveConfig<TEffect>, FSharpOption<DomainTypes.IUnit>, TContext, TEffect>(
                                 ctx => tryFindNearestEnemyOf(filter, ctx)),
@@ -398,12 +398,12 @@ namespace Telnobex.Unit
                             () => seekPassively<TEffect, TResult, TContext>()))));
         }
 
-        public static FSharpFunc<IMobile<TEffect>, Detail.Step<AttackMoveOutcome, TContext, TEffect>> attackMoveImpl<TEffect, TContext>(
+        public static FSharpFunc<IMobile<TEffect>, StateMachine.Detail.Step<AttackMoveOutcome, TContext, TEffect>> attackMoveImpl<TEffect, TContext>(
             Geometry.DomainTypes.Vec dest)
             where TContext : IContext
         {
             return Delay<IMobile<TEffect>, AttackMoveOutcome, TContext, TEffect>(() =>
-                Detail.combine<IMobile<TEffect>, TContext, TEffect, AttackMoveOutcome>(
+                StateMachine.Detail.combine<IMobile<TEffect>, TContext, TEffect, AttackMoveOutcome>(
                     YieldFrom<IMobile<TEffect>, TContext, TEffect>(GoTo<IMobile<TEffect>, TEffect, TContext, TEffect>(dest)),
                     Delay<IMobile<TEffect>, AttackMoveOutcome, TContext, TEffect>(() =>
                         Bind<IMobile<TEffect>, FSharpFunc<DomainTypes.IUnit, bool>, AttackMoveOutcome, TContext, TEffect>(
@@ -424,7 +424,7 @@ namespace Telnobex.Unit
         }
 
         /// Seek target, while it's alive: Attack it; else, move on.
-        public static FSharpFunc<IAttackMoveConfig<TEffect>, Detail.Step<FUnit, TContext, TEffect>> attackMove<TEffect, TContext>(
+        public static FSharpFunc<IAttackMoveConfig<TEffect>, StateMachine.Detail.Step<FUnit, TContext, TEffect>> attackMove<TEffect, TContext>(
             Geometry.DomainTypes.Vec dest)
             where TContext : IContext
         {
@@ -432,7 +432,7 @@ namespace Telnobex.Unit
             {
                 var moveOnce = attackMoveImpl<TEffect, TContext>(dest);
                 return Bind<IAttackMoveConfig<TEffect>, AttackMoveOutcome, FUnit, TContext, TEffect>(
-                    Fn<IAttackMoveConfig<TEffect>, Detail.Step<AttackMoveOutcome, TContext, TEffect>>(config => moveOnce.Invoke(config)),
+                    Fn<IAttackMoveConfig<TEffect>, StateMachine.Detail.Step<AttackMoveOutcome, TContext, TEffect>>(config => moveOnce.Invoke(config)),
                     outcome => outcome is AttackMoveOutcome.TargetFound found
                         ? Bind<IAttackMoveConfig<TEffect>, FUnit, FUnit, TContext, TEffect>(
                             attack<TEffect, TContext>(found.Item),
@@ -442,19 +442,19 @@ namespace Telnobex.Unit
         }
 
         /// Move to the destination, then passively seek enemies.
-        public static FSharpFunc<IAttackMoveConfig<TEffect>, Detail.Step<TResult, TContext, TEffect>> move<TEffect, TResult, TContext>(
+        public static FSharpFunc<IAttackMoveConfig<TEffect>, StateMachine.Detail.Step<TResult, TContext, TEffect>> move<TEffect, TResult, TContext>(
             Geometry.DomainTypes.Vec destination)
             where TContext : IContext
         {
             return Delay<IAttackMoveConfig<TEffect>, TResult, TContext, TEffect>(() =>
-                Detail.combine<IAttackMoveConfig<TEffect>, TContext, TEffect, TResult>(
+                StateMachine.Detail.combine<IAttackMoveConfig<TEffect>, TContext, TEffect, TResult>(
                     YieldFrom<IAttackMoveConfig<TEffect>, TContext, TEffect>(
                         GoTo<IAttackMoveConfig<TEffect>, TEffect, TContext, TEffect>(destination)),
                     Delay<IAttackMoveConfig<TEffect>, TResult, TContext, TEffect>(() =>
                         Bind<IAttackMoveConfig<TEffect>, FUnit, TResult, TContext, TEffect>(
                             StateMachine.waitUntil<TContext, IAttackMoveConfig<TEffect>, TEffect>(
                                 Fn<TContext, bool>(ctx => Geometry.Vec.inProximity(destination, 50.0, ctx.This.Pos))),
-                            arrived => Detail.combine<IAttackMoveConfig<TEffect>, TContext, TEffect, TResult>(
+                            arrived => StateMachine.Detail.combine<IAttackMoveConfig<TEffect>, TContext, TEffect, TResult>(
                                 YieldFrom<IAttackMoveConfig<TEffect>, TContext, TEffect>(
                                     Consume<IAttackMoveConfig<TEffect>, TEffect, TContext, TEffect>()),
                                 Delay<IAttackMoveConfig<TEffect>, TResult, TContext, TEffect>(

@@ -4,7 +4,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using System;
 using System.Collections.Generic;
-using static DomainTypes;
+using static Telnobex.Geometry.DomainTypes;
 using HmmSeq = Microsoft.FSharp.Collections.SeqModule;
 
 namespace Telnobex.Geometry
@@ -80,11 +80,11 @@ namespace Telnobex.Geometry
                 HmmSeq.ChunkBySize(3, HmmSeq.Map(FSharpFunc<short, int>.FromConverter(ShortToIntConverter), indicies)));
         }
 
-        private static FSharpOption<IEnumerable<Tuple<double, FSharpList<Tuple<Vec, Vec, Vec>>>>> ModelTriangleParser(Microsoft.Xna.Framework.Graphics.Model x) => Detail.parse(triangles(x));
+        private static FSharpOption<IEnumerable<Tuple<double, FSharpList<Tuple<DomainTypes.Vec, DomainTypes.Vec, DomainTypes.Vec>>>>> ModelTriangleParser(Microsoft.Xna.Framework.Graphics.Model x) => Detail.parse(triangles(x));
 
-        private static readonly FSharpFunc<Microsoft.Xna.Framework.Graphics.Model, FSharpOption<IEnumerable<Tuple<double, FSharpList<Tuple<Vec, Vec, Vec>>>>>> TriangleExtractor =
-            FSharpFunc<Microsoft.Xna.Framework.Graphics.Model, FSharpOption<IEnumerable<Tuple<double, FSharpList<Tuple<Vec, Vec, Vec>>>>>>.FromConverter(ModelTriangleParser);
+        private static readonly FSharpFunc<Microsoft.Xna.Framework.Graphics.Model, FSharpOption<IEnumerable<Tuple<double, FSharpList<Tuple<DomainTypes.Vec, DomainTypes.Vec, DomainTypes.Vec>>>>>> TriangleExtractor =
+            FSharpFunc<Microsoft.Xna.Framework.Graphics.Model, FSharpOption<IEnumerable<Tuple<double, FSharpList<Tuple<DomainTypes.Vec, DomainTypes.Vec, DomainTypes.Vec>>>>>>.FromConverter(ModelTriangleParser);
 
-        public static FSharpFunc<Microsoft.Xna.Framework.Graphics.Model, FSharpOption<IEnumerable<Tuple<double, FSharpList<Tuple<Vec, Vec, Vec>>>>>> parse => TriangleExtractor;
+        public static FSharpFunc<Microsoft.Xna.Framework.Graphics.Model, FSharpOption<IEnumerable<Tuple<double, FSharpList<Tuple<DomainTypes.Vec, DomainTypes.Vec, DomainTypes.Vec>>>>>> parse => TriangleExtractor;
     }
 }

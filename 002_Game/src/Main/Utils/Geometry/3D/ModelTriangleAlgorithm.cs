@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using Microsoft.Xna.Framework;
-using static DomainTypes;
+using static Telnobex.Geometry.DomainTypes;
 using HmmSeq = Microsoft.FSharp.Collections.SeqModule;
 using Seq = Telnobex.Extensions.Seq;
-using LevelTriangle = System.Tuple<double, System.Tuple<DomainTypes.Vec, DomainTypes.Vec, DomainTypes.Vec>>;
-using LevelGroup = System.Tuple<double, Microsoft.FSharp.Collections.FSharpList<System.Tuple<DomainTypes.Vec, DomainTypes.Vec, DomainTypes.Vec>>>;
+using LevelTriangle = System.Tuple<double, System.Tuple<Telnobex.Geometry.DomainTypes.Vec, Telnobex.Geometry.DomainTypes.Vec, Telnobex.Geometry.DomainTypes.Vec>>;
+using LevelGroup = System.Tuple<double, Microsoft.FSharp.Collections.FSharpList<System.Tuple<Telnobex.Geometry.DomainTypes.Vec, Telnobex.Geometry.DomainTypes.Vec, Telnobex.Geometry.DomainTypes.Vec>>>;
 
 namespace Telnobex.Geometry
 {
@@ -33,17 +33,17 @@ namespace Telnobex.Geometry
                         triangles)));
             }
 
-            private static Tuple<Vec, Vec, Vec> TriangleSelector(LevelTriangle tupledArg) => tupledArg.Item2;
+            private static Tuple<DomainTypes.Vec, DomainTypes.Vec, DomainTypes.Vec> TriangleSelector(LevelTriangle tupledArg) => tupledArg.Item2;
 
             private static LevelGroup LevelGroupToList(Tuple<double, IEnumerable<LevelTriangle>> tupledArg)
             {
                 var item = tupledArg.Item1;
                 var item_1 = tupledArg.Item2;
 
-                return new LevelGroup(item, HmmSeq.ToList(HmmSeq.Map(FSharpFunc<LevelTriangle, Tuple<Vec, Vec, Vec>>.FromConverter(TriangleSelector), item_1)));
+                return new LevelGroup(item, HmmSeq.ToList(HmmSeq.Map(FSharpFunc<LevelTriangle, Tuple<DomainTypes.Vec, DomainTypes.Vec, DomainTypes.Vec>>.FromConverter(TriangleSelector), item_1)));
             }
 
-            private static Vec VertexToVec(Vector3 vertex) => vec(vertex.X, vertex.Y);
+            private static DomainTypes.Vec VertexToVec(Vector3 vertex) => vec(vertex.X, vertex.Y);
 
             private static double RoundedZ(Vector3 vertex) => global::Common.round2(4, vertex.Z);
 
@@ -53,7 +53,7 @@ namespace Telnobex.Geometry
 
                 var vertices = ListModule.OfSeq(new[] { item1, item2, item3 });
 
-                var vectors = Triangle.fromList(ListModule.Map(FSharpFunc<Vector3, Vec>.FromConverter(VertexToVec), vertices));
+                var vectors = Triangle.fromList(ListModule.Map(FSharpFunc<Vector3, DomainTypes.Vec>.FromConverter(VertexToVec), vertices));
                 var zCoords = HmmSeq.ToList(HmmSeq.Distinct(HmmSeq.Map(FSharpFunc<Vector3, double>.FromConverter(RoundedZ), vertices)));
 
                 if (zCoords.TailOrNull != null)

@@ -207,7 +207,7 @@ namespace Adapters
             var camera = @this.world.HumanPlayer.self.camera;
             var target = action.Invoke(Telnobex.Presentation.Camera.screenToWorld(vec, @this.resolution(), camera));
 
-            foreach (var unit in @this.world.HumanPlayer.self.units.items)
+            foreach (var unit in @this.world.HumanPlayer.self.selection.units)
             {
               unit.Command(context,
                 Keyboard.GetState().IsKeyDown(Keys.LeftShift)
@@ -249,7 +249,7 @@ namespace Adapters
 
       public override Unit Invoke(WorldEffect effect)
       {
-        if (effect == WorldEffect.Loss)
+        if (effect.Equals(WorldEffect.Defeat))
         {
           @this.paused = true;
           var ui = @this.ui;
@@ -268,6 +268,12 @@ namespace Adapters
     {
       public Telnobex.Game @this;
       public VecI mousePos;
+
+      internal CursorSpriteAdder(Telnobex.Game @this, VecI mousePos)
+      {
+        this.@this = @this;
+        this.mousePos = mousePos;
+      }
 
       public override Unit Invoke(FSharpFunc<Telnobex.Geometry.DomainTypes.Vec, Telnobex.DomainTypes.Action> target)
       {

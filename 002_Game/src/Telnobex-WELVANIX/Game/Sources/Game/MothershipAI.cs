@@ -4,18 +4,18 @@ using System.Diagnostics;
 using System.Runtime.InteropServices;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
-using Microsoft.FSharp.Core.OptimizedClosures;
+using static Microsoft.FSharp.Core.OptimizedClosures;
 
 
 namespace Telnobex.Unit
 {
-using Unit = Microsoft.FSharp.Core.Unit;
+using FUnit = Microsoft.FSharp.Core.Unit;
 
 [Microsoft.FSharp.Core.CompilationMappingAttribute(Microsoft.FSharp.Core.SourceConstructFlags.Module)]
 public static class MothershipAI
 {
 [Microsoft.FSharp.Core.CompilationMappingAttribute(Microsoft.FSharp.Core.SourceConstructFlags.Value)]
-public static FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> idleImpl
+public static FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> idleImpl
 {
   get
   {
@@ -23,13 +23,13 @@ public static FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IConte
   }
 }
 
-public static Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action> move(Telnobex.Geometry.DomainTypes.Vec destination)
+public static Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action> move(Telnobex.Geometry.DomainTypes.Vec destination)
 {
-  return Behavior.StateMachine.Detail.delay<Unit, Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>(new MothershipAI.MoveToSequence(destination), null);
+  return Behavior.StateMachine.Detail.delay<FUnit, FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>(new MothershipAI.MoveToSequence(destination), null);
 }
 
 [Microsoft.FSharp.Core.CompilationMappingAttribute(Microsoft.FSharp.Core.SourceConstructFlags.Value)]
-public static Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action> idle
+public static Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action> idle
 {
   get
   {
@@ -102,12 +102,12 @@ public abstract class Action : IEquatable<MothershipAI.Action>, IStructuralEquat
   [DebuggerNonUserCode]
   internal object __DebugDisplay()
   {
-    return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<MothershipAI.Action, string>>(new PrintfFormat<FSharpFunc<MothershipAI.Action, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
+    return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<MothershipAI.Action, string>>(new PrintfFormat<FSharpFunc<MothershipAI.Action, string>, FUnit, string, string, string>("%+0.8A")).Invoke(this);
   }
 
   public override string ToString()
   {
-    return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<MothershipAI.Action, string>>(new PrintfFormat<FSharpFunc<MothershipAI.Action, string>, Unit, string, string, MothershipAI.Action>("%+A")).Invoke(this);
+    return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<MothershipAI.Action, string>>(new PrintfFormat<FSharpFunc<MothershipAI.Action, string>, FUnit, string, string, MothershipAI.Action>("%+A")).Invoke(this);
   }
 
   public int CompareTo(MothershipAI.Action obj)
@@ -263,19 +263,19 @@ public abstract class Action : IEquatable<MothershipAI.Action>, IStructuralEquat
 }
 
 [System.Serializable]
-internal sealed class AlwaysTrue : FSharpFunc<Unit, bool>
+internal sealed class AlwaysTrue : FSharpFunc<FUnit, bool>
 {
   [DebuggerNonUserCode]
   internal AlwaysTrue() {}
 
-  public override bool Invoke(Unit unitVar)
+  public override bool Invoke(FUnit unitVar)
   {
     return true;
   }
 }
 
 [System.Serializable]
-internal sealed class YieldAction : FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>
+internal sealed class YieldAction : FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>
 {
   [DebuggerBrowsable(DebuggerBrowsableState.Never)]
   public Telnobex.Unit.MothershipAI.Action item;
@@ -286,162 +286,169 @@ internal sealed class YieldAction : FSharpFunc<Unit, Behavior.StateMachine.Detai
     this.item = item;
   }
 
-  public override Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action> Invoke(Unit _config)
+  public override Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action> Invoke(FUnit _config)
   {
-    return Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>.NewValue(null, FSharpList<Telnobex.Unit.MothershipAI.Action>.Cons(this.item, FSharpList<Telnobex.Unit.MothershipAI.Action>.Empty));
+    return Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>.NewValue(null, FSharpList<Telnobex.Unit.MothershipAI.Action>.Cons(this.item, FSharpList<Telnobex.Unit.MothershipAI.Action>.Empty));
   }
 }
 
 [System.Serializable]
-internal sealed class YieldNothing : FSharpFunc<Unit, Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>
+internal sealed class YieldNothing : FSharpFunc<FUnit, FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>
 {
   [DebuggerNonUserCode]
   internal YieldNothing() {}
 
-  public override Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action> Invoke(Unit _arg1, Unit config)
+  public override Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action> Invoke(FUnit _arg1, FUnit config)
   {
-    return Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>.NewValue(null, FSharpList<Telnobex.Unit.MothershipAI.Action>.Empty);
+    return Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>.NewValue(null, FSharpList<Telnobex.Unit.MothershipAI.Action>.Empty);
   }
 }
 
 [System.Serializable]
-internal sealed partial class BindThen : FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>
+internal sealed partial class BindThen : FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>
 {
   [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-  public FSharpFunc<Unit, FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> func;
+  public FSharpFunc<FUnit, FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> func;
 
   [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-  public FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> @this;
+  public FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> @this;
 
-  public override Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action> Invoke(Unit config)
+  [DebuggerNonUserCode]
+  internal BindThen(FSharpFunc<FUnit, FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> func, FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> @this)
   {
-    return Behavior.StateMachine.Detail.bind<Unit, Unit, Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>(this.func, this.@this, config);
+    this.func = func;
+    this.@this = @this;
+  }
+
+  public override Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action> Invoke(FUnit config)
+  {
+    return Behavior.StateMachine.Detail.bind<FUnit, FUnit, FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>(this.func, this.@this, config);
   }
 }
 
 [System.Serializable]
-internal sealed class WaitOnceStep : FSharpFunc<Unit, FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>>
+internal sealed class WaitOnceStep : FSharpFunc<FUnit, FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>>
 {
   [DebuggerNonUserCode]
   internal WaitOnceStep() {}
 
-  public override FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> Invoke(Unit unitVar)
+  public override FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> Invoke(FUnit unitVar)
   {
-    FSharpFunc<Unit, FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> loop = new MothershipAI.YieldNothing();
-    FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> waitTillClose = Behavior.StateMachine.waitOnce<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>();
+    FSharpFunc<FUnit, FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> loop = new MothershipAI.YieldNothing();
+    FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> waitTillClose = Behavior.StateMachine.waitOnce<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>();
     return new MothershipAI.BindThen(loop, waitTillClose);
   }
 }
 
 [System.Serializable]
-internal sealed class DelayedFactory : FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>
+internal sealed class DelayedFactory : FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>
 {
   [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-  public FSharpFunc<Unit, FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> func;
+  public FSharpFunc<FUnit, FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> func;
 
   [DebuggerNonUserCode]
-  internal DelayedFactory(FSharpFunc<Unit, FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> func)
+  internal DelayedFactory(FSharpFunc<FUnit, FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> func)
   {
     this.func = func;
   }
 
-  public override Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action> Invoke(Unit config)
+  public override Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action> Invoke(FUnit config)
   {
-    return Behavior.StateMachine.Detail.delay<Unit, Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>(this.func, config);
+    return Behavior.StateMachine.Detail.delay<FUnit, FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>(this.func, config);
   }
 }
 
 [System.Serializable]
-internal sealed class ConsumeAndWait : FSharpFunc<Unit, FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>>
+internal sealed class ConsumeAndWait : FSharpFunc<FUnit, FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>>
 {
   [DebuggerNonUserCode]
   internal ConsumeAndWait() {}
 
-  public override FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> Invoke(Unit unitVar)
+  public override FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> Invoke(FUnit unitVar)
   {
     Telnobex.Unit.MothershipAI.Action consume = Telnobex.Unit.MothershipAI.Action.Consume;
     MothershipAI.YieldAction yieldConsume = new MothershipAI.YieldAction(consume);
-    FSharpFunc<Unit, FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> waitOnce = new MothershipAI.WaitOnceStep();
-    return Behavior.StateMachine.Detail.combine<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action, Unit>(yieldConsume, new MothershipAI.DelayedFactory(waitOnce));
+    FSharpFunc<FUnit, FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> waitOnce = new MothershipAI.WaitOnceStep();
+    return Behavior.StateMachine.Detail.combine<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action, FUnit>(yieldConsume, new MothershipAI.DelayedFactory(waitOnce));
   }
 }
 
 [System.Serializable]
-internal sealed class DelayedBuilder : FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>
+internal sealed class DelayedBuilder : FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>
 {
   [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-  public FSharpFunc<Unit, FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> func;
+  public FSharpFunc<FUnit, FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> func;
 
   [DebuggerNonUserCode]
-  internal DelayedBuilder(FSharpFunc<Unit, FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> func)
+  internal DelayedBuilder(FSharpFunc<FUnit, FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> func)
   {
     this.func = func;
   }
 
-  public override Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action> Invoke(Unit config)
+  public override Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action> Invoke(FUnit config)
   {
-    return Behavior.StateMachine.Detail.delay<Unit, Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>(this.func, config);
+    return Behavior.StateMachine.Detail.delay<FUnit, FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>(this.func, config);
   }
 }
 
 [System.Serializable]
-internal sealed class WhileLoopStep : FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>
+internal sealed class WhileLoopStep : FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>
 {
   [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-  public FSharpFunc<Unit, bool> pred;
+  public FSharpFunc<FUnit, bool> pred;
 
   [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-  public FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> body;
+  public FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> body;
 
   [DebuggerNonUserCode]
-  internal WhileLoopStep(FSharpFunc<Unit, bool> pred, FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> body)
+  internal WhileLoopStep(FSharpFunc<FUnit, bool> pred, FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> body)
   {
     this.pred = pred;
     this.body = body;
   }
 
-  public override Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action> Invoke(Unit config)
+  public override Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action> Invoke(FUnit config)
   {
-    return Behavior.StateMachine.Detail.whileLoop<Unit, Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>(this.pred, this.body, config);
+    return Behavior.StateMachine.Detail.whileLoop<FUnit, FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>(this.pred, this.body, config);
   }
 }
 
 [System.Serializable]
-internal sealed class ConsumeLoop : FSharpFunc<Unit, FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>>
+internal sealed class ConsumeLoop : FSharpFunc<FUnit, FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>>
 {
   [DebuggerNonUserCode]
   internal ConsumeLoop() {}
 
-  public override FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> Invoke(Unit unitVar)
+  public override FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> Invoke(FUnit unitVar)
   {
-    FSharpFunc<Unit, bool> hasPortals = new MothershipAI.AlwaysTrue();
-    FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> body;
-    FSharpFunc<Unit, FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> consumeAndWait = new MothershipAI.ConsumeAndWait();
+    FSharpFunc<FUnit, bool> hasPortals = new MothershipAI.AlwaysTrue();
+    FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> body;
+    FSharpFunc<FUnit, FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> consumeAndWait = new MothershipAI.ConsumeAndWait();
     body = new MothershipAI.DelayedBuilder(consumeAndWait);
     return new MothershipAI.WhileLoopStep(hasPortals, body);
   }
 }
 
 [System.Serializable]
-internal sealed class DelayedStep : FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>
+internal sealed class DelayedStep : FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>
 {
   [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-  public FSharpFunc<Unit, FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> func;
+  public FSharpFunc<FUnit, FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> func;
 
   [DebuggerNonUserCode]
-  internal DelayedStep(FSharpFunc<Unit, FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> func)
+  internal DelayedStep(FSharpFunc<FUnit, FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> func)
   {
     this.func = func;
   }
 
-  public override Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action> Invoke(Unit config)
+  public override Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action> Invoke(FUnit config)
   {
-    return Behavior.StateMachine.Detail.delay<Unit, Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>(this.func, config);
+    return Behavior.StateMachine.Detail.delay<FUnit, FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>(this.func, config);
   }
 }
 
 [System.Serializable]
-internal sealed class YieldItem : FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>
+internal sealed class YieldItem : FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>
 {
   [DebuggerBrowsable(DebuggerBrowsableState.Never)]
   public Telnobex.Unit.MothershipAI.Action item;
@@ -452,19 +459,19 @@ internal sealed class YieldItem : FSharpFunc<Unit, Behavior.StateMachine.Detail.
     this.item = item;
   }
 
-  public override Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action> Invoke(Unit _config)
+  public override Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action> Invoke(FUnit _config)
   {
-    return Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>.NewValue(null, FSharpList<Telnobex.Unit.MothershipAI.Action>.Cons(this.item, FSharpList<Telnobex.Unit.MothershipAI.Action>.Empty));
+    return Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>.NewValue(null, FSharpList<Telnobex.Unit.MothershipAI.Action>.Cons(this.item, FSharpList<Telnobex.Unit.MothershipAI.Action>.Empty));
   }
 }
 
 [System.Serializable]
-internal sealed class IdleStep : FSharpFunc<Unit, FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>>
+internal sealed class IdleStep : FSharpFunc<FUnit, FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>>
 {
   [DebuggerNonUserCode]
   internal IdleStep() {}
 
-  public override FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> Invoke(Unit _arg1)
+  public override FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> Invoke(FUnit _arg1)
   {
     return MothershipAI.idleImpl;
   }
@@ -480,25 +487,37 @@ internal sealed partial class ArrivedAt : FSharpFunc<AI.IContext, bool>
   {
     this.destination = destination;
   }
-}
 
-[System.Serializable]
-internal sealed partial class BindStep : FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>
-{
-  [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-  public FSharpFunc<Unit, FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> func;
-
-  [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-  public FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> @this;
-
-  public override Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action> Invoke(Unit config)
+  public override bool Invoke(AI.IContext ctx)
   {
-    return Behavior.StateMachine.Detail.bind<Unit, Unit, Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>(this.func, this.@this, config);
+    return Telnobex.Geometry.Vec.inProximity(this.destination, 50.0, ctx.This.Pos);
   }
 }
 
 [System.Serializable]
-internal sealed class WaitUntilArrived : FSharpFunc<Unit, FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>>
+internal sealed partial class BindStep : FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>
+{
+  [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+  public FSharpFunc<FUnit, FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> func;
+
+  [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+  public FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> @this;
+
+  [DebuggerNonUserCode]
+  internal BindStep(FSharpFunc<FUnit, FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> func, FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> @this)
+  {
+    this.func = func;
+    this.@this = @this;
+  }
+
+  public override Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action> Invoke(FUnit config)
+  {
+    return Behavior.StateMachine.Detail.bind<FUnit, FUnit, FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>(this.func, this.@this, config);
+  }
+}
+
+[System.Serializable]
+internal sealed class WaitUntilArrived : FSharpFunc<FUnit, FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>>
 {
   public Telnobex.Geometry.DomainTypes.Vec destination;
 
@@ -508,34 +527,34 @@ internal sealed class WaitUntilArrived : FSharpFunc<Unit, FSharpFunc<Unit, Behav
     this.destination = destination;
   }
 
-  public override FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> Invoke(Unit unitVar)
+  public override FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> Invoke(FUnit unitVar)
   {
-    FSharpFunc<Unit, FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> loop = new MothershipAI.IdleStep();
-    FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> waitTillClose = Behavior.StateMachine.waitUntil<AI.IContext, Unit, Telnobex.Unit.MothershipAI.Action>(new MothershipAI.ArrivedAt(this.destination));
+    FSharpFunc<FUnit, FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> loop = new MothershipAI.IdleStep();
+    FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> waitTillClose = Behavior.StateMachine.waitUntil<AI.IContext, FUnit, Telnobex.Unit.MothershipAI.Action>(new MothershipAI.ArrivedAt(this.destination));
     return new MothershipAI.BindStep(loop, waitTillClose);
   }
 }
 
 [System.Serializable]
-internal sealed class DelayedChain : FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>
+internal sealed class DelayedChain : FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>
 {
   [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-  public FSharpFunc<Unit, FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> func;
+  public FSharpFunc<FUnit, FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> func;
 
   [DebuggerNonUserCode]
-  internal DelayedChain(FSharpFunc<Unit, FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> func)
+  internal DelayedChain(FSharpFunc<FUnit, FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> func)
   {
     this.func = func;
   }
 
-  public override Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action> Invoke(Unit config)
+  public override Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action> Invoke(FUnit config)
   {
-    return Behavior.StateMachine.Detail.delay<Unit, Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>(this.func, config);
+    return Behavior.StateMachine.Detail.delay<FUnit, FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>(this.func, config);
   }
 }
 
 [System.Serializable]
-internal sealed class MoveToSequence : FSharpFunc<Unit, FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>>
+internal sealed class MoveToSequence : FSharpFunc<FUnit, FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>>
 {
   public Telnobex.Geometry.DomainTypes.Vec destination;
 
@@ -545,12 +564,12 @@ internal sealed class MoveToSequence : FSharpFunc<Unit, FSharpFunc<Unit, Behavio
     this.destination = destination;
   }
 
-  public override FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> Invoke(Unit unitVar)
+  public override FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> Invoke(FUnit unitVar)
   {
     Telnobex.Unit.MothershipAI.Action goTo = Telnobex.Unit.MothershipAI.Action.NewGoTo(this.destination);
     MothershipAI.YieldItem moveToPortal = new MothershipAI.YieldItem(goTo);
-    FSharpFunc<Unit, FSharpFunc<Unit, Behavior.StateMachine.Detail.Step<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> waitUntilArrived = new MothershipAI.WaitUntilArrived(this.destination);
-    return Behavior.StateMachine.Detail.combine<Unit, AI.IContext, Telnobex.Unit.MothershipAI.Action, Unit>(moveToPortal, new MothershipAI.DelayedChain(waitUntilArrived));
+    FSharpFunc<FUnit, FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> waitUntilArrived = new MothershipAI.WaitUntilArrived(this.destination);
+    return Behavior.StateMachine.Detail.combine<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action, FUnit>(moveToPortal, new MothershipAI.DelayedChain(waitUntilArrived));
   }
 }
 }

@@ -37,6 +37,22 @@ namespace Telnobex.Unit
             internal FSharpList<DomainTypes.Action> actionQueue;
 
             /// <summary>
+            /// Create a core from all its fields.
+            /// </summary>
+            public Core(DomainTypes.IUnit @this, int health, Behavior.DomainTypes.FlyingBody body, Behavior.CooldownCore cooldown, Behavior.CooldownCore particleCooldown, Microsoft.Xna.Framework.Graphics.Texture2D particleTexture, Behavior.StateMachine.Detail.Step<Microsoft.FSharp.Core.Unit, Telnobex.Unit.AI.Context, Ranged.AI.Action> ai, DomainTypes.Team team, FSharpList<DomainTypes.Action> queue)
+            {
+                unitRef = @this;
+                healthPoints = health;
+                flightBody = body;
+                attackCooldown = cooldown;
+                particleCooldownState = particleCooldown;
+                particleTextureImage = particleTexture;
+                aiStateMachine = ai;
+                teamAffiliation = team;
+                actionQueue = queue;
+            }
+
+            /// <summary>
             /// Back reference to the enclosing unit model.
             /// </summary>
             public DomainTypes.IUnit This => unitRef;
@@ -74,7 +90,7 @@ namespace Telnobex.Unit
             /// <summary>
             /// Team the unit belongs to.
             /// </summary>
-            public Telnobex.Unit.DomainTypes.Team Team => teamAffiliation;
+            public Telnobex.DomainTypes.Team Team => teamAffiliation;
             
             /// <summary>
             /// Queued actions to perform after the current one completes.

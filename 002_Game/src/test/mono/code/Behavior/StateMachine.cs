@@ -5,6 +5,7 @@ using System.Runtime.CompilerServices;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 namespace Telnobex.Behavior{
+using Unit = Microsoft.FSharp.Core.Unit;
 
 /// Experimentation with state machines, using continuations.  To execute the state machine, you use `step`, providing a `state`.
 /// A state is anything that implements the `IWithDt` interface, which provides a delta-time for every invocation of step.

@@ -9,13 +9,13 @@ namespace h.ac.Unit
     static class Selection
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal static readonly FSharpFunc<FSharpList<IUnit>, FSharpSet<Tag>> TagsOfUnitsToSet = new UnitSelection.ToTagSet();
+        internal static readonly FSharpFunc<FSharpList<IUnit>, FSharpSet<Telnobex.DomainTypes.Tag>> TagsOfUnitsToSet = new UnitSelection.ToTagSet();
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal static readonly FSharpFunc<FSharpList<IUnit>, IEnumerable<Tag>> CollectTagsFn = new UnitSelection.CollectTags();
+        internal static readonly FSharpFunc<FSharpList<IUnit>, IEnumerable<Telnobex.DomainTypes.Tag>> CollectTagsFn = new UnitSelection.CollectTags();
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal static readonly FSharpFunc<IUnit, FSharpSet<Tag>> TagsOfUnitFn = new UnitSelection.TagsOfUnitFn();
+        internal static readonly FSharpFunc<IUnit, FSharpSet<Telnobex.DomainTypes.Tag>> TagsOfUnitFn = new UnitSelection.TagsOfUnitFn();
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal static readonly FSharpFunc<FSharpSet<Tag>, FSharpSet<Tag>> IntersectFn = new UnitSelection.IntersectWithSelectable();
+        internal static readonly FSharpFunc<FSharpSet<Telnobex.DomainTypes.Tag>, FSharpSet<Telnobex.DomainTypes.Tag>> IntersectFn = new UnitSelection.IntersectWithSelectable();
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static int InitCount;
     }
