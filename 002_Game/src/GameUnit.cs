@@ -3,7 +3,7 @@ using Microsoft.FSharp.Core;
 using static Microsoft.FSharp.Core.Operators;
 
 using Microsoft.FSharp.Collections;
-using Telnobex.DomainTypes;
+using static Telnobex.DomainTypes;
 using Telnobex.Extensions;
 using Set = Telnobex.Extensions.Set;
 using Microsoft.FSharp.Data;
@@ -22,7 +22,7 @@ namespace Telnobex.Unit {
             }
             return false;
         }
-        public static Color color(Selection selection, IUnit @this) {
+        public static Color color(DomainTypes.Selection selection, IUnit @this) {
             if (ListContains(@this, selection.units)) {
                 if (SetModule.Contains(selection.selectionTag, @this.Tags)) {
                     return selectedPrimary;
@@ -49,6 +49,9 @@ namespace Telnobex.Unit {
         }
         public static double spotRange {
             get { return Adapters.Bindings.SpotRangeValue; }
+        }
+        public static bool inRange(IUnit target, double range, IUnit @this) {
+            return Telnobex.Geometry.Vec.distance(target.Pos, @this.Pos) - target.Radius - @this.Radius <= range;
         }
         public static bool isEnemyOf(IUnit target, IUnit @this) {
             return (((!@this.Team.Equals(Team.Neutral)) && (!target.Team.Equals(Team.Neutral))) && (!target.Team.Equals(@this.Team)));
@@ -88,6 +91,9 @@ namespace Telnobex.Unit {
             public DomainTypes.Tag tag;
             [DebuggerNonUserCode()]
             internal TagFilter(DomainTypes.Tag tag) { this.tag = tag; }
+            public override bool Invoke(IUnit unit) {
+                return unit.Tags.Contains(tag);
+            }
         }
         internal class FriendlyTeamTest : FSharpFunc<DomainTypes.Team, bool> {
             [DebuggerNonUserCode()]

@@ -70,27 +70,27 @@ namespace Telnobex.Unit
         static FSharpFunc<Config, t> Delay(Func<FSharpFunc<Config, t>> body)
         {
             FSharpFunc<FUnit, FSharpFunc<Config, t>> func = FuncConvert.FromFunc<FUnit, FSharpFunc<Config, t>>(unitVar => body());
-            return FuncConvert.FromFunc<Config, t>(config => Detail.delay<Config, FUnit, AI.Context, Action>(func, config));
+            return FuncConvert.FromFunc<Config, t>(config => StateMachine.Detail.delay<Config, FUnit, AI.Context, Action>(func, config));
         }
 
         static FSharpFunc<Config, t> Then(FSharpFunc<Config, t> first, Func<FSharpFunc<Config, t>> rest) =>
-            Detail.combine<Config, AI.Context, Action, FUnit>(first, Delay(rest));
+            StateMachine.Detail.combine<Config, AI.Context, Action, FUnit>(first, Delay(rest));
 
-        static FSharpFunc<Config, t> Bind<A>(FSharpFunc<Config, Detail.Step<A, AI.Context, Action>> step, Func<A, FSharpFunc<Config, t>> next)
+        static FSharpFunc<Config, t> Bind<A>(FSharpFunc<Config, StateMachine.Detail.Step<A, AI.Context, Action>> step, Func<A, FSharpFunc<Config, t>> next)
         {
             FSharpFunc<A, FSharpFunc<Config, t>> func = FuncConvert.FromFunc<A, FSharpFunc<Config, t>>(next);
-            return FuncConvert.FromFunc<Config, t>(config => Detail.bind<A, Config, FUnit, AI.Context, Action>(func, step, config));
+            return FuncConvert.FromFunc<Config, t>(config => StateMachine.Detail.bind<A, Config, FUnit, AI.Context, Action>(func, step, config));
         }
 
         static FSharpFunc<Config, t> While(Func<bool> condition, Func<FSharpFunc<Config, t>> body)
         {
             FSharpFunc<FUnit, bool> pred = FuncConvert.FromFunc<FUnit, bool>(unitVar => condition());
             FSharpFunc<Config, t> loopBody = Delay(body);
-            return FuncConvert.FromFunc<Config, t>(config => Detail.whileLoop<Config, FUnit, AI.Context, Action>(pred, loopBody, config));
+            return FuncConvert.FromFunc<Config, t>(config => StateMachine.Detail.whileLoop<Config, FUnit, AI.Context, Action>(pred, loopBody, config));
         }
 
-        static FSharpFunc<Config, Detail.Step<A, AI.Context, Action>> State<A>(FSharpFunc<AI.Context, A> func) =>
-            FuncConvert.FromFunc<Config, Detail.Step<A, AI.Context, Action>>(config => StateMachine.state<AI.Context, A, Config, Action>(func, config));
+        static FSharpFunc<Config, StateMachine.Detail.Step<A, AI.Context, Action>> State<A>(FSharpFunc<AI.Context, A> func) =>
+            FuncConvert.FromFunc<Config, StateMachine.Detail.Step<A, AI.Context, Action>>(config => StateMachine.state<AI.Context, A, Config, Action>(func, config));
 
         public record Action
         {
@@ -126,6 +126,10 @@ namespace Telnobex.Unit
         public class Config : AI.IMobile<Action>
         {
             FSharpFunc<Vec, Action> AI.IMobile<Action>.GoTo => new GoToFactory();
+            Action AI.IMobile<Action>.Consume => Action.Consume;
+            double AI.IMobile<Action>.Range => 10.0;
+            bool AI.IMobile<Action>.Filter(DomainTypes.IUnit unit) => true;
+            double AI.IMobile<Action>.TargetDelta => Telnobex.Behavior.GroundBody.targetDelta;
         }
     }
 }

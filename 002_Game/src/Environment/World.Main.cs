@@ -83,6 +83,7 @@ namespace Telnobex
         public FSharpList<WorldEffect> Update(double dt, IRandom random, VecI resolution, FSharpList<Event> events)
         {
             var ctx = new Telnobex.Unit.Context(dt, random, Settings.Logging);
+            unitsTree = null;
             humanPlayer.Update(this, Settings, dt, resolution, events);
             foreach (var order in humanPlayer.Orders(this, resolution, events))
                 order.Item1.Command(ctx, order.Item2);

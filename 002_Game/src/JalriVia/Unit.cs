@@ -5,7 +5,6 @@ using Microsoft.FSharp.Reflection;
 using Microsoft.FSharp.Collections;
 using Adapters;
 using static Telnobex.DomainTypes;
-using static Telnobex.DomainTypes.Order;
 
 namespace Telnobex
 {

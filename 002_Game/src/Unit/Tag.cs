@@ -3,7 +3,7 @@ using static Microsoft.FSharp.Core.Operators;
 
 using Microsoft.FSharp.Collections;
 using Telnobex.Extensions;
-using Telnobex.DomainTypes;
+using static Telnobex.DomainTypes;
 
 namespace Telnobex.Unit {
     public static class Tag {

@@ -6,7 +6,6 @@ using Telnobex.Presentation;
 using static Telnobex.Presentation.DomainTypes;
 using Microsoft.FSharp.Collections;
 using static Telnobex.UI.DomainTypes;
-using Color = Microsoft.Xna.Framework.Color;
 
 namespace Telnobex.UI
 {

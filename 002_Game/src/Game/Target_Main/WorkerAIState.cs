@@ -8,14 +8,15 @@ namespace Adapters
     using SM = Telnobex.Behavior.StateMachine.Detail;
     using W = Telnobex.Unit.WorkerAI;
     using GD = Telnobex.Geometry.DomainTypes;
-    using Telnobex.DomainTypes;
+    using static Telnobex.DomainTypes;
     using P = Telnobex.Presentation;
+    using Unit = Microsoft.FSharp.Core.Unit;
     internal static class WorkerAIState
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly W.Config DefaultConfig = new W.Config();
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal static readonly FSharpFunc<W.Config, SM.Step<Unit, Telnobex.Unit.AI.Context, W.Action>> StateMachineFactory = new W.DelayedSequence(new W.RepulsionSequence());
+        internal static readonly FSharpFunc<W.Config, SM.Step<Unit, Telnobex.Unit.AI.Context, W.Action>> StateMachineFactory = W.CreateIdleImpl();
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static int InitCount;
         [Serializable]
@@ -27,12 +28,22 @@ namespace Adapters
             {
                 this.value = value;
             }
+            public override DST.GroundBody Invoke(DST.GroundBody b)
+            {
+                return new DST.GroundBody(b.UnitRef, value, b.DestValue, b.RotationAngle, b.PathPoints, b.SpeedValue, b.RadiusValue, b.SinkVelocityValue);
+            }
         }
         [Serializable]
         internal sealed class SetCoreAction : FSharpFunc<Unit, Unit>
         {
             public Worker @this;
             public WorkerCore newCore;
+            [DebuggerNonUserCode]
+            internal SetCoreAction(Worker @this, WorkerCore newCore)
+            {
+                this.@this = @this;
+                this.newCore = newCore;
+            }
             [DebuggerNonUserCode]
             public override Unit Invoke(Unit unitVar0)
             {

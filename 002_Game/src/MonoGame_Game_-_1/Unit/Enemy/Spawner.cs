@@ -12,7 +12,9 @@ namespace Telnobex.Unit
     using static Marine;
     using static Presentation.DomainTypes;
     using IUnit = DomainTypes.IUnit;
-    using Unit = Microsoft.FSharp.Core.Unit;
+    using FUnit = Microsoft.FSharp.Core.Unit;
+    using Common = Telnobex.Common;
+    using Effect = Telnobex.DomainTypes.Effect;
 
     [Serializable]
     public class Spawner : IUnit
@@ -24,6 +26,15 @@ namespace Telnobex.Unit
         internal Cooldown cooldown;
         internal bool wasHit;
         internal Vec position;
+        public Spawner(IWorld world, Vec pos)
+        {
+            this.world = world;
+            position = pos;
+            texture = world.ResourceManager.Texture("Spawner");
+            health = 600;
+            cooldown = new Cooldown(20.0);
+            rotation = 0.0;
+        }
         public override bool Dead
         {
             get
@@ -31,11 +42,11 @@ namespace Telnobex.Unit
                 return health <= 0;
             }
         }
-        public override FSharpSet<Tag> Tags
+        public override FSharpSet<Telnobex.DomainTypes.Tag> Tags
         {
             get
             {
-                return new FSharpSet<Tag>(FSharpList<Tag>.Empty);
+                return new FSharpSet<Telnobex.DomainTypes.Tag>(FSharpList<Telnobex.DomainTypes.Tag>.Empty);
             }
         }
         public override Vec Pos
@@ -55,9 +66,9 @@ new int[] { 1, 1 })]
         {
         }
 
-        public override FSharpFunc<Unit, Unit> Update(IContext ctx)
+        public override FSharpFunc<FUnit, FUnit> Update(IContext ctx)
         {
-            OptionModule.Iterate<Unit>(new Adapters.SpawnerClosures.SpawnShellsAction(this, ctx), cooldown.Trigger<Unit>(new Adapters.SpawnerClosures.UnitPassThrough()));
+            OptionModule.Iterate<FUnit>(new Adapters.SpawnerClosures.SpawnShellsAction(this, ctx), cooldown.Trigger<FUnit>(new Adapters.SpawnerClosures.UnitPassThrough()));
             if (wasHit)
                 ctx.Yield(Effect.NewSpawn(new Shell(world,
  ((IUnit)this).Pos + Geometry.Vec.rotate(ctx.Random.Float() * 2.0 * global::Common.Pi, Geometry.DomainTypes.vec(-50.0, 0.0)),
@@ -73,7 +84,7 @@ new int[] { 1, 1 })]
         }
         [CompilationArgumentCounts(
 new int[] { 1, 1, 1 })]
-        public override void Render(Renderer renderer, Common.DomainTypes.Settings _settings, Selection selection)
+        public override void Render(Renderer renderer, Common.DomainTypes.Settings _settings, Telnobex.DomainTypes.Selection selection)
         {
             renderer.sprites.Add(new Presentation.DomainTypes.Sprite(SpriteTarget.NewWorld((((IUnit)this).Pos, Geometry.Vec.xy(((IUnit)this).Radius * 2.0))), rotation, Color.enemy, 0.49f, SpriteImage.NewTexture(texture)));
         }

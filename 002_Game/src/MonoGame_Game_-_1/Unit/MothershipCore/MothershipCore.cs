@@ -10,6 +10,7 @@ namespace Telnobex.Unit
     using BuildQueue = Telnobex.Behavior.DomainTypes.BuildQueue;
     using SpinningActor = Telnobex.Presentation.DomainTypes.SpinningActor;
     using FUnit = Microsoft.FSharp.Core.Unit;
+    using DomainTypes = Telnobex.DomainTypes;
 
     [Serializable]
     public sealed class MothershipCore

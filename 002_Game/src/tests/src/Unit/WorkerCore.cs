@@ -96,11 +96,11 @@ namespace Telnobex.Unit
           ctx.Yield(DomainTypes.Effect.NewUnlock(crystal));
           ctx.Yield(DomainTypes.Effect.NewUnlock(core2.AssignedCrystal));
         }
-        else if (act is WorkerAI.Action.YieldMinerals)
+        else if (act.IsDeposit)
         {
           ctx.Yield(DomainTypes.Effect.NewYieldMinerals(10));
         }
-        else if (act is WorkerAI.Action.TryStopMining)
+        else if (act.IsUnlock)
         {
           ctx.Yield(DomainTypes.Effect.NewUnlock(core2.AssignedCrystal));
         }
@@ -109,7 +109,7 @@ namespace Telnobex.Unit
           var repulse2 = (((WorkerAI.Action.SetRepulsion)act).Item);
           core2 = new WorkerCore(core2.AssignedCrystal, core2.WorkerBody, core2.Warp, core2.Health, repulse2, core2.WorkerState, core2.ActionQueue);
         }
-        else if (act is WorkerAI.Action.ExecuteActions)
+        else if (act.IsConsume)
         {
           if (core2.ActionQueue.TailOrNull != null)
           {
@@ -139,6 +139,11 @@ namespace Telnobex.Unit
         this.world = world;
         this.info = info;
         this.repulse = repulse;
+      }
+
+      public override Telnobex.Behavior.DomainTypes.GroundBody Invoke(Telnobex.Behavior.DomainTypes.GroundBody body)
+      {
+        return Telnobex.Behavior.GroundBody.update(info, world, repulse, body);
       }
     }
 

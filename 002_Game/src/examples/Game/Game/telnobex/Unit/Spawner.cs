@@ -27,6 +27,8 @@ namespace Adapters
     {
       public Telnobex.Unit.Spawner @this;
       public IContext ctx;
+      [DebuggerNonUserCode]
+      internal SpawnShellsAction(Telnobex.Unit.Spawner @this, IContext ctx) { this.@this = @this; this.ctx = ctx; }
       public override Unit Invoke(Unit unitVar0)
       {
         FSharpList<IUnit> list;
@@ -62,6 +64,8 @@ namespace Adapters
     {
       public Telnobex.Unit.Spawner @this;
       public IContext ctx;
+      [DebuggerNonUserCode]
+      internal SpawnerCooldownTick(Telnobex.Unit.Spawner @this, IContext ctx) { this.@this = @this; this.ctx = ctx; }
       public override Unit Invoke(Unit unitVar0)
       {
         var cooldown = @this.cooldown;
