@@ -1,6 +1,6 @@
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
-using static Telnobex.Unit.DomainTypes;
+using static Telnobex.DomainTypes;
 using Vec = Telnobex.Geometry.DomainTypes.Vec;
 
 namespace Telnobex.Unit
@@ -12,7 +12,7 @@ namespace Telnobex.Unit
             switch(action.Tag)
             {
                 case Action.Tags.Move:
-                case Action.Tags.Idle:
+                case Action.Tags.Stop:
                 case Action.Tags.AttackMove:
                     return false;
                 default:
@@ -30,7 +30,7 @@ namespace Telnobex.Unit
                 case Action.Tags.Move:
                     var movePos = ((Action.Move)action).item;
                     var farthestResource = SeqModule.TryHead(
-                                            SeqModule.Filter(Unit.hasTag(Tag.Resource), world.Find(movePos, 0f)));
+                                            SeqModule.Filter(Unit.hasTag(DomainTypes.Tag.Resource), world.Find(movePos, 0f)));
 
                     if(OptionModule.IsNone(farthestResource))
                     {
@@ -41,22 +41,22 @@ namespace Telnobex.Unit
                         var pos = farthestResource.Value.Pos;
                         return new MothershipCore(core.stateMachine, core.hitPoints, core.flyingBody, core.buildingQueue, core.rallyPosition, FSharpOption<Vec>.Some(pos), core.spinningActor, core.actionQueue);
                     }
-                case Action.Tags.Idle:
+                case Action.Tags.Stop:
                     var result = mapBody(FuncConvert.FromFunc<Telnobex.Behavior.DomainTypes.FlyingBody, Telnobex.Behavior.DomainTypes.FlyingBody>(body => Telnobex.Behavior.FlyingBody.stop(body)), core);
                     return new MothershipCore(MothershipAI.idle, result.hitPoints, result.flyingBody, result.buildingQueue, result.rallyPosition, result.workerRallyPosition, result.spinningActor, result.actionQueue);
-                case Action.Tags.CancelProduction:
+                case Action.Tags.Cancel:
                     ctx.Yield(Effect.NewCancelProduction(@this));
                     return core;
-                case Action.Tags.ProduceMarine:
+                case Action.Tags.Ability1:
                     ctx.Yield(Effect.NewProduce(@this, BuildQueueTask.Marine));
                     return core;
-                case Action.Tags.ProduceWorker:
+                case Action.Tags.Ability2:
                     ctx.Yield(Effect.NewProduce(@this, BuildQueueTask.Worker));
                     return core;
-                case Action.Tags.ProduceTank:
+                case Action.Tags.Ability3:
                     ctx.Yield(Effect.NewProduce(@this, BuildQueueTask.Tank));
                     return core;
-                case Action.Tags.ProduceWraith:
+                case Action.Tags.Ability4:
                     ctx.Yield(Effect.NewProduce(@this, BuildQueueTask.Wraith));
                     return core;
                 case Action.Tags.RallyPoint:

@@ -36,6 +36,25 @@ namespace Telnobex.Unit
         
          internal  Texture2D buttonBackground;
 
+        public Mothership(DomainTypes.IWorld world, Telnobex.Geometry.DomainTypes.Vec pos)
+        {
+            this.world = world;
+            Telnobex.Presentation.DomainTypes.IResourceManager rm = world.ResourceManager;
+            marineTexture = rm.Texture("Triangle");
+            workerTexture = rm.Texture("Worker");
+            tankTexture = rm.Texture("Tank");
+            wraithTexture = rm.Texture("X-Wing");
+            rallyPointTexutre = rm.Texture("Rally-Point");
+            workerRallyPointTexture = rm.Texture("Worker-Rally-Point");
+            attackIcon = rm.Texture("UI/Attack");
+            stopIcon = rm.Texture("UI/Stop");
+            holdIcon = rm.Texture("UI/Hold");
+            abortIcon = rm.Texture("UI/Abort");
+            buttonBackground = rm.Texture("UI/Border");
+            Telnobex.Behavior.DomainTypes.FlyingBody body = new Telnobex.Behavior.DomainTypes.FlyingBody(this, pos, Telnobex.Behavior.DomainTypes.Detail.Dest.Stop, 0.0, null, 50.0, 0.0, 100.0, 0.0, 2.0 * Math.PI, 48.0, Telnobex.Geometry.DomainTypes.Vec.Zero, true);
+            core = new MothershipCore(MothershipAI.idle, 500, body, new Telnobex.Behavior.DomainTypes.BuildQueue(0.0, FSharpList<DomainTypes.BuildQueueTask>.Empty, 5), null, null, new Telnobex.Presentation.DomainTypes.SpinningActor(1.0, 0.0, rm.Texture("Mothership")), FSharpList<DomainTypes.Action>.Empty);
+        }
+
          public override bool Dead
         {
             get
@@ -48,11 +67,11 @@ namespace Telnobex.Unit
         {
             get
             {
-                return core.flyingBody.pos;
+                return core.flyingBody.PositionValue;
             }
             set
             {
-                core = MothershipCoreModule.mapBody(new MothershipClosures.MoveBodyTo(value), core);
+                core = MothershipCoreModule.mapBody(new MothershipClosures.OffsetBodyFunc(value), core);
             }
         }
 
@@ -60,7 +79,7 @@ namespace Telnobex.Unit
         {
             get
             {
-                return core.flyingBody.rad;
+                return core.flyingBody.RadiusValue;
             }
         }
 
@@ -79,12 +98,12 @@ namespace Telnobex.Unit
 
          public override FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> Update(DomainTypes.IContext ctx)
         {
-            return new MothershipClosures.CommitUpdate(this, MothershipCoreModule.update(ctx, world, this, core));
+            return new MothershipClosures.CoreSwapAction(this, MothershipCoreModule.update(ctx, world, this, core));
         }
 
          public override void Render(Telnobex.Presentation.Renderer renderer, Telnobex.Common.DomainTypes.Settings settings, DomainTypes.Selection selection)
         {
-            renderer.sprites.Add(new Telnobex.Presentation.DomainTypes.Sprite(Telnobex.Presentation.DomainTypes.SpriteTarget.NewWorld(new System.ValueTuple<Telnobex.Geometry.DomainTypes.Vec, Telnobex.Geometry.DomainTypes.Vec>(core.flyingBody.pos, Telnobex.Geometry.Vec.xy(((DomainTypes.IUnit)this).Radius * 2d))), core.spinningActor.layer, Unit.color(selection, this), 0.5f, Telnobex.Presentation.DomainTypes.SpriteImage.NewTexture(core.spinningActor.texture)));
+            renderer.sprites.Add(new Telnobex.Presentation.DomainTypes.Sprite(Telnobex.Presentation.DomainTypes.SpriteTarget.NewWorld(new System.ValueTuple<Telnobex.Geometry.DomainTypes.Vec, Telnobex.Geometry.DomainTypes.Vec>(core.flyingBody.PositionValue, Telnobex.Geometry.Vec.xy(((DomainTypes.IUnit)this).Radius * 2d))), core.spinningActor.rotation, Unit.color(selection, this), 0.5f, Telnobex.Presentation.DomainTypes.SpriteImage.NewTexture(core.spinningActor.texture)));
             int minimapSize = (int)(((DomainTypes.IUnit)this).Radius / 16d);
             renderer.DrawMinimap(Telnobex.Environment.WorldMap.Detail.worldToMap(((DomainTypes.IUnit)this).Pos), new Telnobex.Common.DomainTypes.VecI(minimapSize, minimapSize), 0.75f, Unit.color(selection, this));
             Detail.renderBuildIndicator(renderer, core.buildingQueue, ((DomainTypes.IUnit)this).Pos);
@@ -93,8 +112,8 @@ namespace Telnobex.Unit
                 Telnobex.Behavior.FlyingBody.render(renderer, core.flyingBody);
             }
 
-            OptionModule.Iterate<Telnobex.Geometry.DomainTypes.Vec>(new MothershipClosures.RenderRallyPoint(renderer, ((DomainTypes.IUnit)this).Pos), core.rallyPosition);
-            OptionModule.Iterate<Telnobex.Geometry.DomainTypes.Vec>(new MothershipClosures.RenderWorkerRallyPoint(renderer, ((DomainTypes.IUnit)this).Pos), core.workerRallyPosition);
+            OptionModule.Iterate<Telnobex.Geometry.DomainTypes.Vec>(new MothershipClosures.RallyPointRenderer(renderer, ((DomainTypes.IUnit)this).Pos), core.rallyPosition);
+            OptionModule.Iterate<Telnobex.Geometry.DomainTypes.Vec>(new MothershipClosures.WorkerRallyPointRenderer(renderer, ((DomainTypes.IUnit)this).Pos), core.workerRallyPosition);
         }
 
          public override DomainTypes.Team Team
@@ -112,14 +131,14 @@ namespace Telnobex.Unit
 
          public override void OnDeath(DomainTypes.IContext ctx)
         {
-            SeqModule.Iterate<Telnobex.Presentation.DomainTypes.Particle.Any>(new MothershipClosures.SpawnParticle(ctx), Telnobex.Presentation.Particle.death(world.ResourceManager, ctx.Random, ((DomainTypes.IUnit)this).Pos, ((DomainTypes.IUnit)this).Radius, Unit.color2(this)));
+            SeqModule.Iterate<Telnobex.Presentation.DomainTypes.Particle.Any>(new MothershipClosures.YieldParticleFunc(ctx), Telnobex.Presentation.Particle.death(world.ResourceManager, ctx.Random, ((DomainTypes.IUnit)this).Pos, ((DomainTypes.IUnit)this).Radius, Unit.color2(this)));
         }
 
          public Telnobex.Behavior.DomainTypes.Detail.Dest Dest
         {
             get
             {
-                return core.flyingBody.dest;
+                return core.flyingBody.DestState;
             }
         }
 
@@ -127,7 +146,7 @@ namespace Telnobex.Unit
         {
             get
             {
-                return core.flyingBody.rot;
+                return core.flyingBody.RotationAngle;
             }
         }
         
@@ -135,9 +154,9 @@ namespace Telnobex.Unit
         {
             get
             {
-                FSharpOption<Microsoft.FSharp.Core.Unit> start = FSharpFunc<Tuple<FSharpPlus.Control.Return, FSharpOption<Microsoft.FSharp.Core.Unit>>, Microsoft.FSharp.Core.Unit>.InvokeFast<FSharpOption<Microsoft.FSharp.Core.Unit>>(new MothershipClosures.ReturnUnit(), new Tuple<FSharpPlus.Control.Return, FSharpOption<Microsoft.FSharp.Core.Unit>>(null, null), null);
-                FSharpOption<BuildQueueGauge<double, double, FSharpList<DomainTypes.BuildQueueTask>>> producer = OptionModule.Bind<Microsoft.FSharp.Core.Unit, BuildQueueGauge<double, double, FSharpList<DomainTypes.BuildQueueTask>>>(new MothershipClosures.ProductionGauge(this), start);
-                return new DomainTypes.UnitUIInfo("Mothership", FSharpOption<Gauge<int, int>>.Some(new Gauge<int, int>(core.hitPoints, 500)), producer, core.spinningActor.texture, 1.5, core.spinningActor.layer, FSharpList<CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>>.Cons(new CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>(DomainTypes.ActionInfo.NewMerrygoround(DomainTypes.Action.Ability1), buttonBackground, Color.Cyan, "Q", marineTexture, "MRN", new Telnobex.Common.DomainTypes.VecI(0, 0), "[Q] Build Marine"), FSharpList<CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>>.Cons(new CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>(DomainTypes.ActionInfo.NewMerrygoround(DomainTypes.Action.Ability2), buttonBackground, Color.Cyan, "W", workerTexture, "WRK", new Telnobex.Common.DomainTypes.VecI(1, 0), "[W] Build Worker"), FSharpList<CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>>.Cons(new CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>(DomainTypes.ActionInfo.NewMerrygoround(DomainTypes.Action.Ability3), buttonBackground, Color.Cyan, "E", tankTexture, "TNK", new Telnobex.Common.DomainTypes.VecI(2, 0), "[E] Build Tank"), FSharpList<CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>>.Cons(new CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>(DomainTypes.ActionInfo.NewMerrygoround(DomainTypes.Action.Ability4), buttonBackground, Color.Cyan, "R", wraithTexture, "WTH", new Telnobex.Common.DomainTypes.VecI(3, 0), "[R] Build Wraith"), FSharpList<CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>>.Cons(new CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>(DomainTypes.ActionInfo.NewAimable(new MothershipClosures.RallyPointAim()), buttonBackground, Color.Yellow, "Y", rallyPointTexutre, "RP", new Telnobex.Common.DomainTypes.VecI(4, 0), "[Y] Rally Point"), FSharpList<CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>>.Cons(new CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>(DomainTypes.ActionInfo.NewAimable(new MothershipClosures.WorkerRallyPointAim()), buttonBackground, Color.Yellow, "U", workerRallyPointTexture, "WRP", new Telnobex.Common.DomainTypes.VecI(4, 1), "[U] Worker Rally Point"), FSharpList<CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>>.Cons(new CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>(DomainTypes.ActionInfo.NewAimable(new MothershipClosures.AttackMoveAim()), buttonBackground, Color.GreenYellow, "A", attackIcon, "ATK", new Telnobex.Common.DomainTypes.VecI(0, 1), "[A] Attack Move\nMove to a specified location and attack enemy units\nalong the way."), FSharpList<CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>>.Cons(new CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>(DomainTypes.ActionInfo.NewUniversal(DomainTypes.Action.Stop), buttonBackground, Color.GreenYellow, "S", stopIcon, "STP", new Telnobex.Common.DomainTypes.VecI(1, 1), "[S] Stop"), FSharpList<CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>>.Cons(new CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>(DomainTypes.ActionInfo.NewUniversal(DomainTypes.Action.Stop), buttonBackground, Color.GreenYellow, "H", holdIcon, "HLD", new Telnobex.Common.DomainTypes.VecI(2, 1), "[H] Hold Position"), FSharpList<CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>>.Cons(new CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>(DomainTypes.ActionInfo.NewMerrygoround(DomainTypes.Action.Cancel), buttonBackground, Color.Red, "ESC", abortIcon, "ABT", new Telnobex.Common.DomainTypes.VecI(4, 2), "[ESC] Abort\nCancel production of the current unit"), FSharpList<CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>>.Empty)))))))))));
+                FSharpOption<Microsoft.FSharp.Core.Unit> start = FSharpFunc<Tuple<FSharpPlus.Control.Return, FSharpOption<Microsoft.FSharp.Core.Unit>>, Microsoft.FSharp.Core.Unit>.InvokeFast<FSharpOption<Microsoft.FSharp.Core.Unit>>(new MothershipClosures.ReturnUnitOption(), new Tuple<FSharpPlus.Control.Return, FSharpOption<Microsoft.FSharp.Core.Unit>>(null, null), null);
+                FSharpOption<BuildQueueGauge<double, double, FSharpList<DomainTypes.BuildQueueTask>>> producer = OptionModule.Bind<Microsoft.FSharp.Core.Unit, BuildQueueGauge<double, double, FSharpList<DomainTypes.BuildQueueTask>>>(new MothershipClosures.FirstBuildTaskStep(this), start);
+                return new DomainTypes.UnitUIInfo("Mothership", FSharpOption<Gauge<int, int>>.Some(new Gauge<int, int>(core.hitPoints, 500)), producer, core.spinningActor.texture, 1.5, core.spinningActor.rotation, FSharpList<CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>>.Cons(new CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>(DomainTypes.ActionInfo.NewMerrygoround(DomainTypes.Action.Ability1), buttonBackground, Color.Cyan, "Q", marineTexture, "MRN", new Telnobex.Common.DomainTypes.VecI(0, 0), "[Q] Build Marine"), FSharpList<CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>>.Cons(new CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>(DomainTypes.ActionInfo.NewMerrygoround(DomainTypes.Action.Ability2), buttonBackground, Color.Cyan, "W", workerTexture, "WRK", new Telnobex.Common.DomainTypes.VecI(1, 0), "[W] Build Worker"), FSharpList<CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>>.Cons(new CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>(DomainTypes.ActionInfo.NewMerrygoround(DomainTypes.Action.Ability3), buttonBackground, Color.Cyan, "E", tankTexture, "TNK", new Telnobex.Common.DomainTypes.VecI(2, 0), "[E] Build Tank"), FSharpList<CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>>.Cons(new CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>(DomainTypes.ActionInfo.NewMerrygoround(DomainTypes.Action.Ability4), buttonBackground, Color.Cyan, "R", wraithTexture, "WTH", new Telnobex.Common.DomainTypes.VecI(3, 0), "[R] Build Wraith"), FSharpList<CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>>.Cons(new CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>(DomainTypes.ActionInfo.NewAimable(new MothershipClosures.RallyPointAction()), buttonBackground, Color.Yellow, "Y", rallyPointTexutre, "RP", new Telnobex.Common.DomainTypes.VecI(4, 0), "[Y] Rally Point"), FSharpList<CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>>.Cons(new CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>(DomainTypes.ActionInfo.NewAimable(new MothershipClosures.WorkerRallyPointAction()), buttonBackground, Color.Yellow, "U", workerRallyPointTexture, "WRP", new Telnobex.Common.DomainTypes.VecI(4, 1), "[U] Worker Rally Point"), FSharpList<CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>>.Cons(new CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>(DomainTypes.ActionInfo.NewAimable(new MothershipClosures.AttackMoveAction()), buttonBackground, Color.GreenYellow, "A", attackIcon, "ATK", new Telnobex.Common.DomainTypes.VecI(0, 1), "[A] Attack Move\nMove to a specified location and attack enemy units\nalong the way."), FSharpList<CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>>.Cons(new CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>(DomainTypes.ActionInfo.NewUniversal(DomainTypes.Action.Stop), buttonBackground, Color.GreenYellow, "S", stopIcon, "STP", new Telnobex.Common.DomainTypes.VecI(1, 1), "[S] Stop"), FSharpList<CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>>.Cons(new CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>(DomainTypes.ActionInfo.NewUniversal(DomainTypes.Action.Stop), buttonBackground, Color.GreenYellow, "H", holdIcon, "HLD", new Telnobex.Common.DomainTypes.VecI(2, 1), "[H] Hold Position"), FSharpList<CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>>.Cons(new CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>(DomainTypes.ActionInfo.NewMerrygoround(DomainTypes.Action.Cancel), buttonBackground, Color.Red, "ESC", abortIcon, "ABT", new Telnobex.Common.DomainTypes.VecI(4, 2), "[ESC] Abort\nCancel production of the current unit"), FSharpList<CommandButtonInfo<DomainTypes.ActionInfo, Texture2D, Color, string, Texture2D, string, Telnobex.Common.DomainTypes.VecI, string>>.Empty)))))))))));
             }
         }
         

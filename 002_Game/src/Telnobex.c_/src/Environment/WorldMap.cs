@@ -54,7 +54,7 @@ namespace Telnobex.Environment
                     new WorldMap.NonZeroFilter(),
                     Telnobex.Extensions.Array2D.cullByRecti(
                         bounds.Item1,
-                        bounds.Item2 - bounds.Item1,
+                        bounds.Item2,
                         @this.shroud)));
         }
 

@@ -37,6 +37,7 @@ namespace Adapters
       public Vec value;
       [DebuggerNonUserCode]
       internal OffsetBodyFunc(Vec value) { this.value = value; }
+      public override FlyingBody Invoke(FlyingBody b) { return new FlyingBody(b.UnitRef, value, b.DestState, b.RotationAngle, b.PathPoints, b.MaxSpeedValue, b.SpeedValue, b.AccelerationValue, b.AngularSpeedValue, b.AngularAccelerationValue, b.RadiusValue, b.DesinkVelocityValue, b.FlyingState); }
     }
 
     [Serializable]
@@ -44,6 +45,8 @@ namespace Adapters
     {
       public Telnobex.Unit.Mothership @this;
       public Telnobex.Unit.MothershipCore newCore;
+      [DebuggerNonUserCode]
+      internal CoreSwapAction(Telnobex.Unit.Mothership @this, Telnobex.Unit.MothershipCore newCore) { this.@this = @this; this.newCore = newCore; }
       public override Unit Invoke(Unit unitVar0) { @this.core = newCore; return null; }
     }
 
