@@ -42,7 +42,7 @@ namespace Adapters
         while (newT is not null)
         {
           var newH = node.HeadOrDefault;
-          newH.Command(ctx, Command.NewPerform(Telnobex.DomainTypes.Action.NewAttackMove(@this.world.Map.boardCenter)));
+          newH.Command(ctx, Command.NewPerform(Telnobex.DomainTypes.Action.NewAttackMove(Telnobex.Environment.WorldMap.boardCenter(@this.world.Map))));
           ctx.Yield(Effect.NewSpawn(newH));
           node = newT;
           newT = node.TailOrNull;
