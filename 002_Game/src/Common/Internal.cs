@@ -130,7 +130,7 @@ namespace Telnobex
           global::Microsoft.FSharp.Collections.FSharpList<global::Telnobex.DomainTypes.IUnit>.Cons(marine,
           global::Microsoft.FSharp.Collections.FSharpList<global::Telnobex.DomainTypes.IUnit>.Cons(marine2,
           global::Microsoft.FSharp.Collections.FSharpList<global::Telnobex.DomainTypes.IUnit>.Cons(marine3,
-          global::Microsoft.FSharp.Collections.FSharpList<global::Telnobex.DomainTypes.IUnit>.Cons(new global::Telnobex.Unit.Spawner(world, pos + global::Telnobex.Geometry.DomainTypes.vec(0.0, 75.0)),
+          global::Microsoft.FSharp.Collections.FSharpList<global::Telnobex.DomainTypes.IUnit>.Cons(new global::Telnobex.Unit.Dummy(world, pos + global::Telnobex.Geometry.DomainTypes.vec(0.0, 75.0)),
           global::Microsoft.FSharp.Collections.FSharpList<global::Telnobex.DomainTypes.IUnit>.Empty))));
         foreach (global::Telnobex.DomainTypes.IUnit unit in units)
         {
