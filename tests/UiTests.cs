@@ -158,17 +158,19 @@ public class UiTests
         Assert.True(Telnobex.Geometry.Vec.distance(Centre(), target) < before - 20);
         Key(Keys.S);
         var stopped = Centre();
-        fixture.Step(20);
-        Assert.True(Telnobex.Geometry.Vec.distance(Centre(), stopped) < 5);
+        fixture.Step(10);
+        Assert.True(Telnobex.Geometry.Vec.distance(Centre(), stopped) < 3);
 
         Press("ATK");
         Assert.NotNull(game.aiming);
-        Click(ButtonPress.Left, new VecI(400, 100));
+        Mouse.SetPosition(100, 240); // the aimed order goes where the mouse is; no unit there (the click also selects)
+        Click(ButtonPress.Left, new VecI(100, 240));
+        Assert.Equal(100, Mouse.GetState().X);
         Assert.Null(game.aiming);
         Press("STP");
         stopped = Centre();
-        fixture.Step(20);
-        Assert.True(Telnobex.Geometry.Vec.distance(Centre(), stopped) < 5);
+        fixture.Step(10);
+        Assert.True(Telnobex.Geometry.Vec.distance(Centre(), stopped) < 3);
     }
 
     [Fact]
@@ -240,10 +242,10 @@ public class UiRuleTests
             Menu.hook(Keys.F10, go) });
         var root = new Root<GlobalActions>(null, GlobalActions.Noop, new Adapters.MenuScreens.CameraRelativeAction(), elements);
         var none = Mods();
-        foreach (var res in new[] { new VecI(1000, 600), new VecI(600, 600) })
+        foreach (var res in new[] { new VecI(1000, 600), new VecI(600, 800) })
         {
-            var button = Telnobex.UI.Element.toDisplayPos(res, new VecI(150, 125));
-            Assert.Equal(new VecI(150, 125), Telnobex.UI.Element.fromDisplayPos(res, button));
+            var button = Telnobex.UI.Element.toDisplayPos(res, new VecI(150, 120));
+            Assert.Equal(new VecI(150, 120), Telnobex.UI.Element.fromDisplayPos(res, button));
             Assert.Single(Telnobex.UI.Root.handle(Event.NewButtonDown(ButtonPress.Left, none, button), res, root), GlobalActions.Resume);
             Assert.Empty(Telnobex.UI.Root.handle(Event.NewButtonDown(ButtonPress.Left, none, Telnobex.UI.Element.toDisplayPos(res, new VecI(150, 400))), res, root));
         }
