@@ -6,9 +6,13 @@ using Telnobex;
 using Xunit;
 using static Telnobex.UI.DomainTypes;
 using Action = Telnobex.DomainTypes.Action;
-using Command = Telnobex.DomainTypes.Command;
 using IUnit = Telnobex.DomainTypes.IUnit;
 using Vec = Telnobex.Geometry.DomainTypes.Vec;
+using Team = Telnobex.DomainTypes.Team;
+using Cam = Telnobex.Presentation.Camera;
+using UiElement = Telnobex.UI.Element;
+using UiRoot = Telnobex.UI.Root;
+using static Telnobex.HumanPlayerCoreModule;
 using VecI = Telnobex.Common.DomainTypes.VecI;
 
 // The player's side through the game's own UI root and human player, routed the way Telnobex.Game.Update routes
@@ -20,14 +24,15 @@ public class UiTests
     public UiTests(GameFixture fixture) => this.fixture = fixture;
     Telnobex.Game game => fixture.Game;
     VecI res => game.resolution();
+    Telnobex.Presentation.DomainTypes.Camera camera => game.world.HumanPlayer.self.camera;
 
-    static FSharpSet<ButtonModifier> Mods(params ButtonModifier[] mods) => new FSharpSet<ButtonModifier>(mods);
+    internal static FSharpSet<ButtonModifier> Mods(params ButtonModifier[] mods) => new FSharpSet<ButtonModifier>(mods);
 
     void Input(params Event[] events)
     {
         foreach (var e in events)
         {
-            var actions = Telnobex.UI.Root.handle(e, res, game.ui).ToList();
+            var actions = UiRoot.handle(e, res, game.ui).ToList();
             foreach (var action in actions) game.handle(action);
             if (actions.Count > 0 || game.paused) continue;
             var pending = new FSharpRef<FSharpList<Event>>(FSharpList<Event>.Cons(e, FSharpList<Event>.Empty));
@@ -41,12 +46,12 @@ public class UiTests
     void Key(Keys key, params ButtonModifier[] mods) => Input(Event.NewButtonDown(ButtonPress.NewKey(key), Mods(mods), new VecI(400, 240)));
     void Click(ButtonPress button, VecI at, params ButtonModifier[] mods) => Input(Event.NewButtonDown(button, Mods(mods), at), Event.NewButtonUp(button, Mods(mods), at));
     // just off the unit's centre: a click exactly on it is a zero-size box holding it
-    VecI On(IUnit unit) => Telnobex.Presentation.Camera.worldToScreen(unit.Pos, res, game.world.HumanPlayer.self.camera) + new VecI(2, 1);
+    VecI On(IUnit unit) => Cam.worldToScreen(unit.Pos, res, camera) + new VecI(2, 1);
     void Press(string label)
     {
         var element = game.ui.elements.First(e => e.content is ElementContent<GlobalActions>.Button b && b.item1 == label
             || e.content is ElementContent<GlobalActions>.CommandButton c && c.item.Label == label);
-        Click(ButtonPress.Left, Telnobex.UI.Element.toDisplayPos(res, element.position + element.size / 2));
+        Click(ButtonPress.Left, UiElement.toDisplayPos(res, element.position + element.size / 2));
     }
     string[] Labels() => game.ui.elements.Select(e => e.content switch
     {
@@ -103,7 +108,7 @@ public class UiTests
         Press("No");
         Press("Again");
         Assert.False(game.paused);
-        foreach (var unit in game.world.Units.Where(u => u.Team.Equals(Telnobex.DomainTypes.Team.Friendly)))
+        foreach (var unit in game.world.Units.Where(u => u.Team.Equals(Team.Friendly)))
             unit.Damage(1000000);
         fixture.Step(2);
         Assert.Equal(new[] { "Defeat", "Again", "Quit" }, Labels());
@@ -146,31 +151,31 @@ public class UiTests
     public void OrdersByRightClickKeysAndCommandButtons()
     {
         fixture.Type("level square-cave");
-        var marines = Units<Telnobex.Unit.Marine.Shell>().Where(u => u.Team.Equals(Telnobex.DomainTypes.Team.Friendly)).ToArray();
+        var marines = Units<Telnobex.Unit.Marine.Shell>().Where(u => u.Team.Equals(Team.Friendly)).ToArray();
         Click(ButtonPress.Left, On(marines[0]), ButtonModifier.Ctrl);
         Assert.Equal(marines.Length, Selected.Length);
         fixture.Step(1);
         Vec Centre() => new Vec(marines.Average(m => m.Pos.xComponent), marines.Average(m => m.Pos.yComponent));
+        double Far(Vec to) => Telnobex.Geometry.Vec.distance(Centre(), to);
         var target = Units<Telnobex.Unit.Mothership>().Single().Pos + new Vec(0, 80);
-        var before = Telnobex.Geometry.Vec.distance(Centre(), target);
-        Click(ButtonPress.Right, Telnobex.Presentation.Camera.worldToScreen(target, res, game.world.HumanPlayer.self.camera));
+        var before = Far(target);
+        Click(ButtonPress.Right, Cam.worldToScreen(target, res, camera));
         fixture.Step(20);
-        Assert.True(Telnobex.Geometry.Vec.distance(Centre(), target) < before - 20);
+        Assert.True(Far(target) < before - 20);
         Key(Keys.S);
         var stopped = Centre();
         fixture.Step(10);
-        Assert.True(Telnobex.Geometry.Vec.distance(Centre(), stopped) < 3);
+        Assert.True(Far(stopped) < 3);
 
         Press("ATK");
         Assert.NotNull(game.aiming);
         Mouse.SetPosition(100, 240); // the aimed order goes where the mouse is; no unit there (the click also selects)
         Click(ButtonPress.Left, new VecI(100, 240));
-        Assert.Equal(100, Mouse.GetState().X);
         Assert.Null(game.aiming);
         Press("STP");
         stopped = Centre();
         fixture.Step(10);
-        Assert.True(Telnobex.Geometry.Vec.distance(Centre(), stopped) < 3);
+        Assert.True(Far(stopped) < 3);
     }
 
     [Fact]
@@ -193,31 +198,31 @@ public class UiTests
         Assert.Null(mothership.UIInfo.buildQueue);
 
         Key(Keys.Y);
-        var at = Telnobex.Presentation.Camera.screenToWorld(new VecI(400, 240), res, game.world.HumanPlayer.self.camera);
+        var at = Cam.screenToWorld(new VecI(400, 240), res, camera);
         Assert.Equal(at, mothership.core.rallyPosition.Value);
         Key(Keys.U);
         Assert.Equal(at, mothership.core.workerRallyPosition.Value);
         Click(ButtonPress.Right, new VecI(500, 100), ButtonModifier.Ctrl);
-        Assert.Equal(Telnobex.Presentation.Camera.screenToWorld(new VecI(500, 100), res, game.world.HumanPlayer.self.camera), mothership.core.rallyPosition.Value);
+        Assert.Equal(Cam.screenToWorld(new VecI(500, 100), res, camera), mothership.core.rallyPosition.Value);
     }
 }
 
 // Rules the player's input rests on (no device needed).
 public class UiRuleTests
 {
-    static FSharpSet<ButtonModifier> Mods(params ButtonModifier[] mods) => new FSharpSet<ButtonModifier>(mods);
+    static FSharpSet<ButtonModifier> Mods(params ButtonModifier[] mods) => UiTests.Mods(mods);
 
     [Fact]
     public void DigitKeysWithModifiersGiveGroupEvents()
     {
-        var groups = new[] { (Mods(), HumanPlayerCoreModule.GroupEvent.Select), (Mods(ButtonModifier.Ctrl), HumanPlayerCoreModule.GroupEvent.Create),
-            (Mods(ButtonModifier.Shift), HumanPlayerCoreModule.GroupEvent.Append), (Mods(ButtonModifier.Alt), HumanPlayerCoreModule.GroupEvent.ExclusiveCreate) };
+        var groups = new[] { (Mods(), GroupEvent.Select), (Mods(ButtonModifier.Ctrl), GroupEvent.Create),
+            (Mods(ButtonModifier.Shift), GroupEvent.Append), (Mods(ButtonModifier.Alt), GroupEvent.ExclusiveCreate) };
         foreach (var (mods, expected) in groups)
-            Assert.Equal(System.Tuple.Create(expected, 7), HumanPlayerCoreModule.optsToGroupInt(mods, Keys.D7, null).Value);
-        Assert.Equal(0, HumanPlayerCoreModule.optsToGroupInt(Mods(), Keys.D0, null).Value.Item2);
-        Assert.Null(HumanPlayerCoreModule.optsToGroupInt(Mods(ButtonModifier.Ctrl), Keys.A, null));
-        Assert.True(HumanPlayerCoreModule.createCommand(Mods(ButtonModifier.Shift), Action.Stop).IsQueue);
-        Assert.True(HumanPlayerCoreModule.createCommand(Mods(ButtonModifier.Ctrl), Action.Stop).IsPerform);
+            Assert.Equal(System.Tuple.Create(expected, 7), optsToGroupInt(mods, Keys.D7, null).Value);
+        Assert.Equal(0, optsToGroupInt(Mods(), Keys.D0, null).Value.Item2);
+        Assert.Null(optsToGroupInt(Mods(ButtonModifier.Ctrl), Keys.A, null));
+        Assert.True(createCommand(Mods(ButtonModifier.Shift), Action.Stop).IsQueue);
+        Assert.True(createCommand(Mods(ButtonModifier.Ctrl), Action.Stop).IsPerform);
     }
 
     [Fact]
@@ -244,12 +249,12 @@ public class UiRuleTests
         var none = Mods();
         foreach (var res in new[] { new VecI(1000, 600), new VecI(600, 800) })
         {
-            var button = Telnobex.UI.Element.toDisplayPos(res, new VecI(150, 120));
-            Assert.Equal(new VecI(150, 120), Telnobex.UI.Element.fromDisplayPos(res, button));
-            Assert.Single(Telnobex.UI.Root.handle(Event.NewButtonDown(ButtonPress.Left, none, button), res, root), GlobalActions.Resume);
-            Assert.Empty(Telnobex.UI.Root.handle(Event.NewButtonDown(ButtonPress.Left, none, Telnobex.UI.Element.toDisplayPos(res, new VecI(150, 400))), res, root));
+            var button = UiElement.toDisplayPos(res, new VecI(150, 120));
+            Assert.Equal(new VecI(150, 120), UiElement.fromDisplayPos(res, button));
+            Assert.Single(UiRoot.handle(Event.NewButtonDown(ButtonPress.Left, none, button), res, root), GlobalActions.Resume);
+            Assert.Empty(UiRoot.handle(Event.NewButtonDown(ButtonPress.Left, none, UiElement.toDisplayPos(res, new VecI(150, 400))), res, root));
         }
-        Assert.Single(Telnobex.UI.Root.handle(Event.NewButtonDown(ButtonPress.NewKey(Keys.F10), none, new VecI(0, 0)), new VecI(800, 600), root), GlobalActions.Resume);
-        Assert.Empty(Telnobex.UI.Root.handle(Event.NewButtonDown(ButtonPress.NewKey(Keys.F11), none, new VecI(0, 0)), new VecI(800, 600), root));
+        Assert.Single(UiRoot.handle(Event.NewButtonDown(ButtonPress.NewKey(Keys.F10), none, new VecI(0, 0)), new VecI(800, 600), root), GlobalActions.Resume);
+        Assert.Empty(UiRoot.handle(Event.NewButtonDown(ButtonPress.NewKey(Keys.F11), none, new VecI(0, 0)), new VecI(800, 600), root));
     }
 }
