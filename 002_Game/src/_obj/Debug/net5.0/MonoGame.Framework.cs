@@ -163,13 +163,13 @@ namespace Telnobex.Common
             return rect_1.x * rect_1.y;
         }
 
-        // Two corners to (position, size), grown by one cell on every side.
+        // (position, size), grown by one cell on every side.
         public static global::System.Tuple<global::Telnobex.Common.DomainTypes.VecI, global::Telnobex.Common.DomainTypes.VecI> enlarge(
-            global::Telnobex.Common.DomainTypes.VecI topLeft, global::Telnobex.Common.DomainTypes.VecI bottomRight)
+            global::Telnobex.Common.DomainTypes.VecI rect_0, global::Telnobex.Common.DomainTypes.VecI rect_1)
         {
             var one = new global::Telnobex.Common.DomainTypes.VecI(1, 1);
             return new global::System.Tuple<global::Telnobex.Common.DomainTypes.VecI, global::Telnobex.Common.DomainTypes.VecI>(
-                topLeft - one, bottomRight - topLeft + one + one);
+                rect_0 - one, rect_1 + one + one);
         }
     }
 }
