@@ -23,7 +23,9 @@ namespace Telnobex.Behavior {
         return Vec.Zero;
       }
 
-      public static Vec courseCorrect(WorldMap map, double radius, Vec oldPos, double dt, Vec newPos) {
+      // A body may brush a wall: the path's tile centres next to a wall are half a tile (10) from it.
+      public static Vec courseCorrect(WorldMap map, double bodyRadius, Vec oldPos, double dt, Vec newPos) {
+        var radius = bodyRadius - 1.0;
         if (!Telnobex.Environment.WorldMap.collidesWith(newPos, radius, map)) return newPos;
         var slideX = new Vec(newPos.x, oldPos.y);
         if (!Telnobex.Environment.WorldMap.collidesWith(slideX, radius, map)) return slideX;
