@@ -1,22 +1,13 @@
 // The game's IResourceManager: textures, fonts, models and sprite sheets by name, each loaded once.
-//
-// Content layout (Content/, the ContentManager's RootDirectory at run time):
-//   Texture(name), Font(name)   <name>.xnb, built by Content/Content.mgcb        (e.g. "UI/Border", "Fonts/UI")
-//   Model(name)                 Models/<name>.obj, a Wavefront text file copied to the output
-//                               (the content builder's model importer cannot run here)
-//   SpriteSheet(name)           SpriteSheets/<name>.yaml: texture, spriteWidth, spriteHeight
-//
-// A model is built the way Telnobex.Geometry.Model3D.triangles reads it back: one ModelMesh with
-// one ModelMeshPart holding position+normal vertices (24 bytes; MonoGame has no VertexPositionNormal,
-// so the struct is below) and 16-bit indices (readable buffers),
-// and a BasicEffect. The .obj faces (counter-clockwise seen from +Z, as Wavefront files are) are
-// stored clockwise, MonoGame's front face; their order is kept, so the first height in the file
-// stays the first group Model3D.parse finds (the ground).
+// Textures and fonts are built by Content/Content.mgcb. A model is read at run time from Content/Models/<name>.obj
+// (the content builder's model importer cannot run here) into the layout Telnobex.Geometry.Model3D.triangles reads
+// back: one mesh, one part, position+normal vertices, 16-bit indices, a BasicEffect. A sprite sheet is
+// Content/SpriteSheets/<name>.yaml (texture, spriteWidth, spriteHeight).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using Microsoft.FSharp.Collections;
+using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
@@ -24,235 +15,79 @@ using VecI = Telnobex.Common.DomainTypes.VecI;
 
 namespace Telnobex.Presentation
 {
-    public sealed class ResourceManager : DomainTypes.IResourceManager, IDisposable
+    public sealed class ResourceManager : DomainTypes.IResourceManager
     {
-        public const string ModelFolder = "Models";
-        public const string SpriteSheetFolder = "SpriteSheets";
-
-        private readonly ContentManager content;
-        private GraphicsDevice graphicsDevice;
-
-        private readonly Dictionary<string, Texture2D> textures = new Dictionary<string, Texture2D>();
-        private readonly Dictionary<string, SpriteFont> fonts = new Dictionary<string, SpriteFont>();
-        private readonly Dictionary<string, Microsoft.Xna.Framework.Graphics.Model> models = new Dictionary<string, Microsoft.Xna.Framework.Graphics.Model>();
-        private readonly Dictionary<string, DomainTypes.SpriteSheet> spriteSheets = new Dictionary<string, DomainTypes.SpriteSheet>();
-
-        /// <summary>Models get their GraphicsDevice from the content manager's services when the first one is read.</summary>
-        public ResourceManager(ContentManager content)
-            : this(content, null)
-        {
-        }
+        readonly ContentManager content;
+        readonly GraphicsDevice graphicsDevice;
+        readonly Dictionary<string, object> cache = new Dictionary<string, object>();
 
         public ResourceManager(ContentManager content, GraphicsDevice graphicsDevice)
         {
-            this.content = content ?? throw new ArgumentNullException(nameof(content));
+            this.content = content;
             this.graphicsDevice = graphicsDevice;
         }
 
-        public Texture2D Texture(string name)
+        T Cached<T>(string kind, string name, Func<T> load)
         {
-            if (!textures.TryGetValue(name, out var texture))
-            {
-                texture = content.Load<Texture2D>(name);
-                textures[name] = texture;
-            }
-            return texture;
+            if (!cache.TryGetValue(kind + name, out var value)) cache[kind + name] = value = load();
+            return (T)value;
         }
 
-        public SpriteFont Font(string name)
+        string Text(string folder, string name, string extension)
         {
-            if (!fonts.TryGetValue(name, out var font))
-            {
-                font = content.Load<SpriteFont>(name);
-                fonts[name] = font;
-            }
-            return font;
+            using var reader = new StreamReader(TitleContainer.OpenStream(Path.Combine(content.RootDirectory, folder, name + extension)));
+            return reader.ReadToEnd();
         }
 
-        public Microsoft.Xna.Framework.Graphics.Model Model(string name)
+        public Texture2D Texture(string name) => Cached("texture:", name, () => content.Load<Texture2D>(name));
+
+        public SpriteFont Font(string name) => Cached("font:", name, () => content.Load<SpriteFont>(name));
+
+        public Microsoft.Xna.Framework.Graphics.Model Model(string name) => Cached("model:", name, () => BuildModel(name, Text("Models", name, ".obj")));
+
+        // FrameSize: one frame in pixels; Size: the sheet in frames (columns, rows).
+        public DomainTypes.SpriteSheet SpriteSheet(string name) => Cached("sheet:", name, () =>
         {
-            if (!models.TryGetValue(name, out var model))
-            {
-                string path = AssetPath(ModelFolder, name, ".obj");
-                model = BuildModel(Device(), name, ReadText(path), path);
-                models[name] = model;
-            }
-            return model;
-        }
+            var results = Legivel.Serialization.Serialization.Deserialize<SpriteSheetInfo>(Text("SpriteSheets", name, ".yaml"));
+            var parsed = new Adapters.SpriteSheetParsing.SpriteSheetParser().Invoke(results.Head);
+            var texture = Texture(parsed.Item1);
+            return new DomainTypes.SpriteSheet(texture, parsed.Item2, new VecI(texture.Width / parsed.Item2.x, texture.Height / parsed.Item2.y));
+        });
 
-        public DomainTypes.SpriteSheet SpriteSheet(string name)
-        {
-            if (!spriteSheets.TryGetValue(name, out var sheet))
-            {
-                string path = AssetPath(SpriteSheetFolder, name, ".yaml");
-                FSharpList<Legivel.Serialization.DeserializeResult<SpriteSheetInfo>> results =
-                    Legivel.Serialization.Serialization.Deserialize<SpriteSheetInfo>(ReadText(path));
-                if (results.IsEmpty)
-                    throw new InvalidDataException(path + ": no sprite-sheet descriptor");
-
-                Tuple<string, VecI> parsed = new Adapters.SpriteSheetParsing.SpriteSheetParser().Invoke(results.Head);
-                string textureName = parsed.Item1;
-                VecI frameSize = parsed.Item2;
-                if (frameSize.x <= 0 || frameSize.y <= 0)
-                    throw new InvalidDataException(path + ": spriteWidth and spriteHeight must be positive");
-
-                Texture2D texture = Texture(textureName);
-                // FrameSize: one frame in pixels; Size: the sheet in frames (columns, rows).
-                var frames = new VecI(texture.Width / frameSize.x, texture.Height / frameSize.y);
-                sheet = new DomainTypes.SpriteSheet(texture, frameSize, frames);
-                spriteSheets[name] = sheet;
-            }
-            return sheet;
-        }
-
-        /// <summary>Disposes the models' buffers and effects (textures and fonts belong to the ContentManager).</summary>
-        public void Dispose()
-        {
-            foreach (var model in models.Values)
-            {
-                foreach (var mesh in model.Meshes)
-                {
-                    foreach (var part in mesh.MeshParts)
-                    {
-                        part.VertexBuffer?.Dispose();
-                        part.IndexBuffer?.Dispose();
-                        part.Effect?.Dispose();
-                    }
-                }
-            }
-            models.Clear();
-        }
-
-        private GraphicsDevice Device()
-        {
-            if (graphicsDevice == null)
-            {
-                var service = content.ServiceProvider.GetService(typeof(IGraphicsDeviceService)) as IGraphicsDeviceService;
-                graphicsDevice = service?.GraphicsDevice
-                    ?? throw new InvalidOperationException("ResourceManager.Model needs a GraphicsDevice: none is registered with the content manager's services yet");
-            }
-            return graphicsDevice;
-        }
-
-        private string AssetPath(string folder, string name, string extension) =>
-            Path.Combine(content.RootDirectory, folder, name + extension);
-
-        // Same lookup as ContentManager: a rooted path is a file, a relative one is read through TitleContainer.
-        private static string ReadText(string path)
-        {
-            using (Stream stream = Path.IsPathRooted(path) ? File.OpenRead(path) : TitleContainer.OpenStream(path))
-            using (var reader = new StreamReader(stream))
-            {
-                return reader.ReadToEnd();
-            }
-        }
-
-        /// <summary>Builds a Model from Wavefront .obj text: v, vn and f lines (f: v, v/vt, v//vn or v/vt/vn; polygons as fans); other lines are ignored.</summary>
-        public static Microsoft.Xna.Framework.Graphics.Model BuildModel(GraphicsDevice graphicsDevice, string name, string objText, string source)
+        /// Wavefront .obj text (v and f lines; faces as fans) into a Model; the faces, counter-clockwise in the file, are stored clockwise.
+        Microsoft.Xna.Framework.Graphics.Model BuildModel(string name, string obj)
         {
             var positions = new List<Vector3>();
-            var normals = new List<Vector3>();
             var vertices = new List<PositionNormal>();
-            var vertexIds = new Dictionary<(int, int), int>();
-            var indices = new List<short>();
-
-            string[] lines = objText.Split('\n');
-            for (int lineNumber = 1; lineNumber <= lines.Length; lineNumber++)
+            foreach (var tokens in obj.Split('\n').Select(line => line.Split(new[] { ' ', '\t', '\r' }, StringSplitOptions.RemoveEmptyEntries)))
             {
-                string line = lines[lineNumber - 1];
-                int comment = line.IndexOf('#');
-                if (comment >= 0)
-                    line = line.Substring(0, comment);
-                string[] tokens = line.Split(new[] { ' ', '\t', '\r' }, StringSplitOptions.RemoveEmptyEntries);
-                if (tokens.Length == 0)
-                    continue;
-
-                string where = source + ":" + lineNumber;
-                switch (tokens[0])
+                if (tokens.Length == 0) continue;
+                if (tokens[0] == "v")
+                    positions.Add(new Vector3(float.Parse(tokens[1], CultureInfo.InvariantCulture), float.Parse(tokens[2], CultureInfo.InvariantCulture), float.Parse(tokens[3], CultureInfo.InvariantCulture)));
+                else if (tokens[0] == "f")
                 {
-                    case "v":
-                        positions.Add(ReadVector(tokens, where));
-                        break;
-                    case "vn":
-                        normals.Add(ReadVector(tokens, where));
-                        break;
-                    case "f":
-                        if (tokens.Length < 4)
-                            throw new InvalidDataException(where + ": a face needs at least three corners");
-                        var corners = new (int position, int normal)[tokens.Length - 1];
-                        for (int i = 1; i < tokens.Length; i++)
-                            corners[i - 1] = ReadCorner(tokens[i], positions.Count, normals.Count, where);
-
-                        Vector3 p0 = positions[corners[0].position];
-                        Vector3 faceNormal = Vector3.Cross(positions[corners[1].position] - p0, positions[corners[2].position] - p0);
-                        faceNormal = faceNormal == Vector3.Zero ? Vector3.UnitZ : Vector3.Normalize(faceNormal);
-
-                        int VertexId((int position, int normal) corner)
-                        {
-                            if (!vertexIds.TryGetValue(corner, out int id))
-                            {
-                                Vector3 normal = corner.normal >= 0 ? normals[corner.normal] : faceNormal;
-                                id = vertices.Count;
-                                if (id > short.MaxValue)
-                                    throw new InvalidDataException(where + ": more than " + (short.MaxValue + 1) + " vertices (16-bit indices)");
-                                vertices.Add(new PositionNormal(positions[corner.position], normal));
-                                vertexIds[corner] = id;
-                            }
-                            return id;
-                        }
-
-                        // fan (0, i, i+1), counter-clockwise in the file, stored clockwise
-                        for (int i = 1; i + 1 < corners.Length; i++)
-                        {
-                            indices.Add((short)VertexId(corners[0]));
-                            indices.Add((short)VertexId(corners[i + 1]));
-                            indices.Add((short)VertexId(corners[i]));
-                        }
-                        break;
-                    default:
-                        break; // o, g, s, vt, usemtl, mtllib, ...
+                    var corners = tokens.Skip(1).Select(corner => positions[int.Parse(corner.Split('/')[0], CultureInfo.InvariantCulture) - 1]).ToList();
+                    var normal = Vector3.Normalize(Vector3.Cross(corners[1] - corners[0], corners[2] - corners[0]));
+                    for (var i = 1; i + 1 < corners.Count; i++)
+                        vertices.AddRange(new[] { corners[0], corners[i + 1], corners[i] }.Select(p => new PositionNormal { Position = p, Normal = normal }));
                 }
             }
-
-            if (indices.Count == 0)
-                throw new InvalidDataException(source + ": the model has no faces");
-
             var vertexBuffer = new VertexBuffer(graphicsDevice, PositionNormal.VertexDeclaration, vertices.Count, BufferUsage.None);
             vertexBuffer.SetData(vertices.ToArray());
-            var indexBuffer = new IndexBuffer(graphicsDevice, IndexElementSize.SixteenBits, indices.Count, BufferUsage.None);
-            indexBuffer.SetData(indices.ToArray());
-
-#pragma warning disable CS0618 // ModelMeshPart() is marked obsolete, but it is the public way to build a part
-            var part = new ModelMeshPart
+            var indexBuffer = new IndexBuffer(graphicsDevice, IndexElementSize.SixteenBits, vertices.Count, BufferUsage.None);
+            indexBuffer.SetData(Enumerable.Range(0, vertices.Count).Select(i => (short)i).ToArray());
+#pragma warning disable CS0618 // ModelMeshPart() is obsolete, yet the public way to build a part
+            var part = new ModelMeshPart { VertexBuffer = vertexBuffer, IndexBuffer = indexBuffer, NumVertices = vertices.Count, PrimitiveCount = vertices.Count / 3 };
 #pragma warning restore CS0618
-            {
-                VertexBuffer = vertexBuffer,
-                IndexBuffer = indexBuffer,
-                VertexOffset = 0,
-                StartIndex = 0,
-                NumVertices = vertices.Count,
-                PrimitiveCount = indices.Count / 3,
-            };
-
             var bone = new ModelBone { Name = name, Index = 0, Transform = Matrix.Identity };
-            var mesh = new ModelMesh(graphicsDevice, new List<ModelMeshPart> { part })
-            {
-                Name = name,
-                ParentBone = bone,
-                BoundingSphere = BoundingSphere.CreateFromPoints(positions),
-            };
+            var mesh = new ModelMesh(graphicsDevice, new List<ModelMeshPart> { part }) { Name = name, ParentBone = bone, BoundingSphere = BoundingSphere.CreateFromPoints(positions) };
             bone.AddMesh(mesh);
-            part.Effect = new BasicEffect(graphicsDevice); // after the ModelMesh exists: this also fills mesh.Effects
-
-            return new Microsoft.Xna.Framework.Graphics.Model(graphicsDevice, new List<ModelBone> { bone }, new List<ModelMesh> { mesh })
-            {
-                Root = bone,
-            };
+            part.Effect = new BasicEffect(graphicsDevice); // once the mesh exists: this also fills mesh.Effects
+            return new Microsoft.Xna.Framework.Graphics.Model(graphicsDevice, new List<ModelBone> { bone }, new List<ModelMesh> { mesh }) { Root = bone };
         }
 
-        /// <summary>A 24-byte vertex, position then normal (MonoGame has no VertexPositionNormal): what Model3D.triangles reads.</summary>
-        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack = 1)]
-        public struct PositionNormal : IVertexType
+        /// A 24-byte vertex, position then normal (MonoGame has no VertexPositionNormal).
+        struct PositionNormal : IVertexType
         {
             public Vector3 Position;
             public Vector3 Normal;
@@ -261,46 +96,7 @@ namespace Telnobex.Presentation
                 new VertexElement(0, VertexElementFormat.Vector3, VertexElementUsage.Position, 0),
                 new VertexElement(12, VertexElementFormat.Vector3, VertexElementUsage.Normal, 0));
 
-            public PositionNormal(Vector3 position, Vector3 normal)
-            {
-                Position = position;
-                Normal = normal;
-            }
-
             VertexDeclaration IVertexType.VertexDeclaration => VertexDeclaration;
-        }
-
-        private static Vector3 ReadVector(string[] tokens, string where)
-        {
-            if (tokens.Length < 4)
-                throw new InvalidDataException(where + ": '" + tokens[0] + "' needs three numbers");
-            return new Vector3(ReadFloat(tokens[1], where), ReadFloat(tokens[2], where), ReadFloat(tokens[3], where));
-        }
-
-        private static float ReadFloat(string token, string where)
-        {
-            if (!float.TryParse(token, NumberStyles.Float, CultureInfo.InvariantCulture, out float value))
-                throw new InvalidDataException(where + ": '" + token + "' is not a number");
-            return value;
-        }
-
-        // "v", "v/vt", "v//vn" or "v/vt/vn"; 1-based, negative = counted back from the last one read.
-        private static (int position, int normal) ReadCorner(string token, int positionCount, int normalCount, string where)
-        {
-            string[] parts = token.Split('/');
-            int position = ReadReference(parts[0], positionCount, "vertex", where);
-            int normal = parts.Length >= 3 && parts[2].Length > 0 ? ReadReference(parts[2], normalCount, "normal", where) : -1;
-            return (position, normal);
-        }
-
-        private static int ReadReference(string token, int count, string what, string where)
-        {
-            if (!int.TryParse(token, NumberStyles.Integer, CultureInfo.InvariantCulture, out int number) || number == 0)
-                throw new InvalidDataException(where + ": bad " + what + " reference '" + token + "'");
-            int index = number > 0 ? number - 1 : count + number;
-            if (index < 0 || index >= count)
-                throw new InvalidDataException(where + ": " + what + " " + number + " is not defined");
-            return index;
         }
     }
 }
