@@ -70,5 +70,18 @@ public class GeometryTests
         Assert.Equal(0.0, Shroud(700, 700));
         Assert.Equal(0.0, Shroud(1300, 1300));
         Assert.Equal(1.0, Shroud(1000, 1700));
+        // a unit of radius 100 sees 500 from its edge
+        W.recordVision(vec(300, 1000), 100, map);
+        Assert.Equal(0.0, Shroud(300, 1550));
+    }
+
+    [Fact]
+    public void MeshBoundingEdgesLieOnTheBorderOnly()
+    {
+        // the square [-1, 1] cut in two at x = 0: the cut touches the bottom and top borders but is not one
+        var halves = Mesh(T(-1, -1, 0, -1, 0, 1), T(-1, -1, 0, 1, -1, 1), T(0, -1, 1, -1, 1, 1), T(0, -1, 1, 1, 0, 1));
+        var edges = G.Mesh.boundingEdges(halves);
+        Assert.NotEmpty(edges);
+        Assert.All(edges, e => Assert.True(e.Item1.x == e.Item2.x && Math.Abs(e.Item1.x) == 1 || e.Item1.y == e.Item2.y && Math.Abs(e.Item1.y) == 1));
     }
 }

@@ -130,6 +130,7 @@ namespace Telnobex.Presentation
                   minimapLayer.Height)
             .Equals(value))
         {
+          minimapLayer.Dispose();
           minimapLayer =
           new RenderTarget2D(
             graphicsDevice,
@@ -140,6 +141,7 @@ namespace Telnobex.Presentation
             DepthFormat.Depth24Stencil8
           );
 
+          minimapBaseRender.Dispose();
           minimapBaseRender =
               new Texture2D(
                 graphicsDevice,
@@ -174,6 +176,7 @@ namespace Telnobex.Presentation
       layers.Dispose();
       fogLayer.Dispose();
       minimapLayer.Dispose();
+      minimapBaseRender.Dispose();
       minimapShroud.Dispose();
       minimapFog.Dispose();
     }

@@ -20,7 +20,7 @@ namespace Telnobex.Unit
                 unit.Pos = Geometry.Vec.rotate(random.Float() * global::Common.Pi * 2, vec(1, 0)) * 60 + center;
                 i = i - 1;
             }
-            if (i == 0)
+            if (i == 0 && WorldMap.collidesWith(unit.Pos, unit.Radius, map))
             {
                 unit.Pos = center;
             }

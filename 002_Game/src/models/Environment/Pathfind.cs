@@ -122,7 +122,7 @@ namespace Telnobex.Environment
                         return new Tuple<Tuple<int, int>, NodeData>(calc
                             , new NodeData(
                                 nodeData.GScore + offsetDistance(offset.Item1, offset.Item2)
-                                , heuristic.Invoke(calc)
+                                , nodeData.GScore + offsetDistance(offset.Item1, offset.Item2) + heuristic.Invoke(calc)
                                 , FSharpOption<Tuple<Tuple<int, int>, NodeData>>.Some(new Tuple<Tuple<int, int>, NodeData>(pos, nodeData))
                             )
                         );
@@ -148,7 +148,13 @@ namespace Telnobex.Environment
                 , int goal_1
                 )
             {
-                return OptionModule.Bind(FuncConvert.FromFunc((Tuple<Tuple<int, int>, NodeData> pos) =>
+                // one round per expanded node, in a loop: a call per node would overflow the stack on a large map
+                bool searching = true;
+                FSharpOption<FSharpList<Tuple<int, int>>> result = null;
+                while (searching)
+                {
+                    searching = false;
+                    result = OptionModule.Bind(FuncConvert.FromFunc((Tuple<Tuple<int, int>, NodeData> pos) =>
                     {
                         if (pos.Item1.Item1 == goal_0 && pos.Item1.Item2 == goal_1)
                         {
@@ -167,8 +173,11 @@ namespace Telnobex.Environment
                             open_[next.Item1] = next.Item2;
                         }
 
-                        return AStarLoop(traversable, heuristic, closed, open_, goal_0, goal_1);
+                        searching = true;
+                        return null;
                     }), lowestFNode.Invoke(open_));
+                }
+                return result;
             }
 
             public static FSharpOption<FSharpList<Tuple<int, int>>> aStar

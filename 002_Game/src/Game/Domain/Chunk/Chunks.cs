@@ -162,10 +162,10 @@ namespace Telnobex.Environment
             bool firstUp, bool firstRight, bool firstLeft, bool firstDown,
             bool secondUp, bool secondRight, bool secondLeft, bool secondDown)
         {
-            if (firstRight && secondLeft) yield return new VecI(1, 0);
-            if (firstDown && secondUp) yield return new VecI(0, 1);
-            if (firstLeft && secondRight) yield return new VecI(-1, 0);
-            if (firstUp && secondDown) yield return new VecI(0, -1);
+            if (firstRight && secondRight) yield return new VecI(1, 0);
+            if (firstDown && secondDown) yield return new VecI(0, 1);
+            if (firstLeft && secondLeft) yield return new VecI(-1, 0);
+            if (firstUp && secondUp) yield return new VecI(0, -1);
         }
 
         /// returns the true values of each tile using the mesh as a reference

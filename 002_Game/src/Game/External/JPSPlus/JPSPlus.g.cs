@@ -23,8 +23,8 @@ namespace Telnobex.Pathfind {
       }
       
       public static System.Collections.Generic.IEnumerable<Telnobex.Common.DomainTypes.VecI> createPath(Telnobex.Pathfind.JPSPlus.Detail.Node node) {
-        FSharpRef<FSharpOption<Telnobex.Pathfind.JPSPlus.Detail.Node>> cur = new FSharpRef<FSharpOption<Telnobex.Pathfind.JPSPlus.Detail.Node>>(FSharpOption<Telnobex.Pathfind.JPSPlus.Detail.Node>.Some(node));
-        return new JPSPlus.Detail.PathSequence(cur, 0, default(VecI));
+        // a fresh cursor for each enumeration
+        return SeqModule.Delay(FSharpFunc<Unit, IEnumerable<VecI>>.FromConverter(_ => new JPSPlus.Detail.PathSequence(new FSharpRef<FSharpOption<Telnobex.Pathfind.JPSPlus.Detail.Node>>(FSharpOption<Telnobex.Pathfind.JPSPlus.Detail.Node>.Some(node)), 0, default(VecI))));
       }
       
       [Microsoft.FSharp.Core.CompilationMappingAttribute(Microsoft.FSharp.Core.SourceConstructFlags.Value)]

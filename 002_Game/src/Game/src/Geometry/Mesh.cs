@@ -58,8 +58,8 @@ public static partial class Mesh {
                 var a = tupledArg.Item1;
                 var b = tupledArg.Item2;
                 if (a.xComponent == b.xComponent || a.yComponent == b.yComponent) {
-                    return a.xComponent == lower.xComponent || a.xComponent == upper.xComponent
-                        || a.yComponent == lower.yComponent || a.yComponent == upper.yComponent;
+                    return a.xComponent == b.xComponent && (a.xComponent == lower.xComponent || a.xComponent == upper.xComponent)
+                        || a.yComponent == b.yComponent && (a.yComponent == lower.yComponent || a.yComponent == upper.yComponent);
                 }
                 return false;
             }),

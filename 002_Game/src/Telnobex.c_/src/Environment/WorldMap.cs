@@ -293,7 +293,7 @@ namespace Telnobex.Environment
             {
                 VecI tile = cell.Item1;
                 double current = cell.Item2;
-                double distance = this.unitRadius + Telnobex.Geometry.Vec.distance(this.unitPos, WorldMap.Detail.shadowToWorld(tile));
+                double distance = Telnobex.Geometry.Vec.distance(this.unitPos, WorldMap.Detail.shadowToWorld(tile)) - this.unitRadius;
                 double visibility;
                 if (distance < 500.0)
                 {

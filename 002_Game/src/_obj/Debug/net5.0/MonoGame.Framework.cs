@@ -22,7 +22,7 @@ namespace Telnobex.Extensions
         [global::Microsoft.FSharp.Core.CompilationArgumentCountsAttribute(new int[]{2, 1})]
         public static global::System.Collections.Generic.IEnumerable<global::System.Tuple<global::Telnobex.Common.DomainTypes.VecI, T>> cullByRecti<T>(global::Telnobex.Common.DomainTypes.VecI rect_0, global::Telnobex.Common.DomainTypes.VecI rect_1, T[,] @this)
         {
-            var br = rect_0 + rect_1;
+            var br = rect_0 + rect_1 - new global::Telnobex.Common.DomainTypes.VecI(1, 1);
             var firstColumn = rect_0.x < 0 ? 0 : rect_0.x;
             var lastColumnIndex = @this.GetLength(0) - 1;
             var lastColumn = br.x < lastColumnIndex ? br.x : lastColumnIndex;

@@ -26,7 +26,7 @@ namespace Telnobex.Environment
                 where HasOpenNeighbour(map, pos)
                 select pos;
             
-            return indices;
+            return indices.Distinct();
         }
 
         private static bool DefaultToFalse(FSharpOption<bool> option) => OptionModule.DefaultValue(false, option);
