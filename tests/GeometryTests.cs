@@ -73,6 +73,9 @@ public class GeometryTests
         // a unit of radius 100 sees 500 from its edge
         W.recordVision(vec(300, 1000), 100, map);
         Assert.Equal(0.0, Shroud(300, 1550));
+        // and lifts the fog of war 500 from its edge too
+        var eye = Microsoft.FSharp.Core.FuncConvert.FromFunc<Vec, System.Collections.Generic.IEnumerable<Tuple<Vec, double>>>(_ => new[] { Tuple.Create(vec(300, 1000), 100.0) });
+        Assert.Equal(0.0, W.Detail.fogStrength(eye, vec(300, 1550)));
     }
 
     [Fact]

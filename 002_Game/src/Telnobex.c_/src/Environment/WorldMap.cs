@@ -478,7 +478,7 @@ namespace Telnobex.Environment
                 {
                     Vec source = vision.Item1;
                     double range = vision.Item2;
-                    return Telnobex.Geometry.Vec.distance(source, this.pos) + range;
+                    return Telnobex.Geometry.Vec.distance(source, this.pos) - range;
                 }
             }
 
