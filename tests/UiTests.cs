@@ -151,6 +151,9 @@ public class UiTests
     public void OrdersByRightClickKeysAndCommandButtons()
     {
         fixture.Type("level square-cave");
+        // no worker or enemy may walk into the marines (or under the aimed click) while they stand still
+        foreach (var unit in game.world.Units.Where(u => u is Telnobex.Unit.Worker || u.Team.Equals(Team.Enemy) && !(u is Telnobex.Unit.Spawner)))
+            unit.Damage(1000000);
         var marines = Units<Telnobex.Unit.Marine.Shell>().Where(u => u.Team.Equals(Team.Friendly)).ToArray();
         Click(ButtonPress.Left, On(marines[0]), ButtonModifier.Ctrl);
         Assert.Equal(marines.Length, Selected.Length);
