@@ -1,6 +1,6 @@
 // Stand-in for the package "EpPathFinding.cs" (not served by any registry here),
 // written from its callers in this tree (Telnobex.Environment.Pathfind.JPS in
-// 002_Game/src/models/Environment/Pathfind.cs). Only the members used there.
+// src/Environment/Pathfind.cs). Only the members used there.
 // The search is a plain A* over the 8-connected grid; the result, like a
 // jump-point search, is the list of turning points from start to end
 // (start and end included), so walking straight from one point to the next

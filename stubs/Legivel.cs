@@ -1,5 +1,5 @@
 // Stand-in for the package "Legivel" (YAML to F# types; not served by any registry here),
-// written from its callers in this tree (002_Game/src/Game/Adapters/SpriteSheetParsing.cs).
+// written from its callers in this tree (src/Adapters/SpriteSheetParsing.cs).
 // Only the members used there, plus the entry point a resource manager calls:
 //     Serialization.Deserialize<T>(yaml) : FSharpList<DeserializeResult<T>>   (one result per YAML document)
 // The YAML parsing is handed on to YamlDotNet. A mapping becomes a record (a decompiled

@@ -1,6 +1,6 @@
 // Stand-in for the package "QuadTrees" (not served by any registry here),
-// written from its callers in this tree (002_Game/src/Telnobex/Game/Geometry/QuadTree.cs,
-// 002_Game/src/Geometry/MyGeometry/DomainTypes.cs). Only the members used there
+// written from its callers in this tree (src/Geometry/QuadTree.cs,
+// src/Geometry/DomainTypes.cs). Only the members used there
 // plus what building a tree needs (constructors, Add/AddRange/Remove/Clear).
 // Objects are kept by reference (adding the same object twice throws); the
 // quadtree over them is rebuilt lazily at the next query after a change, with

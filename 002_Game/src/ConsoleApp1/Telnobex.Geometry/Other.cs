@@ -1,6 +1,0 @@
-namespace Telnobex.Geometry
-{
-  public static partial class Other
-  {
-  }
-}
