@@ -10,7 +10,7 @@ using WorldMap = Telnobex.Environment.WorldMap;
 using Telnobex.Environment;
 using static Telnobex.Behavior.Common;
 
-namespace h.ac.Behavior {
+namespace StartupCode.Behavior {
   static class FlyingBody {
     static internal readonly double TargetDelta = 20.0 / 2.0;
     static internal int Counter = 0;
@@ -20,7 +20,7 @@ namespace h.ac.Behavior {
 namespace Telnobex.Behavior {
 
   public static partial class FlyingBody {
-    public static double targetDelta => global::h.ac.Behavior.FlyingBody.TargetDelta;
+    public static double targetDelta => global::StartupCode.Behavior.FlyingBody.TargetDelta;
 
     public static DomainTypes.FlyingBody update(
       UpdateInfo info,

@@ -8,7 +8,7 @@ using static Telnobex.Presentation.DomainTypes;
 using WorldMap = Telnobex.Environment.WorldMap;
 using Telnobex.Environment;
 
-namespace h.ac.Behavior {
+namespace StartupCode.Behavior {
   static class GroundBody {
     static internal readonly double TargetDelta = 20.0 / 2.0;
     static internal int Counter = 0;
@@ -18,7 +18,7 @@ namespace h.ac.Behavior {
 namespace Telnobex.Behavior {
 
   public static class GroundBody {
-    public static double targetDelta => global::h.ac.Behavior.GroundBody.TargetDelta;
+    public static double targetDelta => global::StartupCode.Behavior.GroundBody.TargetDelta;
 
     public static DomainTypes.GroundBody create(IUnit @this, Vec pos, double rotation) =>
       new DomainTypes.GroundBody(@this, pos, null, rotation, null, 80.0, 10.0, Vec.Zero);

@@ -14,7 +14,7 @@ using Unit = Microsoft.FSharp.Core.Unit;
 public static partial class StateMachine
 {
     [CompilationMapping(SourceConstructFlags.Value)]
-    public static Detail.Builder Workflow => global::h.ac.Behavior.StateMachine.Builder;
+    public static Detail.Builder Workflow => global::StartupCode.Behavior.StateMachine.Builder;
 
     [CompilationArgumentCounts(new int[] { 1, 1 })]
     public static Detail.Step<Result, State, Effect> state<State, Result, Config, Effect>(FSharpFunc<State, Result> func, Config _config)

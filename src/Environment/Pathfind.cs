@@ -12,7 +12,7 @@ namespace Telnobex.Environment
     {
         public static FSharpFunc<FSharpFunc<Tuple<int, int>, bool>, FSharpFunc<Tuple<int, int>, FSharpFunc<Tuple<int, int>, FSharpOption<FSharpList<Tuple<int, int>>>>>> aStar
         {
-            get { return global::h.ac.Environment.Pathfind.FindPath; }
+            get { return global::StartupCode.Environment.Pathfind.FindPath; }
         }
 
         public static FSharpList<Tuple<int, int>> optimize(FSharpList<Tuple<int, int>> path)
@@ -107,7 +107,7 @@ namespace Telnobex.Environment
         {
             public static FSharpList<Tuple<int, int>> offsets
             {
-                get { return global::h.ac.Environment.Pathfind.Directions; }
+                get { return global::StartupCode.Environment.Pathfind.Directions; }
             }
 
             public static FSharpList<Tuple<Tuple<int, int>, NodeData>> neighbors
@@ -131,12 +131,12 @@ namespace Telnobex.Environment
 
             public static FSharpFunc<Dictionary<Tuple<int, int>, NodeData>, FSharpOption<Tuple<Tuple<int, int>, NodeData>>> lowestFNode
             {
-                get { return global::h.ac.Environment.Pathfind.PopMinNode; }
+                get { return global::StartupCode.Environment.Pathfind.PopMinNode; }
             }
 
             internal static FSharpFunc<IEnumerable<Tuple<Tuple<int, int>, NodeData>>, FSharpOption<Tuple<Tuple<int, int>, NodeData>>> LowestFNodeOfSequence
             {
-                get { return global::h.ac.Environment.Pathfind.FindCheapest; }
+                get { return global::StartupCode.Environment.Pathfind.FindCheapest; }
             }
 
             internal static FSharpOption<FSharpList<Tuple<int, int>>> AStarLoop

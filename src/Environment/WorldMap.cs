@@ -18,7 +18,7 @@ namespace Telnobex.Environment
 
     public static partial class WorldMap
     {
-        public static FSharpFunc<IRandom, FSharpFunc<bool, FSharpFunc<Microsoft.Xna.Framework.Graphics.Model, Telnobex.DomainTypes.WorldMap>>> fromMeshes => global::h.ac.Environment.WorldMap.CreateWorld;
+        public static FSharpFunc<IRandom, FSharpFunc<bool, FSharpFunc<Microsoft.Xna.Framework.Graphics.Model, Telnobex.DomainTypes.WorldMap>>> fromMeshes => global::StartupCode.Environment.WorldMap.CreateWorld;
 
         [CompilationArgumentCounts(new int[] { 1, 1, 1 })]
         public static Telnobex.DomainTypes.WorldMap emptyFromSize(
@@ -36,7 +36,7 @@ namespace Telnobex.Environment
                 precomputePathfinding);
         }
 
-        public static FSharpFunc<bool[,], FSharpFunc<QuadTree<Tuple<Microsoft.Xna.Framework.Graphics.Model, Vec, double>>, FSharpFunc<IEnumerable<FSharpList<Vec>>, FSharpFunc<Vec, FSharpFunc<FSharpList<Vec>, FSharpFunc<IRandom, FSharpFunc<bool, Telnobex.DomainTypes.WorldMap>>>>>>> create => global::h.ac.Environment.WorldMap.GenerateWorld;
+        public static FSharpFunc<bool[,], FSharpFunc<QuadTree<Tuple<Microsoft.Xna.Framework.Graphics.Model, Vec, double>>, FSharpFunc<IEnumerable<FSharpList<Vec>>, FSharpFunc<Vec, FSharpFunc<FSharpList<Vec>, FSharpFunc<IRandom, FSharpFunc<bool, Telnobex.DomainTypes.WorldMap>>>>>>> create => global::StartupCode.Environment.WorldMap.GenerateWorld;
 
         [CompilationArgumentCounts(new int[] { 1, 1, 1 })]
         public static void recordVision(
@@ -58,9 +58,9 @@ namespace Telnobex.Environment
                         @this.shroud)));
         }
 
-        public static FSharpFunc<Telnobex.DomainTypes.WorldMap, Vec> size => global::h.ac.Environment.WorldMap.GetOrigin;
+        public static FSharpFunc<Telnobex.DomainTypes.WorldMap, Vec> size => global::StartupCode.Environment.WorldMap.GetOrigin;
 
-        public static FSharpFunc<Vec, FSharpFunc<Telnobex.DomainTypes.WorldMap, bool>> traversable => global::h.ac.Environment.WorldMap.IsTraversable;
+        public static FSharpFunc<Vec, FSharpFunc<Telnobex.DomainTypes.WorldMap, bool>> traversable => global::StartupCode.Environment.WorldMap.IsTraversable;
 
         [CompilationArgumentCounts(new int[] { 1, 1, 1 })]
         public static bool isDirectlyReachable(Vec origin, Vec goal, Telnobex.DomainTypes.WorldMap @this)
@@ -1182,7 +1182,7 @@ namespace Telnobex.Environment
                 }
             }
 
-            public static double shadowMapMultiplier => global::h.ac.Environment.WorldMap.QuarterScale;
+            public static double shadowMapMultiplier => global::StartupCode.Environment.WorldMap.QuarterScale;
 
             public static Vec mapToWorld(VecI pos)
             {
@@ -1273,7 +1273,7 @@ namespace Telnobex.Environment
             }
 
             [CompilationMapping(SourceConstructFlags.Value)]
-            public static FSharpFunc<Vec, FSharpFunc<Telnobex.DomainTypes.WorldMap, bool>> traversable => global::h.ac.Environment.WorldMap.IsPassable;
+            public static FSharpFunc<Vec, FSharpFunc<Telnobex.DomainTypes.WorldMap, bool>> traversable => global::StartupCode.Environment.WorldMap.IsPassable;
 
             public static QuadTree<FSharpList<Vec>> edgeQuadTree(IEnumerable<FSharpList<Vec>> edges)
             {

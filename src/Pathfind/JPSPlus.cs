@@ -30,7 +30,7 @@ namespace Telnobex.Pathfind {
       [Microsoft.FSharp.Core.CompilationMappingAttribute(Microsoft.FSharp.Core.SourceConstructFlags.Value)]
       public static Microsoft.FSharp.Collections.FSharpList<Telnobex.Common.DomainTypes.VecI> directions {
         get {
-          return global::h.ac.Pathfind.JPSPlus.Directions;
+          return global::StartupCode.Pathfind.JPSPlus.Directions;
         }
       }
       

@@ -34,44 +34,44 @@ namespace Telnobex.Presentation
         public static Microsoft.Xna.Framework.Color withOpacity(double alpha, Microsoft.Xna.Framework.Color @this) =>
             map(FuncConvert.FromFunc<byte, byte>(x => (byte)(x * alpha)), @this);
 
-        public static Microsoft.Xna.Framework.Color background => h.ac.Presentation.Color.Background;
-        public static Microsoft.Xna.Framework.Color wireframe => h.ac.Presentation.Color.Wireframe;
-        public static Microsoft.Xna.Framework.Color wall => h.ac.Presentation.Color.Wall;
-        public static Microsoft.Xna.Framework.Color floor => h.ac.Presentation.Color.Floor;
-        public static Microsoft.Xna.Framework.Color text => h.ac.Presentation.Color.Text;
-        public static Microsoft.Xna.Framework.Color ally => h.ac.Presentation.Color.Ally;
-        public static Microsoft.Xna.Framework.Color enemy => h.ac.Presentation.Color.Enemy;
-        public static Microsoft.Xna.Framework.Color minerals => h.ac.Presentation.Color.Minerals;
-        public static Microsoft.Xna.Framework.Color neutral => h.ac.Presentation.Color.Neutral;
-        public static Microsoft.Xna.Framework.Color selected => h.ac.Presentation.Color.Selected;
-        public static Microsoft.Xna.Framework.Color selectedPrimary => h.ac.Presentation.Color.SelectedPrimary;
-        public static Microsoft.Xna.Framework.Color rallyPoint => h.ac.Presentation.Color.RallyPoint;
-        public static Microsoft.Xna.Framework.Color workerRallyPoint => h.ac.Presentation.Color.WorkerRallyPoint;
-        public static Microsoft.Xna.Framework.Color projectile => h.ac.Presentation.Color.Projectile;
-        public static Microsoft.Xna.Framework.Color barForeground => h.ac.Presentation.Color.BarForeground;
-        public static Microsoft.Xna.Framework.Color barBackground => h.ac.Presentation.Color.BarBackground;
-        public static Microsoft.Xna.Framework.Color ash => h.ac.Presentation.Color.Ash;
+        public static Microsoft.Xna.Framework.Color background => StartupCode.Presentation.Color.Background;
+        public static Microsoft.Xna.Framework.Color wireframe => StartupCode.Presentation.Color.Wireframe;
+        public static Microsoft.Xna.Framework.Color wall => StartupCode.Presentation.Color.Wall;
+        public static Microsoft.Xna.Framework.Color floor => StartupCode.Presentation.Color.Floor;
+        public static Microsoft.Xna.Framework.Color text => StartupCode.Presentation.Color.Text;
+        public static Microsoft.Xna.Framework.Color ally => StartupCode.Presentation.Color.Ally;
+        public static Microsoft.Xna.Framework.Color enemy => StartupCode.Presentation.Color.Enemy;
+        public static Microsoft.Xna.Framework.Color minerals => StartupCode.Presentation.Color.Minerals;
+        public static Microsoft.Xna.Framework.Color neutral => StartupCode.Presentation.Color.Neutral;
+        public static Microsoft.Xna.Framework.Color selected => StartupCode.Presentation.Color.Selected;
+        public static Microsoft.Xna.Framework.Color selectedPrimary => StartupCode.Presentation.Color.SelectedPrimary;
+        public static Microsoft.Xna.Framework.Color rallyPoint => StartupCode.Presentation.Color.RallyPoint;
+        public static Microsoft.Xna.Framework.Color workerRallyPoint => StartupCode.Presentation.Color.WorkerRallyPoint;
+        public static Microsoft.Xna.Framework.Color projectile => StartupCode.Presentation.Color.Projectile;
+        public static Microsoft.Xna.Framework.Color barForeground => StartupCode.Presentation.Color.BarForeground;
+        public static Microsoft.Xna.Framework.Color barBackground => StartupCode.Presentation.Color.BarBackground;
+        public static Microsoft.Xna.Framework.Color ash => StartupCode.Presentation.Color.Ash;
 
         public static class Solarized
         {
-            public static Microsoft.Xna.Framework.Color Base03 => h.ac.Presentation.Color.Base03;
-            public static Microsoft.Xna.Framework.Color Base02 => h.ac.Presentation.Color.Base02;
-            public static Microsoft.Xna.Framework.Color Base01 => h.ac.Presentation.Color.Base01;
-            public static Microsoft.Xna.Framework.Color Base00 => h.ac.Presentation.Color.Base00;
-            public static Microsoft.Xna.Framework.Color Base0 => h.ac.Presentation.Color.Base0;
-            public static Microsoft.Xna.Framework.Color Base1 => h.ac.Presentation.Color.Base1;
-            public static Microsoft.Xna.Framework.Color Base2 => h.ac.Presentation.Color.Base2;
-            public static Microsoft.Xna.Framework.Color Base3 => h.ac.Presentation.Color.Base3;
-            public static Microsoft.Xna.Framework.Color Yellow => h.ac.Presentation.Color.Yellow;
-            public static Microsoft.Xna.Framework.Color Orange => h.ac.Presentation.Color.Orange;
-            public static Microsoft.Xna.Framework.Color Red => h.ac.Presentation.Color.Red;
-            public static Microsoft.Xna.Framework.Color Magenta => h.ac.Presentation.Color.Magenta;
-            public static Microsoft.Xna.Framework.Color Violet => h.ac.Presentation.Color.Violet;
-            public static Microsoft.Xna.Framework.Color Blue => h.ac.Presentation.Color.Blue;
-            public static Microsoft.Xna.Framework.Color Cyan => h.ac.Presentation.Color.Cyan;
-            public static Microsoft.Xna.Framework.Color Green => h.ac.Presentation.Color.Green;
-            public static Microsoft.Xna.Framework.Color SpringGreen => h.ac.Presentation.Color.SpringGreen;
-            public static Microsoft.Xna.Framework.Color LightGreen => h.ac.Presentation.Color.LightGreen;
+            public static Microsoft.Xna.Framework.Color Base03 => StartupCode.Presentation.Color.Base03;
+            public static Microsoft.Xna.Framework.Color Base02 => StartupCode.Presentation.Color.Base02;
+            public static Microsoft.Xna.Framework.Color Base01 => StartupCode.Presentation.Color.Base01;
+            public static Microsoft.Xna.Framework.Color Base00 => StartupCode.Presentation.Color.Base00;
+            public static Microsoft.Xna.Framework.Color Base0 => StartupCode.Presentation.Color.Base0;
+            public static Microsoft.Xna.Framework.Color Base1 => StartupCode.Presentation.Color.Base1;
+            public static Microsoft.Xna.Framework.Color Base2 => StartupCode.Presentation.Color.Base2;
+            public static Microsoft.Xna.Framework.Color Base3 => StartupCode.Presentation.Color.Base3;
+            public static Microsoft.Xna.Framework.Color Yellow => StartupCode.Presentation.Color.Yellow;
+            public static Microsoft.Xna.Framework.Color Orange => StartupCode.Presentation.Color.Orange;
+            public static Microsoft.Xna.Framework.Color Red => StartupCode.Presentation.Color.Red;
+            public static Microsoft.Xna.Framework.Color Magenta => StartupCode.Presentation.Color.Magenta;
+            public static Microsoft.Xna.Framework.Color Violet => StartupCode.Presentation.Color.Violet;
+            public static Microsoft.Xna.Framework.Color Blue => StartupCode.Presentation.Color.Blue;
+            public static Microsoft.Xna.Framework.Color Cyan => StartupCode.Presentation.Color.Cyan;
+            public static Microsoft.Xna.Framework.Color Green => StartupCode.Presentation.Color.Green;
+            public static Microsoft.Xna.Framework.Color SpringGreen => StartupCode.Presentation.Color.SpringGreen;
+            public static Microsoft.Xna.Framework.Color LightGreen => StartupCode.Presentation.Color.LightGreen;
         }
     }
 }

@@ -12,7 +12,7 @@ namespace Telnobex.UI
     {
         public static VecI size
         {
-            get => h.ac.UI.Element.BaseResolution;
+            get => StartupCode.UI.Element.BaseResolution;
         }
 
         public static VecI toDisplaySize(VecI resolution, VecI pos)

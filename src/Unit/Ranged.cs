@@ -618,24 +618,24 @@ namespace Telnobex.Unit
             /// </summary>
             /// <value>Config</value>
             [Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.Value)]
-            public static Config config => global::h.ac.Unit.Ranged.DefaultConfig;
+            public static Config config => global::StartupCode.Unit.Ranged.DefaultConfig;
 
             /// <summary>
             /// Seek passively only.
             /// </summary>
             /// <value>Passive state machine</value>
             [Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.Value)]
-            public static Behavior.StateMachine.Detail.Step<Microsoft.FSharp.Core.Unit, Telnobex.Unit.AI.Context, Ranged.AI.Action> seekPassively => global::h.ac.Unit.Ranged.Machine;
+            public static Behavior.StateMachine.Detail.Step<Microsoft.FSharp.Core.Unit, Telnobex.Unit.AI.Context, Ranged.AI.Action> seekPassively => global::StartupCode.Unit.Ranged.Machine;
 
             [Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.Value)]
-            internal static Microsoft.FSharp.Core.FSharpFunc<Telnobex.Unit.AI.IAttackMoveConfig<Ranged.AI.Action>, Behavior.StateMachine.Detail.Step<Microsoft.FSharp.Core.Unit, Telnobex.Unit.AI.Context, Ranged.AI.Action>> AttackMoveFactory => global::h.ac.Unit.Ranged.SeekPassivelyFunc;
+            internal static Microsoft.FSharp.Core.FSharpFunc<Telnobex.Unit.AI.IAttackMoveConfig<Ranged.AI.Action>, Behavior.StateMachine.Detail.Step<Microsoft.FSharp.Core.Unit, Telnobex.Unit.AI.Context, Ranged.AI.Action>> AttackMoveFactory => global::StartupCode.Unit.Ranged.SeekPassivelyFunc;
 
             /// <summary>
             /// AI config.
             /// </summary>
             /// <value>Config</value>
             [Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.Value)]
-            internal static Ranged.AI.Config DefaultConfig => global::h.ac.Unit.Ranged.ActiveConfig;
+            internal static Ranged.AI.Config DefaultConfig => global::StartupCode.Unit.Ranged.ActiveConfig;
 
             /// <summary>
             /// Attack range.

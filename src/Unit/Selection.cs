@@ -11,13 +11,13 @@ namespace Telnobex.Unit
     public static class Selection
     {
         [CompilationMapping(SourceConstructFlags.Value)]
-        public static FSharpFunc<FSharpList<IUnit>, FSharpSet<DomainTypes.Tag>> tags => h.ac.Unit.Selection.TagsOfUnitsToSet;
+        public static FSharpFunc<FSharpList<IUnit>, FSharpSet<DomainTypes.Tag>> tags => StartupCode.Unit.Selection.TagsOfUnitsToSet;
         [CompilationMapping(SourceConstructFlags.Value)]
-        internal static FSharpFunc<FSharpList<IUnit>, IEnumerable<DomainTypes.Tag>> TagsOfUnits => h.ac.Unit.Selection.CollectTagsFn;
+        internal static FSharpFunc<FSharpList<IUnit>, IEnumerable<DomainTypes.Tag>> TagsOfUnits => StartupCode.Unit.Selection.CollectTagsFn;
         [CompilationMapping(SourceConstructFlags.Value)]
-        internal static FSharpFunc<IUnit, FSharpSet<DomainTypes.Tag>> TagsOfUnit => h.ac.Unit.Selection.TagsOfUnitFn;
+        internal static FSharpFunc<IUnit, FSharpSet<DomainTypes.Tag>> TagsOfUnit => StartupCode.Unit.Selection.TagsOfUnitFn;
         [CompilationMapping(SourceConstructFlags.Value)]
-        internal static FSharpFunc<FSharpSet<DomainTypes.Tag>, FSharpSet<DomainTypes.Tag>> IntersectSelectable => h.ac.Unit.Selection.IntersectFn;
+        internal static FSharpFunc<FSharpSet<DomainTypes.Tag>, FSharpSet<DomainTypes.Tag>> IntersectSelectable => StartupCode.Unit.Selection.IntersectFn;
         public static DomainTypes.Selection alternate(DomainTypes.Selection @this)
         {
             FSharpOption<DomainTypes.Tag> tag;

@@ -9,12 +9,12 @@ namespace Telnobex.Unit {
     public static class Tag {
         public static FSharpSet<DomainTypes.Tag> selectable {
             get {
-                return h.ac.Unit.Tag.Tags;
+                return StartupCode.Unit.Tag.Tags;
             }
         }
     }
 }
-namespace h.ac.Unit {
+namespace StartupCode.Unit {
     internal static class Tag {
         internal static readonly FSharpSet<Telnobex.DomainTypes.Tag> Tags = new FSharpSet<Telnobex.DomainTypes.Tag>(ListModule.OfArray<Telnobex.DomainTypes.Tag>(new Telnobex.DomainTypes.Tag[] {
                     Telnobex.DomainTypes.Tag.Storage, 

@@ -1240,7 +1240,7 @@ namespace Telnobex.Unit
             {
                 get
                 {
-                    return global::h.ac.Unit.Tank.AiConfig;
+                    return global::StartupCode.Unit.Tank.AiConfig;
                 }
             }
 
@@ -1249,7 +1249,7 @@ namespace Telnobex.Unit
             {
                 get
                 {
-                    return global::h.ac.Unit.Tank.AttackMoveBehavior;
+                    return global::StartupCode.Unit.Tank.AttackMoveBehavior;
                 }
             }
 
@@ -1258,7 +1258,7 @@ namespace Telnobex.Unit
             {
                 get
                 {
-                    return global::h.ac.Unit.Tank.SeekPassivelyFactory;
+                    return global::StartupCode.Unit.Tank.SeekPassivelyFactory;
                 }
             }
 
@@ -1267,7 +1267,7 @@ namespace Telnobex.Unit
             {
                 get
                 {
-                    return global::h.ac.Unit.Tank.DefaultConfig;
+                    return global::StartupCode.Unit.Tank.DefaultConfig;
                 }
             }
 

@@ -4,7 +4,7 @@ using static Telnobex.Geometry.DomainTypes;
 using static Telnobex.Presentation.DomainTypes;
 using Telnobex.Behavior;
 
-namespace h.ac.Behavior {
+namespace StartupCode.Behavior {
   static class StateMachine {
     static internal readonly Telnobex.Behavior.StateMachine.Detail.Builder Builder = new Telnobex.Behavior.StateMachine.Detail.Builder();
     static internal int StateCount = 0;

@@ -5,7 +5,7 @@ using Microsoft.FSharp.Core;
 using Detail = Telnobex.Environment.Pathfind.Detail;
 
 
-namespace h.ac.Environment
+namespace StartupCode.Environment
 {
     static class Pathfind
     {

@@ -4,7 +4,7 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using Vec = Telnobex.Geometry.DomainTypes.Vec;
 
-namespace h.ac.Environment  {
+namespace StartupCode.Environment  {
 
 	
 	internal static class WorldMap {

@@ -5,7 +5,7 @@ using Microsoft.FSharp.Core;
 using Microsoft.Xna.Framework.Graphics;
 using Telnobex.Geometry;
 
-namespace h.ac.Geometry
+namespace StartupCode.Geometry
 {
   static class Model3D
   {

@@ -1,7 +1,7 @@
 using static Telnobex.Common.DomainTypes;
 using Microsoft.FSharp.Collections;
 
-namespace h.ac.Pathfind
+namespace StartupCode.Pathfind
 {
 	/// <summary>
 	/// Jump Point Search Plus.

@@ -1,6 +1,6 @@
 using Microsoft.Xna.Framework;
 
-namespace h.ac.Presentation
+namespace StartupCode.Presentation
 {
     internal static class Color
     {

@@ -1,6 +1,6 @@
 using static Telnobex.Common.DomainTypes;
 
-namespace h.ac.UI
+namespace StartupCode.UI
 {
     static class Element
     {

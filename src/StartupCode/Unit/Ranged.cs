@@ -1,4 +1,4 @@
-namespace h.ac.Unit {
+namespace StartupCode.Unit {
   internal static class Ranged {
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     internal static readonly Telnobex.Unit.Ranged.AI.Config DefaultConfig;

@@ -1,4 +1,4 @@
-namespace h.ac.Unit
+namespace StartupCode.Unit
 {
     using static Telnobex.DomainTypes;
     using Microsoft.FSharp.Collections;

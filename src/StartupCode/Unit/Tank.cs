@@ -1,6 +1,6 @@
 using Microsoft.FSharp.Core;
 
-namespace h.ac.Unit
+namespace StartupCode.Unit
 {
     static class Tank
     {
