@@ -9,8 +9,8 @@ namespace Telnobex.Presentation
   {
     public static Common.DomainTypes.VecI worldToScreen(Geometry.DomainTypes.Vec pos, Common.DomainTypes.VecI resolution, DomainTypes.Camera camera)
     {
-      var topRight = Geometry.DomainTypes.ToVec(resolution);
-      var screen = (pos - camera.Offset) * camera.Scale + topRight * 0.5;
+      var screenSize = Geometry.DomainTypes.ToVec(resolution);
+      var screen = (pos - camera.Offset) * camera.Scale + screenSize * 0.5;
       return new Common.DomainTypes.VecI((int)screen.xComponent, (int)screen.yComponent);
     }
 
@@ -168,7 +168,7 @@ namespace Telnobex.Presentation
       double cameraSpeed = info.settings.cameraSpeed;
       Geometry.DomainTypes.Vec direction = Geometry.Vec.normalize(Geometry.DomainTypes.vec(scrollDirection(mouseX, resolutionX), scrollDirection(mouseY, resolutionY)));
       double zoomSpeed = Math.Abs(camera.OldScale - camera.TargetScale) * 5.0;
-      double zoomTarget = camera.TargetScale * Math.Pow(1.1, (double)info.scroll / 120.0);
+      double zoomTarget = camera.TargetScale * Math.Pow(1.1, info.scroll / 120.0);
       double zoomStep = Math.Sign(zoomTarget - camera.Scale) * zoomSpeed * info.dt;
       double zoom = (Math.Abs(zoomStep) > Math.Abs(zoomTarget - camera.Scale)) ? zoomTarget : (camera.Scale + zoomStep);
       double zoomStart = (zoomTarget != camera.TargetScale) ? zoom : camera.OldScale;

@@ -8,22 +8,22 @@ namespace Telnobex.Presentation
 {
     public static class Color
     {
-        /// <summary>Creates a C# general Color from a hex string.</summary>
+        /// <summary>Creates a MonoGame Color from a hex string.</summary>
         public static Microsoft.Xna.Framework.Color color(string str)
         {
-            var indexes = SeqModule.ChunkBySize(2, str).Select(value => int.Parse(new string(value), NumberStyles.HexNumber)).ToList();
-            switch (indexes.Count)
+            var channels = SeqModule.ChunkBySize(2, str).Select(value => int.Parse(new string(value), NumberStyles.HexNumber)).ToList();
+            switch (channels.Count)
             {
                 case 4:
-                    return new Microsoft.Xna.Framework.Color(indexes[0], indexes[1], indexes[2], indexes[3]);
+                    return new Microsoft.Xna.Framework.Color(channels[0], channels[1], channels[2], channels[3]);
                 case 3:
-                    return new Microsoft.Xna.Framework.Color(indexes[0], indexes[1], indexes[2], 255);
+                    return new Microsoft.Xna.Framework.Color(channels[0], channels[1], channels[2], 255);
                 default:
                     throw new Exception($"Invalid color: {str}");
             }
         }
 
-        /// <summary>Converts a C# general Color to a corresponding 4-tuple of the RGBA values, ranging between 0 and 255.</summary>
+        /// <summary>Converts a MonoGame Color to a corresponding 4-tuple of the RGBA values, ranging between 0 and 255.</summary>
         public static Tuple<byte, byte, byte, byte> toTuple(Microsoft.Xna.Framework.Color @this) => new Tuple<byte, byte, byte, byte>(@this.R, @this.G, @this.B, @this.A);
 
         /// <summary>Creates a new color by applying the function onto each individual color channel.</summary>

@@ -589,9 +589,9 @@ namespace Telnobex.Presentation
             var spriteImage1 = obj as SpriteImage;
             if (spriteImage1 != null)
             {
-                var spriteImage2 = (object)this is SpriteImage._WhiteSquare ? 2 : (object)this is SpriteImage.Frame ? 1 : 0;
-                var spriteImage3 = (object) spriteImage1 is SpriteImage._WhiteSquare ? 2 : (object) spriteImage1 is SpriteImage.Frame ? 1 : 0;
-          if (spriteImage2 == spriteImage3)
+                var thisTag = (object)this is SpriteImage._WhiteSquare ? 2 : (object)this is SpriteImage.Frame ? 1 : 0;
+                var objTag = (object) spriteImage1 is SpriteImage._WhiteSquare ? 2 : (object) spriteImage1 is SpriteImage.Frame ? 1 : 0;
+          if (thisTag == objTag)
           {
             DomainTypes.SpriteImage obj1 = this;
             Microsoft.Xna.Framework.Graphics.Texture2D item2;

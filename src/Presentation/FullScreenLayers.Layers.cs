@@ -21,19 +21,19 @@ namespace Telnobex.Presentation
   {
     public VecI Resolution
     {
-      get { return agv; }
+      get { return resolution; }
       set
       {
-        if (!agv.Equals(value))
+        if (!resolution.Equals(value))
         {
-          agv = value;
+          resolution = value;
           var tmp = new Dictionary<float, Layer>();
           foreach (var kvp in layers)
           {
             RenderTarget2D renderTarget2D = kvp.Value.Item1;
             List<LayerEntry> lst = kvp.Value.Item2;
             renderTarget2D.Dispose();
-            tmp[kvp.Key] = new Layer(new RenderTarget2D(graphicsDevice, agv.x, agv.y, false, SurfaceFormat.Color, DepthFormat.Depth24Stencil8), lst);
+            tmp[kvp.Key] = new Layer(new RenderTarget2D(graphicsDevice, resolution.x, resolution.y, false, SurfaceFormat.Color, DepthFormat.Depth24Stencil8), lst);
           }
           layers = tmp;
         }
@@ -48,7 +48,7 @@ namespace Telnobex.Presentation
         return result;
       }
       var lst = new List<LayerEntry>();
-      var renderTarget2D = new RenderTarget2D(graphicsDevice, agv.x, agv.y, false, SurfaceFormat.Color, DepthFormat.Depth24Stencil8);
+      var renderTarget2D = new RenderTarget2D(graphicsDevice, resolution.x, resolution.y, false, SurfaceFormat.Color, DepthFormat.Depth24Stencil8);
       layers[depth] = new Layer(renderTarget2D, lst);
       return new Layer(renderTarget2D, lst);
     }

@@ -9,13 +9,13 @@ namespace Telnobex.Presentation
   public partial class FullScreenLayers
   {
     internal GraphicsDevice graphicsDevice;
-    internal VecI agv;
+    internal VecI resolution;
     internal Dictionary<float, Layer> layers = new Dictionary<float, Layer>();
 
     public FullScreenLayers(GraphicsDevice graphicsDevice, VecI resolution)
     {
       this.graphicsDevice = graphicsDevice;
-      agv = resolution;
+      this.resolution = resolution;
     }
   }
 }

@@ -4,7 +4,7 @@ using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using KeyValueAdapters = Adapters.KeyValueAdapters;
+using RendererClosures = Adapters.RendererClosures;
 using VecI = Telnobex.Common.DomainTypes.VecI;
 using XnaColor = Microsoft.Xna.Framework.Color;
 
@@ -12,7 +12,7 @@ namespace Telnobex.Presentation
 {
   using Unit = Microsoft.FSharp.Core.Unit;
 
-  /// <summary>The second half of Renderer: its constructor and End(), which draws everything collected this frame.</summary>
+  /// <summary>Renderer's constructor and End(), which draws everything collected this frame.</summary>
   public partial class Renderer
   {
     internal ReusableList<DomainTypes.ScreenPath> screenPaths;
@@ -41,11 +41,11 @@ namespace Telnobex.Presentation
       minimapFog = new Texture2D(graphicsDevice, 1, 1);
     }
 
-    internal static XnaColor minimapColorFunc(VecI pos, bool wall) => new KeyValueAdapters.TileColorSelector().Invoke(new Tuple<VecI, bool>(pos, wall));
+    internal static XnaColor minimapColorFunc(VecI pos, bool wall) => new RendererClosures.TileColorSelector().Invoke(new Tuple<VecI, bool>(pos, wall));
 
-    internal static XnaColor minimapShroudColorFunc(VecI pos, double value) => new KeyValueAdapters.WhiteScaler().Invoke(new Tuple<VecI, double>(pos, value));
+    internal static XnaColor minimapShroudColorFunc(VecI pos, double value) => new RendererClosures.WhiteScaler().Invoke(new Tuple<VecI, double>(pos, value));
 
-    internal static XnaColor minimapFogColorFunc(VecI pos, double value) => new KeyValueAdapters.WhiteScalerCopy().Invoke(new Tuple<VecI, double>(pos, value));
+    internal static XnaColor minimapFogColorFunc(VecI pos, double value) => new RendererClosures.FogWhiteScaler().Invoke(new Tuple<VecI, double>(pos, value));
 
     /// <summary>
     /// Draws the frame: fog sprites into the fog layer, the minimap into its layer, the models of each depth
@@ -57,11 +57,11 @@ namespace Telnobex.Presentation
 
       graphicsDevice.SetRenderTarget(fogLayer);
       graphicsDevice.Clear(XnaColor.Transparent);
-      batches.Draw(new KeyValueAdapters.FogSpritesDrawer(this));
+      batches.Draw(new RendererClosures.FogSpritesDrawer(this));
 
       graphicsDevice.SetRenderTarget(minimapLayer);
       graphicsDevice.Clear(XnaColor.Transparent);
-      batches.Draw(new KeyValueAdapters.PendingBatchDraw(this));
+      batches.Draw(new RendererClosures.MinimapContentsDrawer(this));
 
       foreach (var (_, target, models) in layers)
       {
@@ -70,13 +70,13 @@ namespace Telnobex.Presentation
         graphicsDevice.BlendState = BlendState.Opaque;
         graphicsDevice.DepthStencilState = DepthStencilState.Default;
         graphicsDevice.RasterizerState = RasterizerState.CullNone;
-        SeqModule.Iterate(new KeyValueAdapters.ModelDrawer(this), models);
+        SeqModule.Iterate(new RendererClosures.ModelDrawer(this), models);
       }
 
       // Switching back to the back buffer discards it (RenderTargetUsage.DiscardContents), so it is cleared here.
       graphicsDevice.SetRenderTarget(null);
       graphicsDevice.Clear(Color.background);
-      batches.Draw(new KeyValueAdapters.PendingRenderClosure(this));
+      batches.Draw(new RendererClosures.ScreenBatchDrawer(this));
 
       sprites.Clear();
       fogSprites.Clear();

@@ -279,14 +279,14 @@ namespace Telnobex.Presentation
     {
       var pairs = SeqModule.Pairwise(path.Points);
 
-      SeqModule.Iterate(new global::Adapters.KeyValueAdapters.ScreenSegmentDrawer { OwnerRenderer = this, batch = batch, path = path }, pairs);
+      SeqModule.Iterate(new global::Adapters.RendererClosures.ScreenSegmentDrawer { OwnerRenderer = this, batch = batch, path = path }, pairs);
     }
 
     internal void drawPath(SpriteBatch batch, DomainTypes.Path path)
     {
       var pairs = SeqModule.Pairwise(path.Points);
 
-      SeqModule.Iterate(new global::Adapters.KeyValueAdapters.WorldSegmentDrawer { OwnerRenderer = this, batch = batch, path = path }, pairs);
+      SeqModule.Iterate(new global::Adapters.RendererClosures.WorldSegmentDrawer { OwnerRenderer = this, batch = batch, path = path }, pairs);
     }
 
     internal void drawModel(Model model, Vec pos, double rotation, XnaColor color)

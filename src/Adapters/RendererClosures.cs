@@ -13,7 +13,7 @@ using PresentationTypes = Telnobex.Presentation.DomainTypes;
 using Renderer = Telnobex.Presentation.Renderer;
 using XnaColor = Microsoft.Xna.Framework.Color;
 
-internal static class KeyValueAdapters
+internal static class RendererClosures
 {
 	[Serializable]
 	internal sealed class ConstantFalseComparer : OptimizedClosures.FSharpFunc<int, int, bool>
@@ -60,9 +60,9 @@ internal static class KeyValueAdapters
 	}
 
 	[Serializable]
-	internal sealed class WhiteScalerCopy : FSharpFunc<Tuple<VecI, double>, XnaColor>
+	internal sealed class FogWhiteScaler : FSharpFunc<Tuple<VecI, double>, XnaColor>
 	{
-		internal WhiteScalerCopy()
+		internal FogWhiteScaler()
 		{
 		}
 
@@ -105,18 +105,17 @@ internal static class KeyValueAdapters
 
 		public override Unit Invoke(SpriteBatch batch)
 		{
-			var fogSprites = OwnerRenderer.fogSprites;
-			SeqModule.Iterate(new SpriteDrawer(OwnerRenderer, batch), (IEnumerable<PresentationTypes.Sprite>)fogSprites);
+			SeqModule.Iterate(new SpriteDrawer(OwnerRenderer, batch), OwnerRenderer.fogSprites);
 			return null!;
 		}
 	}
 
 	[Serializable]
-	internal sealed partial class PendingBatchDraw : FSharpFunc<SpriteBatch, Unit>
+	internal sealed partial class MinimapContentsDrawer : FSharpFunc<SpriteBatch, Unit>
 	{
 		public Renderer OwnerRenderer;
 
-		internal PendingBatchDraw(Renderer ownerRenderer)
+		internal MinimapContentsDrawer(Renderer ownerRenderer)
 		{
 			OwnerRenderer = ownerRenderer;
 		}
@@ -275,11 +274,11 @@ internal static class KeyValueAdapters
 	}
 
 	[Serializable]
-	internal sealed partial class PendingRenderClosure : FSharpFunc<SpriteBatch, Unit>
+	internal sealed partial class ScreenBatchDrawer : FSharpFunc<SpriteBatch, Unit>
 	{
 		public Renderer OwnerRenderer;
 
-		internal PendingRenderClosure(Renderer ownerRenderer)
+		internal ScreenBatchDrawer(Renderer ownerRenderer)
 		{
 			OwnerRenderer = ownerRenderer;
 		}
@@ -288,13 +287,13 @@ internal static class KeyValueAdapters
 		{
 			Rectangle screen = new Rectangle(0, 0, OwnerRenderer.resolution.x, OwnerRenderer.resolution.y);
 			OptionModule.Iterate(new MinimapDrawer(OwnerRenderer, batch), OwnerRenderer.minimapDrawTarget);
-			SeqModule.Iterate(new SpriteLayerDrawer(OwnerRenderer, batch), (IEnumerable<PresentationTypes.Sprite>)OwnerRenderer.sprites);
+			SeqModule.Iterate(new SpriteLayerDrawer(OwnerRenderer, batch), OwnerRenderer.sprites);
 			foreach (Tuple<float, RenderTarget2D, List<Tuple<Model, Vec, double, XnaColor>>> layer in OwnerRenderer.layers)
 				batch.Draw(layer.Item2, screen, null, XnaColor.White, 0f, default(Vector2), SpriteEffects.None, layer.Item1);
 			batch.Draw(OwnerRenderer.fogLayer, screen, null, Telnobex.Presentation.Color.withOpacity(0.5, XnaColor.White), 0f, default(Vector2), SpriteEffects.None, 0.59f);
-			SeqModule.Iterate(new TextDrawer(OwnerRenderer, batch), (IEnumerable<PresentationTypes.Text>)OwnerRenderer.texts);
-			SeqModule.Iterate(new PathDrawer(OwnerRenderer, batch), (IEnumerable<PresentationTypes.Path>)OwnerRenderer.paths);
-			SeqModule.Iterate(new ScreenPathDrawer(OwnerRenderer, batch), (IEnumerable<PresentationTypes.ScreenPath>)OwnerRenderer.screenPaths);
+			SeqModule.Iterate(new TextDrawer(OwnerRenderer, batch), OwnerRenderer.texts);
+			SeqModule.Iterate(new PathDrawer(OwnerRenderer, batch), OwnerRenderer.paths);
+			SeqModule.Iterate(new ScreenPathDrawer(OwnerRenderer, batch), OwnerRenderer.screenPaths);
 			return null!;
 		}
 	}
@@ -312,7 +311,7 @@ internal static class KeyValueAdapters
 			VecI from = segment.Item1;
 			Tuple<int, double> components = Telnobex.Presentation.Detail.segmentToComponents(GeometryTypes.ToVec(from), GeometryTypes.ToVec(to));
 			double angle = components.Item2;
-			int length = (int)Math.Round((double)components.Item1);
+			int length = components.Item1;
 			Rectangle destination = new Rectangle(from.x, from.y, length, 1);
 			OwnerRenderer.renderInstructionCount = OwnerRenderer.renderInstructionCount + 1;
 			batch.Draw(OwnerRenderer.dummyTexture, destination, null, path.color, (float)angle, new Vector2(0f, 0.5f), SpriteEffects.None, path.Layer);
