@@ -20,12 +20,7 @@ namespace Telnobex {
                 SeqModule.ToList<DomainTypes.IUnit>(
                   SeqModule.Filter<DomainTypes.IUnit>(
                     isSelectable,
-                    world.FindInRect(
-                      new Tuple<Telnobex.Geometry.DomainTypes.Vec, Telnobex.Geometry.DomainTypes.Vec>(
-                        relativeArea.Item1,
-                        relativeArea.Item2
-                      )
-                    )
+                    world.FindInRect(relativeArea)
                   )
                 );
               FSharpFunc<Telnobex.Geometry.DomainTypes.Vec, bool> inArea =

@@ -25,13 +25,13 @@ namespace Telnobex {
         rest = rest.TailOrNull;
       }
       return OptionModule.Map<IEnumerable<Tuple<Telnobex.Geometry.DomainTypes.Vec, double>>, Telnobex.Geometry.DomainTypes.Vec>(
-        new FirstPosition(),
+        new LargestClusterPosition(),
         Telnobex.Extensions.Seq.tryNotEmpty<Tuple<Telnobex.Geometry.DomainTypes.Vec, double>>(averages)
       );
     }
 
     // The cluster holding the most positions.
-    internal static Tuple<Telnobex.Geometry.DomainTypes.Vec, double> air(IEnumerable<Tuple<Telnobex.Geometry.DomainTypes.Vec, double>> clusters) {
+    internal static Tuple<Telnobex.Geometry.DomainTypes.Vec, double> largestCluster(IEnumerable<Tuple<Telnobex.Geometry.DomainTypes.Vec, double>> clusters) {
       return SeqModule.MaxBy<Tuple<Telnobex.Geometry.DomainTypes.Vec, double>, double>(FSharpFunc<Tuple<Telnobex.Geometry.DomainTypes.Vec, double>, double>.FromConverter(x => x.Item2), clusters);
     }
 
@@ -89,12 +89,12 @@ namespace Telnobex {
       }
     }
 
-    internal sealed class FirstPosition : FSharpFunc<IEnumerable<Tuple<Telnobex.Geometry.DomainTypes.Vec, double>>, Telnobex.Geometry.DomainTypes.Vec> {
-      internal FirstPosition() {
+    internal sealed class LargestClusterPosition : FSharpFunc<IEnumerable<Tuple<Telnobex.Geometry.DomainTypes.Vec, double>>, Telnobex.Geometry.DomainTypes.Vec> {
+      internal LargestClusterPosition() {
       }
 
       public override Telnobex.Geometry.DomainTypes.Vec Invoke(IEnumerable<Tuple<Telnobex.Geometry.DomainTypes.Vec, double>> x) {
-        return Detail.air(x).Item1;
+        return Detail.largestCluster(x).Item1;
       }
     }
 

@@ -146,26 +146,23 @@ namespace Telnobex {
     }
     public void Draw(GameTime _gameTime)
     {
-      var game = this;
-      var resolution = game.resolution();
-      var vecI = Mouse.GetState();
-      var vecI2 = new VecI(vecI.X, vecI.Y);
+      var resolution = this.resolution();
+      var mouseState = Mouse.GetState();
+      var mousePos = new VecI(mouseState.X, mouseState.Y);
       this.statCounter = Telemetry.StatCounter.update(DateTime.Now, this.statCounter);
       this.graphicsDevice.Clear(Presentation.Color.background);
-      OptionModule.Iterate(new Adapters.MenuScreens.CursorSpriteAdder(this, vecI2), this.aiming);
+      OptionModule.Iterate(new Adapters.MenuScreens.CursorSpriteAdder(this, mousePos), this.aiming);
       // also handle paused stuff
       if (this.paused) {
         var shade = Presentation.Color.Solarized.Base03;
         var dimmed = new Microsoft.Xna.Framework.Color((byte)(shade.R * 0.8), (byte)(shade.G * 0.8), (byte)(shade.B * 0.8), (byte)(shade.A * 0.8));
         this.renderer.sprites.Add(new Sprite(SpriteTarget.NewScreen(ValueTuple.Create(resolution/2, resolution)), 0d, dimmed, 0.9f, SpriteImage.WhiteSquare));
-      } else {
-
       }
       this.world.Render(renderer, resolution);
       Telemetry.StatCounter.render(this.renderer, this.world.Settings, this.statCounter);
       this.inputProcessor.Render(this.renderer, this.world.Settings);
-      this.selectionRectangle.Render(this.renderer, vecI2);
-      UI.Root.render(this.renderer, vecI2, resolution, this.ui);
+      this.selectionRectangle.Render(this.renderer, mousePos);
+      UI.Root.render(this.renderer, mousePos, resolution, this.ui);
       renderer.End();
     }
     void IDisposable.Dispose() {

@@ -31,7 +31,7 @@ namespace Telnobex
             this.pressed = pressed;
         }
 
-        internal int aid => minerals;
+        internal int Minerals => minerals;
     }
 
     public static partial class HumanPlayerCoreModule

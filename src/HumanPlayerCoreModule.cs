@@ -22,9 +22,9 @@ namespace Telnobex
             var mouse = new VecI(100, 100);
             var camera = new Camera(map.spawnPos, 1, 1, 1);
             var groups = ListModule.Initialize(10, FuncConvert.FromFunc<int, FSharpList<IUnit>>(_ => ListModule.Empty<IUnit>()));
-            int groupers = 100;
+            int minerals = 100;
             var pressed = false;
-            return new HumanPlayerCore(selection, mouse, camera, groups, groupers, pressed);
+            return new HumanPlayerCore(selection, mouse, camera, groups, minerals, pressed);
         }
 
         public static FSharpOption<Tuple<GroupEvent, int>> uiToGroupEvent(Event @event) 

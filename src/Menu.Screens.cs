@@ -52,7 +52,7 @@ namespace Telnobex {
 
     public static FSharpList<UDomainTypes.Element<GlobalActions>> options {
       get {
-        return Adapters.MenuScreens.ControlsMenuElements;
+        return Adapters.MenuScreens.OptionsMenuElements;
       }
     }
 
@@ -94,7 +94,7 @@ namespace Telnobex {
             // progress-bar
             yield return new UDomainTypes.Element<GlobalActions>(
               new CDomainTypes.VecI(330, 515),
-              new CDomainTypes.VecI((int) Math.Round(240 * buildQueue.Cur / buildQueue.Max), (int) 8),
+              new CDomainTypes.VecI((int) Math.Round(240 * buildQueue.Cur / buildQueue.Max), 8),
               0.81f,
               UDomainTypes.ElementContent<GlobalActions>.NewImage(PDomainTypes.SpriteImage.WhiteSquare, Color.AntiqueWhite, 0.0, true)
             );
@@ -116,7 +116,7 @@ namespace Telnobex {
                   break;
               }
               var texture = world.ResourceManager.Texture(textureName);
-              yield return new UDomainTypes.Element<GlobalActions>(new CDomainTypes.VecI((int) 330 + (int) index * 40, (int) 530), new CDomainTypes.VecI((int) 30, (int) 30), 0.81f, 
+              yield return new UDomainTypes.Element<GlobalActions>(new CDomainTypes.VecI(330 + index * 40, 530), new CDomainTypes.VecI(30, 30), 0.81f, 
                 UDomainTypes.ElementContent<GlobalActions>.NewImage(PDomainTypes.SpriteImage.NewTexture(texture), Color.AntiqueWhite, 45.0 / 180.0 * -global::Common.Pi, true)
               );
             }

@@ -39,23 +39,23 @@ namespace Telnobex
             if (effect.IsYieldMinerals)
             {
                 var item = ((Effect.YieldMinerals) effect).item;
-                humanPlayer.Minerals = humanPlayer.self.aid + item;
+                humanPlayer.Minerals = humanPlayer.self.Minerals + item;
             }
             else if (effect.IsProduce)
             {
-                var uTsk = ((Effect.Produce) effect).item2;
+                var task = ((Effect.Produce) effect).item2;
                 var producer = ((Effect.Produce) effect).item1;
-                var cost = Behavior.BuildQueueTask.cost(uTsk);
-                if (producer.Available && cost <= humanPlayer.self.aid )
+                var cost = Behavior.BuildQueueTask.cost(task);
+                if (producer.Available && cost <= humanPlayer.self.Minerals )
                 {
-                    humanPlayer.Minerals = humanPlayer.self.aid - cost;
-                    producer.Build(uTsk);
+                    humanPlayer.Minerals = humanPlayer.self.Minerals - cost;
+                    producer.Build(task);
                 }
             }
             else if (effect.IsCancelProduction)
             {
                 var producer = ((Effect.CancelProduction) effect).item;
-                humanPlayer.Minerals = humanPlayer.self.aid + producer.Cancel();
+                humanPlayer.Minerals = humanPlayer.self.Minerals + producer.Cancel();
             }
             else if (effect.IsSpawn)
             {
@@ -77,8 +77,8 @@ namespace Telnobex
                 var unit = ((Effect.Unlock) effect).item;
                 if (locked.ContainsKey(unit))
                 {
-                    var r = locked.Remove(locked[unit]);
-                    r = locked.Remove(unit);  
+                    locked.Remove(locked[unit]);
+                    locked.Remove(unit);
                 }
             }
             else if (effect.IsTransferMinerals)

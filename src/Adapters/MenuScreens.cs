@@ -63,7 +63,7 @@ namespace Adapters
         new Element<GlobalActions>(new VecI(190, 500), new VecI(50, 50), 0.95f, ElementContent<GlobalActions>.NewButton("<", Telnobex.Presentation.Color.wall, new Telnobex.Menu.ControlsAction()))
       });
 
-    internal static readonly FSharpList<Element<GlobalActions>> ControlsMenuElements
+    internal static readonly FSharpList<Element<GlobalActions>> OptionsMenuElements
       = ListModule.Append(
         Telnobex.Menu.buttonList.Invoke(ListModule.OfArray(new[]
         {
@@ -74,7 +74,7 @@ namespace Adapters
           Telnobex.Menu.hook<GlobalActions>(Keys.Escape, new Telnobex.Menu.PauseAction()),
           FSharpList<Element<GlobalActions>>.Empty));
 
-    internal static int ActiveMenuIndex;
+    internal static int init;
 
     internal sealed class ConsoleCommandParser : FSharpFunc<string, FSharpResult<GlobalActions, string>>
     {
@@ -180,8 +180,7 @@ namespace Adapters
 
       public override System.Collections.Generic.IEnumerable<GlobalActions> Invoke(Telnobex.UI.DomainTypes.Event @event)
       {
-        var ui = @this.ui;
-        return Telnobex.UI.Root.handle(@event, @this.resolution(), ui);
+        return Telnobex.UI.Root.handle(@event, @this.resolution(), @this.ui);
       }
     }
 

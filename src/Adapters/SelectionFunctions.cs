@@ -50,11 +50,11 @@ namespace Adapters
 
             public override Unit Invoke(VecI selectStart)
             {
-                VecI b = mousePos - selectStart;
-                VecI center = selectStart + b / 2;
-                SpriteTarget stiScreen = SpriteTarget.NewScreen(new ValueTuple<VecI, VecI>(center, new VecI(System.Math.Abs(b.x), System.Math.Abs(b.y))));
-                Color tColor = new Color(0, 50, 0, 80);
-                renderer.sprites.Add(new Sprite(stiScreen, 0.0, tColor, 0.74f, SpriteImage.WhiteSquare));
+                VecI extent = mousePos - selectStart;
+                VecI center = selectStart + extent / 2;
+                SpriteTarget target = SpriteTarget.NewScreen(new ValueTuple<VecI, VecI>(center, new VecI(System.Math.Abs(extent.x), System.Math.Abs(extent.y))));
+                Color color = new Color(0, 50, 0, 80);
+                renderer.sprites.Add(new Sprite(target, 0.0, color, 0.74f, SpriteImage.WhiteSquare));
                 return null;
             }
 
@@ -328,11 +328,11 @@ namespace Telnobex.UI
 
         public static FSharpList<global::Telnobex.UI.DomainTypes.Event> fromStateChange(MouseState prev_0, KeyboardState prev_1, MouseState cur_0, KeyboardState cur_1)
         {
-            VecI b = new VecI(cur_0.X, cur_0.Y);
-            FSharpSet<DomainTypes.ButtonModifier> b2 = Detail.modifiers(cur_1);
-            FSharpList<global::Telnobex.UI.DomainTypes.Event> b3 = Detail.fromMouseStateChange(prev_0, cur_0, b2);
-            FSharpList<global::Telnobex.UI.DomainTypes.Event> b4 = Detail.fromKeyboardStateChange(prev_1, cur_1, b2, b);
-            return ListModule.Append<global::Telnobex.UI.DomainTypes.Event>(b3, b4);
+            VecI screenPos = new VecI(cur_0.X, cur_0.Y);
+            FSharpSet<DomainTypes.ButtonModifier> modifiers = Detail.modifiers(cur_1);
+            FSharpList<global::Telnobex.UI.DomainTypes.Event> mouseEvents = Detail.fromMouseStateChange(prev_0, cur_0, modifiers);
+            FSharpList<global::Telnobex.UI.DomainTypes.Event> keyboardEvents = Detail.fromKeyboardStateChange(prev_1, cur_1, modifiers, screenPos);
+            return ListModule.Append<global::Telnobex.UI.DomainTypes.Event>(mouseEvents, keyboardEvents);
         }
     }
 }

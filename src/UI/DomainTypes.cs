@@ -39,7 +39,6 @@ namespace Telnobex.UI
 
             public bool IsCommandButton => Tag == 1;
 
-            // Scroll rate, absolute
             public static ElementContent<Action> NewImage(SpriteImage item1, Color item2, double item3, bool item4) =>
                 new Image(item1, item2, item3, item4);
 

@@ -17,10 +17,7 @@ namespace Telnobex.UI
 
         public static VecI toDisplaySize(VecI resolution, VecI pos)
         {
-            var i = resolution.y;
-            VecI scaled = pos * i;
-            i = size.y;
-            return scaled / i;
+            return pos * resolution.y / size.y;
         }
 
         public static VecI toDisplayPos(VecI resolution, VecI pos)
@@ -30,18 +27,12 @@ namespace Telnobex.UI
             {
                 var width = (int)Math.Round((double)resolution.y / 3.0 * 4.0);
                 var offset = (resolution.x - width) / 2;
-                var i = resolution.y;
-                VecI scaled = pos * i;
-                i = size.y;
-                VecI displayPos = scaled / i;
+                VecI displayPos = pos * resolution.y / size.y;
                 VecI shift = new VecI(offset, 0);
                 return displayPos + shift;
             }
 
-            var i1 = resolution.y;
-            VecI scaledPos = pos * i1;
-            i1 = size.y;
-            return scaledPos / i1;
+            return pos * resolution.y / size.y;
         }
 
         public static VecI fromDisplayPos(VecI resolution, VecI pos)
@@ -106,8 +97,8 @@ namespace Telnobex.UI
                 element.depth - 0.0001f, SpriteImage.WhiteSquare));
             var scale = (float) resolution.x / 800f / 3f;
             var vector2 = font.MeasureString(str) * scale;
-            var x = ((int) size.x - (int) vector2.X) / 2;
-            var y = ((int) size.y - (int) vector2.Y) / 2;
+            var x = (size.x - (int) vector2.X) / 2;
+            var y = (size.y - (int) vector2.Y) / 2;
             renderer.texts.Add(new Text(str, SpriteTarget.NewScreen((pos + new VecI(x, y), size)), font, Microsoft.Xna.Framework.Color.AntiqueWhite, element.depth, scale));
         }
 

@@ -16,7 +16,6 @@ namespace Telnobex.UI
                 {
                     var pos = (@event as DomainTypes.Event.ButtonDown).item3;
                     var uiPos = Element.fromDisplayPos(resolution, pos);
-                    var mappings = root.elements;
 
                     return
                         SeqModule.Choose<DomainTypes.Element<Action>, Action>(
@@ -63,9 +62,8 @@ namespace Telnobex.UI
                                 FSharpFunc<DomainTypes.Element<Action>, bool>.FromConverter(
                                     element =>
                                     {
-                                        var topLeft = element.position;
-                                        return Telnobex.Common.VecI.inRect(topLeft, element.position + element.size, uiPos);
-                                    }), mappings));
+                                        return Telnobex.Common.VecI.inRect(element.position, element.position + element.size, uiPos);
+                                    }), root.elements));
                 }
 
                 if ((@event as DomainTypes.Event.ButtonDown).item1.IsKey)
