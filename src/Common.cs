@@ -10,7 +10,7 @@ public static partial class Common
     public static double round2(int digits, double x) => Math.Round(x, digits);
 
     // Some x when the list holds x, else None.
-    public static FSharpOption<T> aws<T>(FSharpList<T> xs, T x) => ListModule.TryFind(new ValuePredicate<T>(x), xs);
+    public static FSharpOption<T> tryFind<T>(FSharpList<T> xs, T x) => ListModule.TryFind(new ValuePredicate<T>(x), xs);
 
     internal sealed partial class ValuePredicate<T>
     {

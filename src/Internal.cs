@@ -6,8 +6,7 @@ namespace Telnobex
   {
     public static global::Microsoft.FSharp.Collections.FSharpList<global::Telnobex.GlobalActions> globalActions(global::Microsoft.FSharp.Collections.FSharpList<global::Telnobex.UI.DomainTypes.Event> events)
     {
-      bool flag = global::Microsoft.FSharp.Collections.ListModule.Exists<global::Telnobex.UI.DomainTypes.Event>(new Internal.FullscreenHotkeyFilter(), events);
-      if (flag)
+      if (global::Microsoft.FSharp.Collections.ListModule.Exists<global::Telnobex.UI.DomainTypes.Event>(new Internal.FullscreenHotkeyFilter(), events))
         return global::Microsoft.FSharp.Collections.FSharpList<global::Telnobex.GlobalActions>.Cons(global::Telnobex.GlobalActions.ToggleFullscreen, global::Microsoft.FSharp.Collections.FSharpList<global::Telnobex.GlobalActions>.Empty);
       return global::Microsoft.FSharp.Collections.FSharpList<global::Telnobex.GlobalActions>.Empty;
     }
@@ -69,7 +68,7 @@ namespace Telnobex
         if (!args.Tail.IsEmpty && args.Tail.Tail.IsEmpty)
         {
           global::Microsoft.FSharp.Collections.FSharpList<string> levelWords = global::Microsoft.FSharp.Collections.FSharpList<string>.Cons("level", global::Microsoft.FSharp.Collections.FSharpList<string>.Cons("load", global::Microsoft.FSharp.Collections.FSharpList<string>.Empty));
-          if (global::Common.aws<string>(levelWords, head) != null)
+          if (global::Common.tryFind<string>(levelWords, head) != null)
           {
             string levelName = args.Tail.Head;
             global::Microsoft.FSharp.Core.FSharpOption<global::Microsoft.FSharp.Core.FSharpFunc<global::Telnobex.Presentation.DomainTypes.IResourceManager, global::Microsoft.FSharp.Core.FSharpFunc<global::Telnobex.Common.DomainTypes.IRandom, global::Telnobex.World>>> maker = worldFactories.TryFind(levelName);
@@ -154,13 +153,11 @@ namespace Telnobex
 
       public override bool Invoke(global::System.Tuple<int, int> tupledArg)
       {
-        int item = tupledArg.Item1;
-        int item2 = tupledArg.Item2;
+        int x = tupledArg.Item1;
+        int y = tupledArg.Item2;
         global::Telnobex.DomainTypes.WorldMap map = world.Map;
         global::Microsoft.FSharp.Core.FSharpFunc<global::Telnobex.Geometry.DomainTypes.Vec, global::Microsoft.FSharp.Core.FSharpFunc<global::Telnobex.DomainTypes.WorldMap, bool>> traversable = global::Telnobex.Environment.WorldMap.traversable;
-        global::Telnobex.Geometry.DomainTypes.Vec offset;
-        global::Telnobex.Geometry.DomainTypes.Vec vec = global::Telnobex.Geometry.DomainTypes.ToVec(new global::Telnobex.Common.DomainTypes.VecI(item - 5, item2 - 5));
-        offset = vec * 20.0;
+        global::Telnobex.Geometry.DomainTypes.Vec offset = global::Telnobex.Geometry.DomainTypes.ToVec(new global::Telnobex.Common.DomainTypes.VecI(x - 5, y - 5)) * 20.0;
         return traversable.Invoke(this.pos + offset).Invoke(map);
       }
     }
@@ -216,11 +213,11 @@ namespace Telnobex
         {
           case 1:
             State = 2;
-            current = global::Telnobex.Internal.aig(world, ctx, pos + global::Telnobex.Geometry.DomainTypes.vec(60.0, -20.0));
+            current = global::Telnobex.Internal.siegedEnemyTank(world, ctx, pos + global::Telnobex.Geometry.DomainTypes.vec(60.0, -20.0));
             return 1;
           case 2:
             State = 3;
-            current = global::Telnobex.Internal.aig(world, ctx, pos + global::Telnobex.Geometry.DomainTypes.vec(-80.0, 0.0));
+            current = global::Telnobex.Internal.siegedEnemyTank(world, ctx, pos + global::Telnobex.Geometry.DomainTypes.vec(-80.0, 0.0));
             return 1;
           case 3:
             State = 4;
@@ -249,7 +246,7 @@ namespace Telnobex
             break;
           default:
             State = 1;
-            current = global::Telnobex.Internal.aig(world, ctx, pos + global::Telnobex.Geometry.DomainTypes.vec(40.0, 60.0));
+            current = global::Telnobex.Internal.siegedEnemyTank(world, ctx, pos + global::Telnobex.Geometry.DomainTypes.vec(40.0, 60.0));
             return 1;
         }
         current = null;
@@ -513,7 +510,6 @@ namespace Telnobex
           global::Telnobex.DomainTypes.WorldMap map = world.Map;
           if (global::Telnobex.Environment.WorldMap.traversable.Invoke(pos).Invoke(map) && global::Telnobex.Geometry.Vec.distance(pos, world.Map.spawnPos) >= 1000.0)
           {
-            map = world.Map;
             if (global::Telnobex.Environment.WorldMap.findPath(pos, world.Map.spawnPos, map) != null && global::Microsoft.FSharp.Collections.SeqModule.ForAll<global::System.Tuple<int, int>>(new Internal.TraversableTileCheck(world, pos), global::Microsoft.FSharp.Collections.SeqModule.AllPairs<int, int>(global::Microsoft.FSharp.Collections.SeqModule.Initialize<int>(10, new Internal.RangeIndexMapper()), global::Microsoft.FSharp.Collections.SeqModule.Initialize<int>(10, new Internal.RangeIndexMapperAlt()))))
             {
               switch (random.Int(0, 3))
@@ -616,8 +612,8 @@ namespace Telnobex
 
         global::Telnobex.Unit.Context ctx = new global::Telnobex.Unit.Context(0.0, random, false);
         global::Telnobex.Unit.Mothership santa = new global::Telnobex.Unit.Mothership(world, map.spawnPos + global::Telnobex.Geometry.DomainTypes.vec(0.0, 50.0));
-        ((global::Telnobex.DomainTypes.IUnit)santa).Command(ctx, global::Telnobex.DomainTypes.Command.NewPerform(global::Telnobex.DomainTypes.Action.NewWorkerRallyPoint(minerals[2].Pos)));
-        ((global::Telnobex.DomainTypes.IUnit)santa).Command(ctx, global::Telnobex.DomainTypes.Command.NewPerform(global::Telnobex.DomainTypes.Action.NewRallyPoint(map.spawnPos + global::Telnobex.Geometry.DomainTypes.vec(-50.0, 225.0))));
+        santa.Command(ctx, global::Telnobex.DomainTypes.Command.NewPerform(global::Telnobex.DomainTypes.Action.NewWorkerRallyPoint(minerals[2].Pos)));
+        santa.Command(ctx, global::Telnobex.DomainTypes.Command.NewPerform(global::Telnobex.DomainTypes.Action.NewRallyPoint(map.spawnPos + global::Telnobex.Geometry.DomainTypes.vec(-50.0, 225.0))));
 
         global::Microsoft.FSharp.Collections.FSharpList<global::Telnobex.DomainTypes.IUnit> baseUnits = global::Microsoft.FSharp.Collections.FSharpList<global::Telnobex.DomainTypes.IUnit>.Cons(santa, workers);
         global::Telnobex.Unit.Marine.Shell marine = new global::Telnobex.Unit.Marine.Shell(world, map.spawnPos + global::Telnobex.Geometry.DomainTypes.vec(-50.0, 175.0), global::Telnobex.DomainTypes.Team.Friendly);
@@ -785,8 +781,8 @@ namespace Telnobex
       public override global::Telnobex.World Invoke(global::Telnobex.Presentation.DomainTypes.IResourceManager resourceManager, global::Telnobex.Common.DomainTypes.IRandom random)
       {
         global::Telnobex.DomainTypes.WorldMap worldMap;
-        global::Telnobex.DomainTypes.WorldMap worldMap2 = global::Telnobex.Environment.WorldMap.emptyFromSize(new global::Telnobex.Common.DomainTypes.VecI(100, 100), random, true);
-        worldMap = new global::Telnobex.DomainTypes.WorldMap(worldMap2.tiles, worldMap2.model, worldMap2.fogOfWar, worldMap2.shroud, worldMap2.edges, global::Telnobex.Geometry.DomainTypes.vec(50.0 * 20.0, 50.0 * 20.0), worldMap2.enemySpawnPoints, worldMap2.grid, worldMap2.doodads);
+        global::Telnobex.DomainTypes.WorldMap emptyMap = global::Telnobex.Environment.WorldMap.emptyFromSize(new global::Telnobex.Common.DomainTypes.VecI(100, 100), random, true);
+        worldMap = new global::Telnobex.DomainTypes.WorldMap(emptyMap.tiles, emptyMap.model, emptyMap.fogOfWar, emptyMap.shroud, emptyMap.edges, global::Telnobex.Geometry.DomainTypes.vec(50.0 * 20.0, 50.0 * 20.0), emptyMap.enemySpawnPoints, emptyMap.grid, emptyMap.doodads);
         global::Telnobex.World world = new global::Telnobex.World(resourceManager, worldMap);
         global::Microsoft.FSharp.Collections.SeqModule.Iterate<global::Telnobex.Unit.Marine.Shell>(new Internal.AddMarineToWorld(world), new Internal.MarineLineSequence(world, 0, null, 0, null));
         return world;
@@ -933,8 +929,8 @@ namespace Telnobex
       public override global::Telnobex.World Invoke(global::Telnobex.Presentation.DomainTypes.IResourceManager resourceManager, global::Telnobex.Common.DomainTypes.IRandom random)
       {
         global::Telnobex.DomainTypes.WorldMap worldMap;
-        global::Telnobex.DomainTypes.WorldMap worldMap2 = global::Telnobex.Environment.WorldMap.emptyFromSize(new global::Telnobex.Common.DomainTypes.VecI(100, 100), random, true);
-        worldMap = new global::Telnobex.DomainTypes.WorldMap(worldMap2.tiles, worldMap2.model, worldMap2.fogOfWar, worldMap2.shroud, worldMap2.edges, global::Telnobex.Geometry.DomainTypes.vec(50.0 * 20.0, 50.0 * 20.0), worldMap2.enemySpawnPoints, worldMap2.grid, worldMap2.doodads);
+        global::Telnobex.DomainTypes.WorldMap emptyMap = global::Telnobex.Environment.WorldMap.emptyFromSize(new global::Telnobex.Common.DomainTypes.VecI(100, 100), random, true);
+        worldMap = new global::Telnobex.DomainTypes.WorldMap(emptyMap.tiles, emptyMap.model, emptyMap.fogOfWar, emptyMap.shroud, emptyMap.edges, global::Telnobex.Geometry.DomainTypes.vec(50.0 * 20.0, 50.0 * 20.0), emptyMap.enemySpawnPoints, emptyMap.grid, emptyMap.doodads);
         global::Telnobex.World world = new global::Telnobex.World(resourceManager, worldMap);
         global::Microsoft.FSharp.Collections.SeqModule.Iterate<global::Telnobex.Unit.Wraith.Shell>(new Internal.AddWraithToWorld(world), new Internal.WraithLineSequence(world, 0, null, 0, null));
         return world;

@@ -22,7 +22,7 @@ namespace Adapters
     internal static readonly Telnobex.Behavior.StateMachine.Detail.Step<Unit, Telnobex.Unit.AI.IContext, Telnobex.Unit.MothershipAI.Action> IdleState;
 
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-    internal static int ActionCount;
+    internal static int init;
 
     static MothershipClosures()
     {

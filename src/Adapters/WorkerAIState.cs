@@ -18,7 +18,7 @@ namespace Adapters
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly FSharpFunc<W.Config, SM.Step<Unit, Telnobex.Unit.AI.Context, W.Action>> StateMachineFactory = W.CreateIdleImpl();
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal static int InitCount;
+        internal static int init;
         [Serializable]
         internal sealed class TranslateBody : FSharpFunc<DST.GroundBody, DST.GroundBody>
         {

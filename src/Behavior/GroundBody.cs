@@ -11,7 +11,7 @@ using Telnobex.Environment;
 namespace StartupCode.Behavior {
   static class GroundBody {
     static internal readonly double TargetDelta = 20.0 / 2.0;
-    static internal int Counter = 0;
+    static internal int init = 0;
   }
 }
 

@@ -136,12 +136,12 @@ namespace Telnobex.Environment
             
             var (lower, upper) = bounds(chunkMap);
 
-            Tuple<Vec, Vec> arg10(Tuple<Vec, Vec> x)
+            Tuple<Vec, Vec> scaleToWorld(Tuple<Vec, Vec> x)
             {
-                var orientation = x.Item1 * 20d * 10d;
+                var start = x.Item1 * 20d * 10d;
 
-                var startOrientation = x.Item2 * 20d * 10d;
-                return new Tuple<Vec, Vec>(orientation, startOrientation);
+                var end = x.Item2 * 20d * 10d;
+                return new Tuple<Vec, Vec>(start, end);
             }
 
             var segments = chunkMap.SelectMany(tuple =>
@@ -153,7 +153,7 @@ namespace Telnobex.Environment
                 return Mesh.outline(Mesh.mirrorY(chunk.meshTriangles))
                     .Select(segment => translate(indexOffset, segment));
             })
-            .Select(arg10);
+            .Select(scaleToWorld);
 
             var result = SeqModule.ToList(
                 Seq.onlyUniqueBy(

@@ -117,12 +117,12 @@ namespace Telnobex.Environment
                 ) =>
                 ListModule.Map(FuncConvert.FromFunc((Tuple<int, int> offset) =>
                     {
-                        Tuple<int, int> calc = new Tuple<int, int>(offset.Item1 + pos.Item1
+                        Tuple<int, int> neighbour = new Tuple<int, int>(offset.Item1 + pos.Item1
                             , offset.Item2 + pos.Item2);
-                        return new Tuple<Tuple<int, int>, NodeData>(calc
+                        return new Tuple<Tuple<int, int>, NodeData>(neighbour
                             , new NodeData(
                                 nodeData.GScore + offsetDistance(offset.Item1, offset.Item2)
-                                , nodeData.GScore + offsetDistance(offset.Item1, offset.Item2) + heuristic.Invoke(calc)
+                                , nodeData.GScore + offsetDistance(offset.Item1, offset.Item2) + heuristic.Invoke(neighbour)
                                 , FSharpOption<Tuple<Tuple<int, int>, NodeData>>.Some(new Tuple<Tuple<int, int>, NodeData>(pos, nodeData))
                             )
                         );
@@ -131,7 +131,7 @@ namespace Telnobex.Environment
 
             public static FSharpFunc<Dictionary<Tuple<int, int>, NodeData>, FSharpOption<Tuple<Tuple<int, int>, NodeData>>> lowestFNode
             {
-                get { return global::StartupCode.Environment.Pathfind.PopMinNode; }
+                get { return global::StartupCode.Environment.Pathfind.LowestFNode; }
             }
 
             internal static FSharpFunc<IEnumerable<Tuple<Tuple<int, int>, NodeData>>, FSharpOption<Tuple<Tuple<int, int>, NodeData>>> LowestFNodeOfSequence

@@ -110,7 +110,7 @@ namespace Telnobex.Environment
             /// centre of a fog/shroud cell in px
             public static Vec shadowToWorld(VecI cell) => new Vec(cell.x + 0.5, cell.y + 0.5) * WorldMap.shadowTileSize;
 
-            public static bool traversable2(VecI pos, Map map) => Telnobex.Grid.Rigid.isTraversable(pos, map.tiles);
+            public static bool isTileTraversable(VecI pos, Map map) => Telnobex.Grid.Rigid.isTraversable(pos, map.tiles);
 
             public static VecI pairToTile(int x, int y) => new VecI(x, y);
 

@@ -36,7 +36,7 @@ namespace Telnobex.Environment
                 precomputePathfinding);
         }
 
-        public static FSharpFunc<bool[,], FSharpFunc<QuadTree<Tuple<Microsoft.Xna.Framework.Graphics.Model, Vec, double>>, FSharpFunc<IEnumerable<FSharpList<Vec>>, FSharpFunc<Vec, FSharpFunc<FSharpList<Vec>, FSharpFunc<IRandom, FSharpFunc<bool, Telnobex.DomainTypes.WorldMap>>>>>>> create => global::StartupCode.Environment.WorldMap.GenerateWorld;
+        public static FSharpFunc<bool[,], FSharpFunc<QuadTree<Tuple<Microsoft.Xna.Framework.Graphics.Model, Vec, double>>, FSharpFunc<IEnumerable<FSharpList<Vec>>, FSharpFunc<Vec, FSharpFunc<FSharpList<Vec>, FSharpFunc<IRandom, FSharpFunc<bool, Telnobex.DomainTypes.WorldMap>>>>>>> create => global::StartupCode.Environment.WorldMap.Create;
 
         [CompilationArgumentCounts(new int[] { 1, 1, 1 })]
         public static void recordVision(
@@ -58,7 +58,7 @@ namespace Telnobex.Environment
                         @this.shroud)));
         }
 
-        public static FSharpFunc<Telnobex.DomainTypes.WorldMap, Vec> size => global::StartupCode.Environment.WorldMap.GetOrigin;
+        public static FSharpFunc<Telnobex.DomainTypes.WorldMap, Vec> size => global::StartupCode.Environment.WorldMap.Size;
 
         public static FSharpFunc<Vec, FSharpFunc<Telnobex.DomainTypes.WorldMap, bool>> traversable => global::StartupCode.Environment.WorldMap.IsTraversable;
 
@@ -861,10 +861,10 @@ namespace Telnobex.Environment
             }
 
             [Serializable]
-            internal sealed class OutlineMapper : FSharpFunc<Tuple<double, FSharpList<Tuple<Vec, Vec, Vec>>>, Tuple<double, FSharpList<Tuple<Vec, Vec, Vec>>>>
+            internal sealed class LayerToWorldMapper : FSharpFunc<Tuple<double, FSharpList<Tuple<Vec, Vec, Vec>>>, Tuple<double, FSharpList<Tuple<Vec, Vec, Vec>>>>
             {
                 [DebuggerNonUserCode]
-                internal OutlineMapper()
+                internal LayerToWorldMapper()
                 {
                 }
 
@@ -951,7 +951,7 @@ namespace Telnobex.Environment
 
                 public override bool Invoke(Telnobex.DomainTypes.WorldMap map)
                 {
-                    return WorldMap.Detail.traversable2(this.pos, map);
+                    return WorldMap.Detail.isTileTraversable(this.pos, map);
                 }
             }
 
@@ -1007,7 +1007,7 @@ namespace Telnobex.Environment
                 public override bool Invoke(int i)
                 {
                     FSharpFunc<Vec, FSharpFunc<Telnobex.DomainTypes.WorldMap, bool>> isTraversable = WorldMap.Detail.traversable;
-                    Vec x = ((double)i * 20.0) * this.dir;
+                    Vec x = (i * 20.0) * this.dir;
                     return !isTraversable.Invoke(x + this.prev).Invoke(this.map);
                 }
             }
@@ -1142,7 +1142,7 @@ namespace Telnobex.Environment
 
                 public override bool Invoke(Tuple<int, int> x)
                 {
-                    return WorldMap.Detail.traversable2(WorldMap.Detail.pairToMapPos(x.Item1, x.Item2), this.map);
+                    return WorldMap.Detail.isTileTraversable(WorldMap.Detail.pairToMapPos(x.Item1, x.Item2), this.map);
                 }
             }
 
@@ -1197,9 +1197,9 @@ namespace Telnobex.Environment
 
             public static VecI fogOfWarSize(VecI tilesSize)
             {
-                int num = (int)(Math.Ceiling(WorldMap.Detail.shadowMapMultiplier * (double)(tilesSize.x)));
-                int height = (int)(Math.Ceiling(WorldMap.Detail.shadowMapMultiplier * (double)(tilesSize.y)));
-                return new VecI(num, height);
+                int width = (int)(Math.Ceiling(WorldMap.Detail.shadowMapMultiplier * tilesSize.x));
+                int height = (int)(Math.Ceiling(WorldMap.Detail.shadowMapMultiplier * tilesSize.y));
+                return new VecI(width, height);
             }
 
             [CompilationArgumentCounts(new int[] { 1, 1, 1, 2 })]
@@ -1236,20 +1236,20 @@ namespace Telnobex.Environment
                 Microsoft.Xna.Framework.Graphics.Model model)
             {
                 float gridSize = (float)(20.0 * 20.0);
-                float hs = gridSize * 0.5f;
-                Vec center = (Telnobex.Geometry.DomainTypes.vec(hs, hs) * 1.0) + (Telnobex.Geometry.DomainTypes.vec(20.0, 20.0) * 0.5);
+                float halfSize = gridSize * 0.5f;
+                Vec center = (Telnobex.Geometry.DomainTypes.vec(halfSize, halfSize) * 1.0) + (Telnobex.Geometry.DomainTypes.vec(20.0, 20.0) * 0.5);
                 FSharpList<Tuple<Microsoft.Xna.Framework.Graphics.Model, Vec, double>> entries = FSharpList<Tuple<Microsoft.Xna.Framework.Graphics.Model, Vec, double>>.Cons(
                     new Tuple<Microsoft.Xna.Framework.Graphics.Model, Vec, double>(
                         model,
                         center,
                         0.0),
                     FSharpList<Tuple<Microsoft.Xna.Framework.Graphics.Model, Vec, double>>.Empty);
-                QuadTree<Tuple<Microsoft.Xna.Framework.Graphics.Model, Vec, double>> models = Telnobex.Geometry.QuadTree.init(new WorldMap.Detail.ModelBounds(gridSize, hs), entries);
+                QuadTree<Tuple<Microsoft.Xna.Framework.Graphics.Model, Vec, double>> models = Telnobex.Geometry.QuadTree.init(new WorldMap.Detail.ModelBounds(gridSize, halfSize), entries);
                 FSharpOption<FSharpList<Tuple<Vec, Vec, Vec>>> groundLayer = OptionModule.Map(
                     new WorldMap.Detail.SecondItemSelector(),
                     SeqModule.TryHead(
                         SeqModule.Map(
-                            new WorldMap.Detail.OutlineMapper(),
+                            new WorldMap.Detail.LayerToWorldMapper(),
                             OptionModule.GetValue(Telnobex.Geometry.Model3D.parse.Invoke(model)))));
                 if (groundLayer == null)
                 {

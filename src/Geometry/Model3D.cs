@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Graphics;
 using System;
 using System.Collections.Generic;
 using static Telnobex.Geometry.DomainTypes;
-using HmmSeq = Microsoft.FSharp.Collections.SeqModule;
 
 namespace Telnobex.Geometry
 {
@@ -39,16 +38,16 @@ namespace Telnobex.Geometry
 
         public static IEnumerable<Tuple<Vector3, Vector3, Vector3>> triangles(Model model)
         {
-            return HmmSeq.Collect<ModelMeshPart, IEnumerable<Tuple<Vector3, Vector3, Vector3>>, Tuple<Vector3, Vector3, Vector3>>(
+            return SeqModule.Collect<ModelMeshPart, IEnumerable<Tuple<Vector3, Vector3, Vector3>>, Tuple<Vector3, Vector3, Vector3>>(
                 FSharpFunc<ModelMeshPart, IEnumerable<Tuple<Vector3, Vector3, Vector3>>>.FromConverter(MeshPartTriangles),
-                HmmSeq.Collect<ModelMesh, ModelMeshPartCollection, ModelMeshPart>(
+                SeqModule.Collect<ModelMesh, ModelMeshPartCollection, ModelMeshPart>(
                     FSharpFunc<ModelMesh, ModelMeshPartCollection>.FromConverter(MeshPartsSelector),
                     model.Meshes));
         }
 
         private static ModelMeshPartCollection MeshPartsSelector(ModelMesh mesh) => mesh.MeshParts;
 
-        private static Vector3 FirstVertexSelector(Vector3[] source) => HmmSeq.Head(source);
+        private static Vector3 FirstVertexSelector(Vector3[] source) => SeqModule.Head(source);
 
         private static int ShortToIntConverter(short value) => value;
 
@@ -68,16 +67,16 @@ namespace Telnobex.Geometry
             var indicies = new short[guard(part.IndexBuffer.IndexCount)];
             part.IndexBuffer.GetData(indicies);
 
-            var vectorList = HmmSeq.ToList(
-                HmmSeq.Map(
+            var vectorList = SeqModule.ToList(
+                SeqModule.Map(
                     FSharpFunc<Vector3[], Vector3>.FromConverter(FirstVertexSelector),
-                    HmmSeq.ChunkBySize(2, vertices)));
+                    SeqModule.ChunkBySize(2, vertices)));
 
-            Tuple<Vector3, Vector3, Vector3> IndexTriangleMapper(int[] x) => TriangleFromIndices(vectorList, HmmSeq.ToList(x));
+            Tuple<Vector3, Vector3, Vector3> IndexTriangleMapper(int[] x) => TriangleFromIndices(vectorList, SeqModule.ToList(x));
 
-            return HmmSeq.Map(
+            return SeqModule.Map(
                 FSharpFunc<int[], Tuple<Vector3, Vector3, Vector3>>.FromConverter(IndexTriangleMapper),
-                HmmSeq.ChunkBySize(3, HmmSeq.Map(FSharpFunc<short, int>.FromConverter(ShortToIntConverter), indicies)));
+                SeqModule.ChunkBySize(3, SeqModule.Map(FSharpFunc<short, int>.FromConverter(ShortToIntConverter), indicies)));
         }
 
         private static FSharpOption<IEnumerable<Tuple<double, FSharpList<Tuple<DomainTypes.Vec, DomainTypes.Vec, DomainTypes.Vec>>>>> ModelTriangleParser(Microsoft.Xna.Framework.Graphics.Model x) => Detail.parse(triangles(x));

@@ -4,7 +4,6 @@ using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using Microsoft.Xna.Framework;
 using static Telnobex.Geometry.DomainTypes;
-using HmmSeq = Microsoft.FSharp.Collections.SeqModule;
 using Seq = Telnobex.Extensions.Seq;
 using LevelTriangle = System.Tuple<double, System.Tuple<Telnobex.Geometry.DomainTypes.Vec, Telnobex.Geometry.DomainTypes.Vec, Telnobex.Geometry.DomainTypes.Vec>>;
 using LevelGroup = System.Tuple<double, Microsoft.FSharp.Collections.FSharpList<System.Tuple<Telnobex.Geometry.DomainTypes.Vec, Telnobex.Geometry.DomainTypes.Vec, Telnobex.Geometry.DomainTypes.Vec>>>;
@@ -22,13 +21,13 @@ namespace Telnobex.Geometry
                 var projection = FSharpFunc<LevelTriangle, double>.FromConverter(RoundedLevel);
                 var mapping = FSharpFunc<Tuple<double, IEnumerable<LevelTriangle>>, LevelGroup>.FromConverter(LevelGroupToList);
 
-                IEnumerable<Tuple<double, IEnumerable<LevelTriangle>>> GroupByLevel(FSharpList<LevelTriangle> source) => HmmSeq.GroupBy(projection, source);
-                IEnumerable<LevelGroup> MapLevelGroups(IEnumerable<Tuple<double, IEnumerable<LevelTriangle>>> source) => HmmSeq.Map(mapping, source);
+                IEnumerable<Tuple<double, IEnumerable<LevelTriangle>>> GroupByLevel(FSharpList<LevelTriangle> source) => SeqModule.GroupBy(projection, source);
+                IEnumerable<LevelGroup> MapLevelGroups(IEnumerable<Tuple<double, IEnumerable<LevelTriangle>>> source) => SeqModule.Map(mapping, source);
                 IEnumerable<LevelGroup> ComposedFunction(FSharpList<LevelTriangle> x) => MapLevelGroups(GroupByLevel(x));
 
                 return OptionModule.Map(
                     FSharpFunc<FSharpList<LevelTriangle>, IEnumerable<LevelGroup>>.FromConverter(ComposedFunction),
-                    Seq.allOrNothing(HmmSeq.Map(
+                    Seq.allOrNothing(SeqModule.Map(
                         FSharpFunc<Tuple<Vector3, Vector3, Vector3>, FSharpOption<LevelTriangle>>.FromConverter(SingleLevelTriangle),
                         triangles)));
             }
@@ -40,7 +39,7 @@ namespace Telnobex.Geometry
                 var item = tupledArg.Item1;
                 var item_1 = tupledArg.Item2;
 
-                return new LevelGroup(item, HmmSeq.ToList(HmmSeq.Map(FSharpFunc<LevelTriangle, Tuple<DomainTypes.Vec, DomainTypes.Vec, DomainTypes.Vec>>.FromConverter(TriangleSelector), item_1)));
+                return new LevelGroup(item, SeqModule.ToList(SeqModule.Map(FSharpFunc<LevelTriangle, Tuple<DomainTypes.Vec, DomainTypes.Vec, DomainTypes.Vec>>.FromConverter(TriangleSelector), item_1)));
             }
 
             private static DomainTypes.Vec VertexToVec(Vector3 vertex) => vec(vertex.X, vertex.Y);
@@ -54,7 +53,7 @@ namespace Telnobex.Geometry
                 var vertices = ListModule.OfSeq(new[] { item1, item2, item3 });
 
                 var vectors = Triangle.fromList(ListModule.Map(FSharpFunc<Vector3, DomainTypes.Vec>.FromConverter(VertexToVec), vertices));
-                var zCoords = HmmSeq.ToList(HmmSeq.Distinct(HmmSeq.Map(FSharpFunc<Vector3, double>.FromConverter(RoundedZ), vertices)));
+                var zCoords = SeqModule.ToList(SeqModule.Distinct(SeqModule.Map(FSharpFunc<Vector3, double>.FromConverter(RoundedZ), vertices)));
 
                 if (zCoords.TailOrNull != null)
                 {

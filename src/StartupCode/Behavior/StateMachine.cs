@@ -7,6 +7,6 @@ using Telnobex.Behavior;
 namespace StartupCode.Behavior {
   static class StateMachine {
     static internal readonly Telnobex.Behavior.StateMachine.Detail.Builder Builder = new Telnobex.Behavior.StateMachine.Detail.Builder();
-    static internal int StateCount = 0;
+    static internal int init = 0;
   }
 }

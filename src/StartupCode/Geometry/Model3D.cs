@@ -10,6 +10,6 @@ namespace StartupCode.Geometry
   static class Model3D
   {
     internal static readonly FSharpFunc<Model, FSharpOption<IEnumerable<Tuple<double, FSharpList<Tuple<Telnobex.Geometry.DomainTypes.Vec, Telnobex.Geometry.DomainTypes.Vec, Telnobex.Geometry.DomainTypes.Vec>>>>>> TriangleExtractor = Telnobex.Geometry.Model3D.parse;
-    internal static int ExtractorGeneration;
+    internal static int init;
   }
 }

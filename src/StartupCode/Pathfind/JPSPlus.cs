@@ -13,7 +13,7 @@ namespace StartupCode.Pathfind
 		/// </summary>
 		internal static readonly FSharpList<VecI> Directions;
 
-		internal static int Tally;
+		internal static int init;
 
 		static JPSPlus()
 		{

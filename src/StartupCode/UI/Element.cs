@@ -5,6 +5,6 @@ namespace StartupCode.UI
     static class Element
     {
         internal static readonly VecI BaseResolution = new VecI(800, 600);
-        internal static int DefaultScale;
+        internal static int init;
     }
 }

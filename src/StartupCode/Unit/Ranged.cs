@@ -13,7 +13,7 @@ namespace StartupCode.Unit {
     internal static readonly Telnobex.Unit.Ranged.AI.Config ActiveConfig;
 
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-    internal static int ActiveCount;
+    internal static int init;
 
     static Ranged() {
       DefaultConfig = new Telnobex.Unit.Ranged.AI.Config();

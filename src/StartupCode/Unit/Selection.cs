@@ -17,6 +17,6 @@ namespace StartupCode.Unit
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly FSharpFunc<FSharpSet<Telnobex.DomainTypes.Tag>, FSharpSet<Telnobex.DomainTypes.Tag>> IntersectFn = new UnitSelection.IntersectWithSelectable();
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal static int InitCount;
+        internal static int init;
     }
 }

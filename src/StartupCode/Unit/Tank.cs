@@ -12,6 +12,6 @@ namespace StartupCode.Unit
 
         internal static readonly Telnobex.Behavior.StateMachine.Detail.Step<Microsoft.FSharp.Core.Unit, Telnobex.Unit.AI.IContext, Telnobex.Unit.Tank.DomainTypes.Action> AttackMoveBehavior = Telnobex.Unit.Tank.AI.AttackMoveBehavior.Invoke(Telnobex.Unit.Tank.AI.SharedConfig);
 
-        internal static int Counter;
+        internal static int init;
     }
 }
