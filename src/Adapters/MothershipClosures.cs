@@ -32,11 +32,11 @@ namespace Adapters
     }
 
     [Serializable]
-    internal sealed partial class OffsetBodyFunc : FSharpFunc<FlyingBody, FlyingBody>
+    internal sealed partial class PosSetter : FSharpFunc<FlyingBody, FlyingBody>
     {
       public Vec value;
       [DebuggerNonUserCode]
-      internal OffsetBodyFunc(Vec value) { this.value = value; }
+      internal PosSetter(Vec value) { this.value = value; }
       public override FlyingBody Invoke(FlyingBody b) { return new FlyingBody(b.UnitRef, value, b.DestState, b.RotationAngle, b.PathPoints, b.MaxSpeedValue, b.SpeedValue, b.AccelerationValue, b.AngularSpeedValue, b.AngularAccelerationValue, b.RadiusValue, b.DesinkVelocityValue, b.FlyingState); }
     }
 

@@ -18,7 +18,7 @@ namespace Adapters
             {
                 Projectile projectile = this.@this;
                 GD.Vec pos = ((IUnit)this.@this).Pos;
-                GD.Vec step = Telnobex.Geometry.Vec.rotate(this.@this.ahf, GD.vec(1.0, 0.0)) * this.@this.speed * this.ctx.Dt;
+                GD.Vec step = Telnobex.Geometry.Vec.rotate(this.@this.heading, GD.vec(1.0, 0.0)) * this.@this.speed * this.ctx.Dt;
                 ((IUnit)projectile).Pos = pos + step;
                 return null;
             }

@@ -36,8 +36,7 @@ namespace Adapters
           list = FSharpList<IUnit>.Cons(new Telnobex.Unit.Marine.Shell(@this.world, ((IUnit)@this).Pos + Geometry.vec(-50.0, 0.0), Team.Enemy), FSharpList<IUnit>.Cons(new Telnobex.Unit.Marine.Shell(@this.world, ((IUnit)@this).Pos + Geometry.vec(50.0, 0.0), Team.Enemy), FSharpList<IUnit>.Cons(new Telnobex.Unit.Marine.Shell(@this.world, ((IUnit)@this).Pos + Geometry.vec(0.0, 50.0), Team.Enemy), FSharpList<IUnit>.Cons(new Telnobex.Unit.Marine.Shell(@this.world, ((IUnit)@this).Pos + Geometry.vec(0.0, -50.0), Team.Enemy), FSharpList<IUnit>.Empty))));
         else
           list = FSharpList<IUnit>.Cons(new Telnobex.Unit.Marine.Shell(@this.world, ((IUnit)@this).Pos + Geometry.vec(-50.0, 0.0), Team.Enemy), FSharpList<IUnit>.Cons(new Telnobex.Unit.Marine.Shell(@this.world, ((IUnit)@this).Pos + Geometry.vec(50.0, 0.0), Team.Enemy), FSharpList<IUnit>.Cons(new Telnobex.Unit.Marine.Shell(@this.world, ((IUnit)@this).Pos + Geometry.vec(0.0, 50.0), Team.Enemy), FSharpList<IUnit>.Cons(new Telnobex.Unit.Marine.Shell(@this.world, ((IUnit)@this).Pos + Geometry.vec(0.0, -50.0), Team.Enemy), FSharpList<IUnit>.Cons(new Telnobex.Unit.Marine.Shell(@this.world, ((IUnit)@this).Pos + Geometry.vec(-50.0, -50.0), Team.Enemy), FSharpList<IUnit>.Cons(new Telnobex.Unit.Marine.Shell(@this.world, ((IUnit)@this).Pos + Geometry.vec(50.0, -50.0), Team.Enemy), FSharpList<IUnit>.Cons(new Telnobex.Unit.Marine.Shell(@this.world, ((IUnit)@this).Pos + Geometry.vec(-50.0, 50.0), Team.Enemy), FSharpList<IUnit>.Cons(new Telnobex.Unit.Marine.Shell(@this.world, ((IUnit)@this).Pos + Geometry.vec(50.0, 50.0), Team.Enemy), FSharpList<IUnit>.Empty))))))));
-        var spawnN = list;
-        FSharpList<IUnit> node = spawnN;
+        FSharpList<IUnit> node = list;
         var newT = node.TailOrNull;
         while (newT is not null)
         {

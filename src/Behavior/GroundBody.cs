@@ -24,7 +24,7 @@ namespace Telnobex.Behavior {
       new DomainTypes.GroundBody(@this, pos, null, rotation, null, 80.0, 10.0, Vec.Zero);
 
     public static DomainTypes.GroundBody goTo(Vec pos, DomainTypes.GroundBody b) =>
-      new DomainTypes.GroundBody(b.UnitRef, b.PositionValue, FSharpOption<Vec>.Some(pos), b.RotationAngle, b.PathPoints, b.SpeedValue, b.RadiusValue, b.SinkVelocityValue);
+      new DomainTypes.GroundBody(b.UnitRef, b.PositionValue, FSharpOption<Vec>.Some(pos), b.RotationAngle, b.PathPoints, b.SpeedValue, b.RadiusValue, b.DesinkVelocityValue);
 
     public static DomainTypes.GroundBody update(UpdateInfo info, IWorld world, bool repulse, DomainTypes.GroundBody @this) {
       double dt = info.deltaSeconds;
@@ -33,7 +33,7 @@ namespace Telnobex.Behavior {
       var offset = (@this.DestValue != null ? (path != null && !path.Value.IsEmpty ? path.Value.Head : @this.DestValue.Value) : pos) - pos;
       double dist = Geometry.Vec.length(offset);
       var step = dist <= @this.SpeedValue * dt ? offset : Geometry.Vec.normalize(offset) * (@this.SpeedValue * dt);
-      var desink = repulse ? Geometry.Vec.truncate(@this.SpeedValue, Common.desinkVelocity(info, world, @this.SinkVelocityValue, @this.UnitRef)) : Vec.Zero;
+      var desink = repulse ? Geometry.Vec.truncate(@this.SpeedValue, Common.desinkVelocity(info, world, @this.DesinkVelocityValue, @this.UnitRef)) : Vec.Zero;
       var newPos = Common.courseCorrect(world.Map, @this.RadiusValue, pos, dt, pos + step + desink * dt);
       var dest = @this.DestValue != null && Geometry.Vec.inProximity(newPos, targetDelta, @this.DestValue.Value) ? null : @this.DestValue;
       return new DomainTypes.GroundBody(@this.UnitRef, newPos, dest, dist > 0.0 ? Geometry.Vec.atan(offset) : @this.RotationAngle, path, @this.SpeedValue, @this.RadiusValue, desink);

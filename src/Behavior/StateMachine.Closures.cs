@@ -2,7 +2,7 @@ using System;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 
-// The other halves of the partial closures of StateMachine (test/mono/code/Behavior/StateMachine.cs), and Detail.combine/whileLoop.
+// The Invoke bodies of the StateMachine closures declared in StateMachine.cs, and Detail.combine/whileLoop.
 namespace Telnobex.Behavior {
   using Unit = Microsoft.FSharp.Core.Unit;
 

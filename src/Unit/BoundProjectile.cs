@@ -34,7 +34,7 @@ namespace Telnobex.Unit
             OptionModule.Map(new ProjectileClosures.VecAngle(), OptionModule.Bind(new ProjectileClosures.GetVelocity(), core));
 
         /// <summary>Heading angle, as read by Adapters.ProjectileMotion (which knows this class as "Projectile").</summary>
-        internal double ahf => OptionModule.GetValue(rotation());
+        internal double heading => OptionModule.GetValue(rotation());
 
         public override Vec Pos
         {

@@ -26,7 +26,7 @@ namespace Telnobex.Unit {
       return @this.position + Telnobex.Geometry.Vec.rotate(Math.PI * 0.5, @this.target.Pos - @this.position) * arc;
     }
 
-    internal static bool alb(Core @this, Core obj, Microsoft.FSharp.Core.Unit unitVar) {
+    internal static bool fieldsEqual(Core @this, Core obj, Microsoft.FSharp.Core.Unit unitVar) {
       if (HashCompare.GenericEqualityERIntrinsic(@this.position, obj.position)) {
         if (@this.remaining == obj.remaining || double.IsNaN(@this.remaining) && double.IsNaN(obj.remaining)) {
           if (@this.total == obj.total || double.IsNaN(@this.total) && double.IsNaN(obj.total)) {
@@ -133,7 +133,7 @@ namespace Telnobex.Unit {
           return obj == null;
         }
 
-        return obj != null && alb(this, obj, null);
+        return obj != null && fieldsEqual(this, obj, null);
       }
 
       public sealed override bool Equals(object obj) {
@@ -227,21 +227,18 @@ namespace Adapters {
 
       public override Unit Invoke(Telnobex.Unit.BoundProjectileModule.Core core) {
         var angle = OptionModule.GetValue(@this.rotation());
-        Telnobex.DomainTypes.IContext context = ctx;
         Vec velocity = Telnobex.Geometry.Vec.rotate(angle + rnd * Common.Pi, Telnobex.Geometry.DomainTypes.vec(-@this.speed * 0.2, 0));
-        Vec vec;
         var vec2 = Telnobex.Unit.BoundProjectileModule.visualPos(core);
-        var vec3 = Telnobex.Geometry.Vec.rotate(angle, Telnobex.Geometry.DomainTypes.vec(((IUnit) @this).Radius, rnd * ((IUnit) @this).Radius));
-        vec = vec2 - vec3;
+        var vec3 = Telnobex.Geometry.Vec.rotate(angle, Telnobex.Geometry.DomainTypes.vec(@this.Radius, rnd * @this.Radius));
+        Vec pos = vec2 - vec3;
         var spriteImage = Telnobex.Presentation.DomainTypes.SpriteImage.WhiteSquare;
         var radians = ctx.Random.Float() * Common.Pi;
-        var pos = vec;
         Microsoft.Xna.Framework.Color projectile = Telnobex.Presentation.Color.projectile;
         var r = projectile.R;
         var g = projectile.G;
         var b = projectile.B;
         var a = projectile.A;
-        context.Yield(Telnobex.Presentation.DomainTypes.Particle.Any.NewSimple(new Telnobex.Presentation.DomainTypes.Particle.Simple(pos,
+        ctx.Yield(Telnobex.Presentation.DomainTypes.Particle.Any.NewSimple(new Telnobex.Presentation.DomainTypes.Particle.Simple(pos,
           new Microsoft.Xna.Framework.Color((byte) (r * 0.5), (byte) (g * 0.5), (byte) (b * 0.5), (byte) (a * 0.5)),
           0.49f, velocity,
           spriteImage, 8.0, 0.1, 0.1, radians, 5.0)));

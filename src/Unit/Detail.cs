@@ -6,7 +6,7 @@ using Telnobex.Presentation;
 using Telnobex.Environment;
 namespace Telnobex.Unit
 {
-    using ColorThing = Microsoft.Xna.Framework.Color;
+    using Color = Microsoft.Xna.Framework.Color;
     using static Telnobex.Geometry.DomainTypes;
 
     public static class Detail
@@ -49,7 +49,7 @@ namespace Telnobex.Unit
             return unit;
         }
 
-        public static void renderRallyPoint(Renderer renderer, ColorThing color, Vec thisPos, Vec pos)
+        public static void renderRallyPoint(Renderer renderer, Color color, Vec thisPos, Vec pos)
         {
             renderer.paths.Add(new Presentation.DomainTypes.Path(color, ListModule.OfArray(new Vec[]
                         {

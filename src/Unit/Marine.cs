@@ -92,11 +92,11 @@ namespace Telnobex.Unit
 
                 return FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit>.FromConverter((_) => 
                 {
-                    if ((ctx as IContext).LoggingEnabled)
+                    if (ctx.LoggingEnabled)
                     {
                         actionLog.AddRange(actions);
                     }
-                    (core) = newCore;
+                    core = newCore;
                     return null;
                 });
             }
@@ -135,7 +135,7 @@ namespace Telnobex.Unit
             /// <inheritdoc/>
             public override void OnDeath(IContext ctx)
             {
-                Presentation.Particle.death(world.ResourceManager, ctx.Random, Pos, Radius, Unit.color2(this)).ToList().ForEach(_ => ctx.Yield(_));
+                Presentation.Particle.death(world.ResourceManager, ctx.Random, Pos, Radius, Unit.teamColor(this)).ToList().ForEach(_ => ctx.Yield(_));
             }
 
             /// <inheritdoc/>

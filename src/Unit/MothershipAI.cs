@@ -421,11 +421,11 @@ internal sealed class ConsumeLoop : FSharpFunc<FUnit, FSharpFunc<FUnit, Behavior
 
   public override FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> Invoke(FUnit unitVar)
   {
-    FSharpFunc<FUnit, bool> hasPortals = new MothershipAI.AlwaysTrue();
+    FSharpFunc<FUnit, bool> always = new MothershipAI.AlwaysTrue();
     FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> body;
     FSharpFunc<FUnit, FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> consumeAndWait = new MothershipAI.ConsumeAndWait();
     body = new MothershipAI.DelayedBuilder(consumeAndWait);
-    return new MothershipAI.WhileLoopStep(hasPortals, body);
+    return new MothershipAI.WhileLoopStep(always, body);
   }
 }
 
@@ -567,9 +567,9 @@ internal sealed class MoveToSequence : FSharpFunc<FUnit, FSharpFunc<FUnit, Behav
   public override FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>> Invoke(FUnit unitVar)
   {
     Telnobex.Unit.MothershipAI.Action goTo = Telnobex.Unit.MothershipAI.Action.NewGoTo(this.destination);
-    MothershipAI.YieldItem moveToPortal = new MothershipAI.YieldItem(goTo);
+    MothershipAI.YieldItem goToStep = new MothershipAI.YieldItem(goTo);
     FSharpFunc<FUnit, FSharpFunc<FUnit, Behavior.StateMachine.Detail.Step<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action>>> waitUntilArrived = new MothershipAI.WaitUntilArrived(this.destination);
-    return Behavior.StateMachine.Detail.combine<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action, FUnit>(moveToPortal, new MothershipAI.DelayedChain(waitUntilArrived));
+    return Behavior.StateMachine.Detail.combine<FUnit, AI.IContext, Telnobex.Unit.MothershipAI.Action, FUnit>(goToStep, new MothershipAI.DelayedChain(waitUntilArrived));
   }
 }
 }

@@ -29,16 +29,16 @@ namespace Telnobex.Unit
                     return new MothershipCore(MothershipAI.move(attackPos), core.hitPoints, core.flyingBody, core.buildingQueue, core.rallyPosition, core.workerRallyPosition, core.spinningActor, core.actionQueue);
                 case Action.Tags.Move:
                     var movePos = ((Action.Move)action).item;
-                    var farthestResource = SeqModule.TryHead(
+                    var resourceAtTarget = SeqModule.TryHead(
                                             SeqModule.Filter(Unit.hasTag(DomainTypes.Tag.Resource), world.Find(movePos, 0f)));
 
-                    if(OptionModule.IsNone(farthestResource))
+                    if(OptionModule.IsNone(resourceAtTarget))
                     {
                         return new MothershipCore(MothershipAI.move(movePos), core.hitPoints, core.flyingBody, core.buildingQueue, core.rallyPosition, core.workerRallyPosition, core.spinningActor, core.actionQueue);
                     }
                     else
                     {
-                        var pos = farthestResource.Value.Pos;
+                        var pos = resourceAtTarget.Value.Pos;
                         return new MothershipCore(core.stateMachine, core.hitPoints, core.flyingBody, core.buildingQueue, core.rallyPosition, FSharpOption<Vec>.Some(pos), core.spinningActor, core.actionQueue);
                     }
                 case Action.Tags.Stop:
@@ -73,8 +73,7 @@ namespace Telnobex.Unit
         {
             if (command is Command.Queue)
             {
-                var a = (Command.Queue)command;
-                var item = a.item;
+                var item = ((Command.Queue)command).item;
                 
                 if (isImmediate(item))
                 {

@@ -192,8 +192,7 @@ namespace Telnobex.Unit
                     ai,
                     core.Team,
                     core.Queue);
-                var _Acc = aiActions;
-                var _head = _Acc;
+                var _head = aiActions;
                 while (!(_head.TailOrNull == null))
                 {
                     core_1 = apply(ctx, world, _head.HeadOrDefault, core_1);

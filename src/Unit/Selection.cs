@@ -20,10 +20,8 @@ namespace Telnobex.Unit
         internal static FSharpFunc<FSharpSet<DomainTypes.Tag>, FSharpSet<DomainTypes.Tag>> IntersectSelectable => StartupCode.Unit.Selection.IntersectFn;
         public static DomainTypes.Selection alternate(DomainTypes.Selection @this)
         {
-            FSharpOption<DomainTypes.Tag> tag;
             FSharpSet<DomainTypes.Tag> tags = Selection.tags.Invoke(@this.units);
-            DomainTypes.Tag y = @this.selectionTag;
-            tag = Seq.tryFindNextOrHead<DomainTypes.Tag>(new EqualsTag(y), tags);
+            FSharpOption<DomainTypes.Tag> tag = Seq.tryFindNextOrHead<DomainTypes.Tag>(new EqualsTag(@this.selectionTag), tags);
             return new DomainTypes.Selection(@this.units, OptionModule.DefaultValue<DomainTypes.Tag>(@this.selectionTag, tag));
         }
         // The units, keeping the active tag while one of them has it, else the first selectable tag they have.

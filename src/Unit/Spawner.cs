@@ -71,7 +71,7 @@ new int[] { 1, 1 })]
             OptionModule.Iterate<FUnit>(new Adapters.SpawnerClosures.SpawnShellsAction(this, ctx), cooldown.Trigger<FUnit>(new Adapters.SpawnerClosures.UnitPassThrough()));
             if (wasHit)
                 ctx.Yield(Effect.NewSpawn(new Shell(world,
- ((IUnit)this).Pos + Geometry.Vec.rotate(ctx.Random.Float() * 2.0 * global::Common.Pi, Geometry.DomainTypes.vec(-50.0, 0.0)),
+ Pos + Geometry.Vec.rotate(ctx.Random.Float() * 2.0 * global::Common.Pi, Geometry.DomainTypes.vec(-50.0, 0.0)),
  Team.Enemy)));
             return new Adapters.SpawnerClosures.SpawnerCooldownTick(this, ctx);
         }
@@ -86,7 +86,7 @@ new int[] { 1, 1 })]
 new int[] { 1, 1, 1 })]
         public override void Render(Renderer renderer, Common.DomainTypes.Settings _settings, Telnobex.DomainTypes.Selection selection)
         {
-            renderer.sprites.Add(new Presentation.DomainTypes.Sprite(SpriteTarget.NewWorld((((IUnit)this).Pos, Geometry.Vec.xy(((IUnit)this).Radius * 2.0))), rotation, Color.enemy, 0.49f, SpriteImage.NewTexture(texture)));
+            renderer.sprites.Add(new Presentation.DomainTypes.Sprite(SpriteTarget.NewWorld((Pos, Geometry.Vec.xy(Radius * 2.0))), rotation, Color.enemy, 0.49f, SpriteImage.NewTexture(texture)));
         }
         public override Team Team
         {

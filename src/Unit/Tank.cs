@@ -143,9 +143,7 @@ namespace Telnobex.Unit
                     LanguagePrimitives.IntrinsicFunctions.FailInit();
                 }
 
-                Tank.DomainTypes.Core newCore;
-                Tank.DomainTypes.Core core = this.core;
-                newCore = Tank.Core.update(ctx, world, this, core);
+                Tank.DomainTypes.Core newCore = Tank.Core.update(ctx, world, this, core);
                 return new Tank.UpdateContinuation(this, ctx, newCore);
             }
 
@@ -197,7 +195,6 @@ namespace Telnobex.Unit
                     Telnobex.DomainTypes.IUnit target = lastTarget.Value;
                     if (!target.Dead)
                     {
-                        target = lastTarget.Value;
                         Microsoft.Xna.Framework.Color projectileColor = Telnobex.Presentation.Color.projectile;
                         Telnobex.Presentation.DomainTypes.Path path = new Telnobex.Presentation.DomainTypes.Path(
                             new Microsoft.Xna.Framework.Color(
@@ -253,7 +250,7 @@ namespace Telnobex.Unit
                     LanguagePrimitives.IntrinsicFunctions.FailInit();
                 }
 
-                SeqModule.Iterate<Telnobex.Presentation.DomainTypes.Particle.Any>(new Tank.ParticleYielder(ctx), Telnobex.Presentation.Particle.death(world.ResourceManager, ctx.Random, ((Telnobex.DomainTypes.IUnit)this).Pos, ((Telnobex.DomainTypes.IUnit)this).Radius, Unit.color2(this)));
+                SeqModule.Iterate<Telnobex.Presentation.DomainTypes.Particle.Any>(new Tank.ParticleYielder(ctx), Telnobex.Presentation.Particle.death(world.ResourceManager, ctx.Random, ((Telnobex.DomainTypes.IUnit)this).Pos, ((Telnobex.DomainTypes.IUnit)this).Radius, Unit.teamColor(this)));
             }
 
             public double Rotation
@@ -1662,7 +1659,7 @@ namespace Telnobex.Unit
                 internal Telnobex.Geometry.DomainTypes.Vec position;
 
                 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-                internal double rotation2;
+                internal double rotation;
 
                 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
                 internal Telnobex.Behavior.CooldownCore cooldown;
@@ -1681,7 +1678,7 @@ namespace Telnobex.Unit
                 {
                     get
                     {
-                        return rotation2;
+                        return rotation;
                     }
                 }
 
@@ -1697,7 +1694,7 @@ namespace Telnobex.Unit
                 public SiegeMode(Telnobex.Geometry.DomainTypes.Vec pos, double rotation, Telnobex.Behavior.CooldownCore cooldown)
                 {
                     position = pos;
-                    rotation2 = rotation;
+                    this.rotation = rotation;
                     this.cooldown = cooldown;
                 }
 
@@ -1720,8 +1717,8 @@ namespace Telnobex.Unit
                                 return num;
 
                             IComparer genericComparer = LanguagePrimitives.GenericComparer;
-                            double d = rotation2;
-                            double d2 = obj.rotation2;
+                            double d = rotation;
+                            double d2 = obj.rotation;
 
                             int num2;
                             if (d < d2)
@@ -1784,8 +1781,8 @@ namespace Telnobex.Unit
                             if (num > 0)
                                 return num;
 
-                            double d = rotation2;
-                            double d2 = siegeMode.rotation2;
+                            double d = rotation;
+                            double d2 = siegeMode.rotation;
 
                             int num2;
                             if (d < d2)
@@ -1834,7 +1831,7 @@ namespace Telnobex.Unit
                     {
                         int num = 0;
                         num = -1640531527 + (cooldown.GetHashCode(comp) + ((num << 6) + (num >> 2)));
-                        num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<double>(comp, rotation2) + ((num << 6) + (num >> 2)));
+                        num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<double>(comp, rotation) + ((num << 6) + (num >> 2)));
 
                         return -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<Telnobex.Geometry.DomainTypes.Vec>(comp, position) + ((num << 6) + (num >> 2)));
                     }
@@ -1856,7 +1853,7 @@ namespace Telnobex.Unit
 
                         if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<Telnobex.Geometry.DomainTypes.Vec>(comp, position, siegeMode.position))
                         {
-                            if (rotation2 == siegeMode.rotation2)
+                            if (rotation == siegeMode.rotation)
                             {
                                 Telnobex.Behavior.CooldownCore cooldownCore = cooldown;
                                 Telnobex.Behavior.CooldownCore cooldownCore2 = siegeMode.cooldown;
@@ -1881,8 +1878,8 @@ namespace Telnobex.Unit
                         {
                             if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<Telnobex.Geometry.DomainTypes.Vec>(position, obj.position))
                             {
-                                double d = rotation2;
-                                double d2 = obj.rotation2;
+                                double d = rotation;
+                                double d2 = obj.rotation;
 
                                 if (!(d == d2 ? true :
                                     (d.Equals(d2) ? true : false)))

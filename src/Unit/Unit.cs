@@ -37,7 +37,7 @@ namespace Telnobex.Unit {
             }
         }
         
-        public static Color color2(IUnit @this) {
+        public static Color teamColor(IUnit @this) {
             if (@this.Team.Equals(Team.Enemy)) {
                 return enemy;
             } else {

@@ -31,13 +31,13 @@ namespace Telnobex.Unit
 
         public void Store(int minerals)
         {
-            core = new WorkerCore(core.AssignedCrystal, core.WorkerBody, minerals, core.Health, core.Repulse, core.WorkerState, core.ActionQueue);
+            core = new WorkerCore(core.Self, core.WorkerBody, minerals, core.Health, core.Repulse, core.WorkerState, core.ActionQueue);
         }
 
         public override Vec Pos
         {
             get => core.WorkerBody.PositionValue;
-            set => core = WorkerCoreModule.mapBody(new Adapters.WorkerAIState.TranslateBody(value), core);
+            set => core = WorkerCoreModule.mapBody(new Adapters.WorkerClosures.PosSetter(value), core);
         }
 
         public override double Radius => core.WorkerBody.RadiusValue;
@@ -52,7 +52,7 @@ namespace Telnobex.Unit
         public override DomainTypes.Team Team => DomainTypes.Team.Friendly;
 
         public override FSharpFunc<FUnit, FUnit> Update(DomainTypes.IContext ctx) =>
-            new Adapters.WorkerAIState.SetCoreAction(this, WorkerCoreModule.update(ctx, world, core));
+            new Adapters.WorkerClosures.SetCoreAction(this, WorkerCoreModule.update(ctx, world, core));
 
         public override void Command(DomainTypes.IContext ctx, DomainTypes.Command command)
         {
@@ -72,12 +72,12 @@ namespace Telnobex.Unit
 
         public override void Damage(int amount)
         {
-            core = new WorkerCore(core.AssignedCrystal, core.WorkerBody, core.Warp, core.Health - amount, core.Repulse, core.WorkerState, core.ActionQueue);
+            core = new WorkerCore(core.Self, core.WorkerBody, core.Minerals, core.Health - amount, core.Repulse, core.WorkerState, core.ActionQueue);
         }
 
         public override void OnDeath(DomainTypes.IContext ctx)
         {
-            SeqModule.Iterate(new Adapters.WorkerAIState.YieldParticle(ctx), Telnobex.Presentation.Particle.death(world.ResourceManager, ctx.Random, Pos, Radius, Unit.color2(this)));
+            SeqModule.Iterate(new Adapters.WorkerClosures.YieldParticle(ctx), Telnobex.Presentation.Particle.death(world.ResourceManager, ctx.Random, Pos, Radius, Unit.teamColor(this)));
         }
 
         public override DomainTypes.UnitUIInfo UIInfo =>

@@ -8,20 +8,20 @@ using FUnit = Microsoft.FSharp.Core.Unit;
 
 namespace Telnobex.Unit
 {
-    using t = Telnobex.Behavior.StateMachine.Detail.Step<Microsoft.FSharp.Core.Unit, Telnobex.Unit.AI.Context, Telnobex.Unit.WorkerAI.Action>;
+    using WorkerStep = Telnobex.Behavior.StateMachine.Detail.Step<Microsoft.FSharp.Core.Unit, Telnobex.Unit.AI.Context, Telnobex.Unit.WorkerAI.Action>;
 
     static public partial class WorkerAI
     {
-        static public Config config => Adapters.WorkerAIState.DefaultConfig;
+        static public Config config => Adapters.WorkerClosures.DefaultConfig;
 
-        static public FSharpFunc<Config, t> idleImpl => Adapters.WorkerAIState.StateMachineFactory;
+        static public FSharpFunc<Config, WorkerStep> idleImpl => Adapters.WorkerClosures.StateMachineFactory;
 
-        static public FSharpFunc<Config, t> mineImpl(Vec pos, double radius) =>
+        static public FSharpFunc<Config, WorkerStep> mineImpl(Vec pos, double radius) =>
             Delay(() =>
                 Bind(State<AI.IContext>(FuncConvert.FromFunc<AI.Context, AI.IContext>(context => context)),
                     context => MineAtCluster(context, pos, radius)));
 
-        internal static FSharpFunc<Config, t> CreateIdleImpl() =>
+        internal static FSharpFunc<Config, WorkerStep> CreateIdleImpl() =>
             Delay(() =>
                 Then(Push(Action.NewSetRepulsion(true)), () =>
                     Then(Push(Action.Unlock), () =>
@@ -29,7 +29,7 @@ namespace Telnobex.Unit
                             Then(Push(Action.Consume), () =>
                                 Bind(StateMachine.waitOnce<Config, AI.Context, Action>(), waited => Empty()))))));
 
-        static FSharpFunc<Config, t> MineAtCluster(AI.IContext context, Vec pos, double radius)
+        static FSharpFunc<Config, WorkerStep> MineAtCluster(AI.IContext context, Vec pos, double radius)
         {
             FSharpList<DomainTypes.IUnit> units = SeqModule.ToList(Telnobex.Environment.World.findClusterAt(pos, radius, Unit.hasTag(DomainTypes.Tag.Resource), context.World));
             FSharpFunc<DomainTypes.IUnit, bool> inUse = Unit.hasTag(DomainTypes.Tag.InUse);
@@ -49,7 +49,7 @@ namespace Telnobex.Unit
                         mineImpl(resource.Pos, Unit.spotRange))));
         }
 
-        static FSharpFunc<Config, t> MineOnce(DomainTypes.IUnit resource) =>
+        static FSharpFunc<Config, WorkerStep> MineOnce(DomainTypes.IUnit resource) =>
             Then(Push(Action.NewGoTo(resource.Pos)), () =>
                 Bind(StateMachine.waitUntil<AI.Context, Config, Action>(new UnitAvailabilityPredicate(resource)), available =>
                     Then(Push(Action.NewTryStartMining(resource)), () =>
@@ -61,32 +61,32 @@ namespace Telnobex.Unit
                                             Bind(AI.goToUnit<Config, Action, AI.Context>(storage), reached => Push(Action.Deposit)))))
                                 : Empty()))));
 
-        static FSharpFunc<Config, t> Push(Action action) =>
-            FuncConvert.FromFunc<Config, t>(_config => t.NewValue(null, FSharpList<Action>.Cons(action, FSharpList<Action>.Empty)));
+        static FSharpFunc<Config, WorkerStep> Push(Action action) =>
+            FuncConvert.FromFunc<Config, WorkerStep>(_config => WorkerStep.NewValue(null, FSharpList<Action>.Cons(action, FSharpList<Action>.Empty)));
 
-        static FSharpFunc<Config, t> Empty() =>
-            FuncConvert.FromFunc<Config, t>(_config => t.NewValue(null, FSharpList<Action>.Empty));
+        static FSharpFunc<Config, WorkerStep> Empty() =>
+            FuncConvert.FromFunc<Config, WorkerStep>(_config => WorkerStep.NewValue(null, FSharpList<Action>.Empty));
 
-        static FSharpFunc<Config, t> Delay(Func<FSharpFunc<Config, t>> body)
+        static FSharpFunc<Config, WorkerStep> Delay(Func<FSharpFunc<Config, WorkerStep>> body)
         {
-            FSharpFunc<FUnit, FSharpFunc<Config, t>> func = FuncConvert.FromFunc<FUnit, FSharpFunc<Config, t>>(unitVar => body());
-            return FuncConvert.FromFunc<Config, t>(config => StateMachine.Detail.delay<Config, FUnit, AI.Context, Action>(func, config));
+            FSharpFunc<FUnit, FSharpFunc<Config, WorkerStep>> func = FuncConvert.FromFunc<FUnit, FSharpFunc<Config, WorkerStep>>(unitVar => body());
+            return FuncConvert.FromFunc<Config, WorkerStep>(config => StateMachine.Detail.delay<Config, FUnit, AI.Context, Action>(func, config));
         }
 
-        static FSharpFunc<Config, t> Then(FSharpFunc<Config, t> first, Func<FSharpFunc<Config, t>> rest) =>
+        static FSharpFunc<Config, WorkerStep> Then(FSharpFunc<Config, WorkerStep> first, Func<FSharpFunc<Config, WorkerStep>> rest) =>
             StateMachine.Detail.combine<Config, AI.Context, Action, FUnit>(first, Delay(rest));
 
-        static FSharpFunc<Config, t> Bind<A>(FSharpFunc<Config, StateMachine.Detail.Step<A, AI.Context, Action>> step, Func<A, FSharpFunc<Config, t>> next)
+        static FSharpFunc<Config, WorkerStep> Bind<A>(FSharpFunc<Config, StateMachine.Detail.Step<A, AI.Context, Action>> step, Func<A, FSharpFunc<Config, WorkerStep>> next)
         {
-            FSharpFunc<A, FSharpFunc<Config, t>> func = FuncConvert.FromFunc<A, FSharpFunc<Config, t>>(next);
-            return FuncConvert.FromFunc<Config, t>(config => StateMachine.Detail.bind<A, Config, FUnit, AI.Context, Action>(func, step, config));
+            FSharpFunc<A, FSharpFunc<Config, WorkerStep>> func = FuncConvert.FromFunc<A, FSharpFunc<Config, WorkerStep>>(next);
+            return FuncConvert.FromFunc<Config, WorkerStep>(config => StateMachine.Detail.bind<A, Config, FUnit, AI.Context, Action>(func, step, config));
         }
 
-        static FSharpFunc<Config, t> While(Func<bool> condition, Func<FSharpFunc<Config, t>> body)
+        static FSharpFunc<Config, WorkerStep> While(Func<bool> condition, Func<FSharpFunc<Config, WorkerStep>> body)
         {
             FSharpFunc<FUnit, bool> pred = FuncConvert.FromFunc<FUnit, bool>(unitVar => condition());
-            FSharpFunc<Config, t> loopBody = Delay(body);
-            return FuncConvert.FromFunc<Config, t>(config => StateMachine.Detail.whileLoop<Config, FUnit, AI.Context, Action>(pred, loopBody, config));
+            FSharpFunc<Config, WorkerStep> loopBody = Delay(body);
+            return FuncConvert.FromFunc<Config, WorkerStep>(config => StateMachine.Detail.whileLoop<Config, FUnit, AI.Context, Action>(pred, loopBody, config));
         }
 
         static FSharpFunc<Config, StateMachine.Detail.Step<A, AI.Context, Action>> State<A>(FSharpFunc<AI.Context, A> func) =>

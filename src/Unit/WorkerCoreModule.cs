@@ -21,9 +21,9 @@ namespace Telnobex.Unit
       if (!action.IsStop)
         return core;
       return new WorkerCore(
-          core.AssignedCrystal,
+          core.Self,
           Telnobex.Behavior.GroundBody.goTo(core.WorkerBody.PositionValue, core.WorkerBody),
-          core.Warp,
+          core.Minerals,
           core.Health,
           core.Repulse,
           WorkerAI.idleImpl.Invoke(WorkerAI.config),
@@ -36,9 +36,9 @@ namespace Telnobex.Unit
       if (command is DomainTypes.Command.Queue)
       {
         var action = ((DomainTypes.Command.Queue)command).Item;
-        return new WorkerCore(core.AssignedCrystal,
+        return new WorkerCore(core.Self,
           core.WorkerBody,
-          core.Warp,
+          core.Minerals,
           core.Health,
           core.Repulse,
           core.WorkerState,
@@ -48,9 +48,9 @@ namespace Telnobex.Unit
       {
         var action = ((DomainTypes.Command.Perform)command).Item;
         var core2 = perform(action, core);
-        return new WorkerCore(core2.AssignedCrystal,
+        return new WorkerCore(core2.Self,
           core2.WorkerBody,
-          core2.Warp,
+          core2.Minerals,
           core2.Health,
           core2.Repulse,
           core2.WorkerState,
@@ -61,19 +61,17 @@ namespace Telnobex.Unit
     public static WorkerCore update(DomainTypes.IContext ctx, DomainTypes.IWorld world, WorkerCore core)
     {
       var core2 = core;
-      var core3 = core2;
       var info = new Telnobex.Common.DomainTypes.UpdateInfo(ctx.Dt, ctx.Random);
       var repulse = core2.Repulse;
 
-      core2 = mapBody(new RepulseBodyMapper(world, info, repulse), core3);
+      core2 = mapBody(new RepulseBodyMapper(world, info, repulse), core2);
       var workerState = core2.WorkerState;
-      var aiContext = new AI.Context(ctx.Dt, world, ctx.Random, core2.AssignedCrystal);
+      var aiContext = new AI.Context(ctx.Dt, world, ctx.Random, core2.Self);
       var stepResult = Telnobex.Behavior.StateMachine.step<AI.Context, Microsoft.FSharp.Core.Unit, WorkerAI.Action>().Invoke(aiContext).Invoke(workerState);
       var newWorkerState = stepResult.Item1;
       var actions = stepResult.Item2;
 
-      core3 = core2;
-      core2 = new WorkerCore(core3.AssignedCrystal, core3.WorkerBody, core3.Warp, core3.Health, core3.Repulse, newWorkerState, core3.ActionQueue);
+      core2 = new WorkerCore(core2.Self, core2.WorkerBody, core2.Minerals, core2.Health, core2.Repulse, newWorkerState, core2.ActionQueue);
       var remaining = actions;
 
       while (remaining.TailOrNull != null)
@@ -87,14 +85,14 @@ namespace Telnobex.Unit
         else if (act is WorkerAI.Action.TryStartMining)
         {
           var crystal = ((WorkerAI.Action.TryStartMining)act).Item;
-          ctx.Yield(DomainTypes.Effect.NewTryLock(core2.AssignedCrystal, crystal));
+          ctx.Yield(DomainTypes.Effect.NewTryLock(core2.Self, crystal));
         }
         else if (act is WorkerAI.Action.FinishMining)
         {
           var crystal = ((WorkerAI.Action.FinishMining)act).Item;
-          ctx.Yield(DomainTypes.Effect.NewTransferMinerals(10, crystal, core2.AssignedCrystal));
+          ctx.Yield(DomainTypes.Effect.NewTransferMinerals(10, crystal, core2.Self));
           ctx.Yield(DomainTypes.Effect.NewUnlock(crystal));
-          ctx.Yield(DomainTypes.Effect.NewUnlock(core2.AssignedCrystal));
+          ctx.Yield(DomainTypes.Effect.NewUnlock(core2.Self));
         }
         else if (act.IsDeposit)
         {
@@ -102,12 +100,12 @@ namespace Telnobex.Unit
         }
         else if (act.IsUnlock)
         {
-          ctx.Yield(DomainTypes.Effect.NewUnlock(core2.AssignedCrystal));
+          ctx.Yield(DomainTypes.Effect.NewUnlock(core2.Self));
         }
         else if (act is WorkerAI.Action.SetRepulsion)
         {
           var repulse2 = (((WorkerAI.Action.SetRepulsion)act).Item);
-          core2 = new WorkerCore(core2.AssignedCrystal, core2.WorkerBody, core2.Warp, core2.Health, repulse2, core2.WorkerState, core2.ActionQueue);
+          core2 = new WorkerCore(core2.Self, core2.WorkerBody, core2.Minerals, core2.Health, repulse2, core2.WorkerState, core2.ActionQueue);
         }
         else if (act.IsConsume)
         {
@@ -117,7 +115,7 @@ namespace Telnobex.Unit
             var rest = queue.TailOrNull;
             var x = queue.HeadOrDefault;
             var core3a = perform(x, core2);
-            core2 = new WorkerCore(core3a.AssignedCrystal, core3a.WorkerBody, core3a.Warp, core3a.Health, core3a.Repulse, core3a.WorkerState, rest);
+            core2 = new WorkerCore(core3a.Self, core3a.WorkerBody, core3a.Minerals, core3a.Health, core3a.Repulse, core3a.WorkerState, rest);
           }
         }
 

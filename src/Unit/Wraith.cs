@@ -65,10 +65,10 @@ namespace Telnobex.Unit
             public override void Render(Renderer renderer, Settings settings, Telnobex.DomainTypes.Selection selection)
             {
                 if (initState < 1) LanguagePrimitives.IntrinsicFunctions.FailInit();
-                renderer.sprites.Add(new Sprite(SpriteTarget.NewWorld(new ValueTuple<Vec, Vec>(core.flightBody.PositionValue + Geometry.DomainTypes.vec(Radius + 12.5, 0.000), Geometry.Vec.xy(12.5))), 45.000 / 180.000 * global::Common.Pi, Unit.color(selection, this), 0.600f, SpriteImage.NewTexture(flightIndicator)));
-                renderer.sprites.Add(new Sprite(SpriteTarget.NewWorld(new ValueTuple<Vec, Vec>(core.flightBody.PositionValue, Geometry.Vec.xy(Radius * (double)2))), core.flightBody.RotationAngle, Unit.color(selection, this), 0.55f, SpriteImage.NewTexture(texture)));
-                renderer.sprites.Add(new Sprite(SpriteTarget.NewWorld(new ValueTuple<Vec, Vec>(core.flightBody.PositionValue + Geometry.DomainTypes.vec(5.000, 5.000), Geometry.Vec.xy(Radius * (double)2))), core.flightBody.RotationAngle, new Color((byte)((uint)Presentation.Color.Solarized.Base03.R * 0.300), (byte)((uint)Presentation.Color.Solarized.Base03.G * 0.300), (byte)((uint)Presentation.Color.Solarized.Base03.B * 0.300), (byte)((uint)Presentation.Color.Solarized.Base03.A * 0.300)), 0.540f, SpriteImage.NewTexture(texture)));
-                renderer.DrawMinimap(Telnobex.Environment.WorldMap.Detail.worldToMap(Pos), new VecI((int)(Radius / (double)16), (int)(Radius / (double)16)), 0.75f, Unit.color(selection, this));
+                renderer.sprites.Add(new Sprite(SpriteTarget.NewWorld(new ValueTuple<Vec, Vec>(core.flightBody.PositionValue + Geometry.DomainTypes.vec(Radius + 12.5, 0.0), Geometry.Vec.xy(12.5))), 45.0 / 180.0 * global::Common.Pi, Unit.color(selection, this), 0.6f, SpriteImage.NewTexture(flightIndicator)));
+                renderer.sprites.Add(new Sprite(SpriteTarget.NewWorld(new ValueTuple<Vec, Vec>(core.flightBody.PositionValue, Geometry.Vec.xy(Radius * 2.0))), core.flightBody.RotationAngle, Unit.color(selection, this), 0.55f, SpriteImage.NewTexture(texture)));
+                renderer.sprites.Add(new Sprite(SpriteTarget.NewWorld(new ValueTuple<Vec, Vec>(core.flightBody.PositionValue + Geometry.DomainTypes.vec(5.0, 5.0), Geometry.Vec.xy(Radius * 2.0))), core.flightBody.RotationAngle, new Color((byte)((uint)Presentation.Color.Solarized.Base03.R * 0.3), (byte)((uint)Presentation.Color.Solarized.Base03.G * 0.3), (byte)((uint)Presentation.Color.Solarized.Base03.B * 0.3), (byte)((uint)Presentation.Color.Solarized.Base03.A * 0.3)), 0.54f, SpriteImage.NewTexture(texture)));
+                renderer.DrawMinimap(Telnobex.Environment.WorldMap.Detail.worldToMap(Pos), new VecI((int)(Radius / 16.0), (int)(Radius / 16.0)), 0.75f, Unit.color(selection, this));
                 if (settings.logging) Behavior.FlyingBody.render(renderer, core.flightBody);
             }
 
@@ -77,19 +77,17 @@ namespace Telnobex.Unit
             public override void Damage(int amount)
             {
                 if (initState < 1) LanguagePrimitives.IntrinsicFunctions.FailInit();
-                var derefee1 = this;
-                var copyOfStruct = core;
-                derefee1.core = new Core(copyOfStruct.unitRef, core.healthPoints - amount, copyOfStruct.flightBody, copyOfStruct.attackCooldown, copyOfStruct.particleCooldownState, copyOfStruct.particleTextureImage, copyOfStruct.aiStateMachine, copyOfStruct.teamAffiliation, copyOfStruct.actionQueue);
+                core = new Core(core.unitRef, core.healthPoints - amount, core.flightBody, core.attackCooldown, core.particleCooldownState, core.particleTextureImage, core.aiStateMachine, core.teamAffiliation, core.actionQueue);
             }
 
             public override void OnDeath(IContext ctx)
             {
                 if (initState < 1) LanguagePrimitives.IntrinsicFunctions.FailInit();
-                SeqModule.Iterate<Presentation.DomainTypes.Particle.Any>(new Wraith.ParticleYielder(ctx), Telnobex.Presentation.Particle.death(world.ResourceManager, ctx.Random, Pos, Radius, Unit.color2(this)));
+                SeqModule.Iterate<Presentation.DomainTypes.Particle.Any>(new Wraith.ParticleYielder(ctx), Telnobex.Presentation.Particle.death(world.ResourceManager, ctx.Random, Pos, Radius, Unit.teamColor(this)));
             }
 
             public double Rotation { get { if (initState < 1) LanguagePrimitives.IntrinsicFunctions.FailInit(); ; return core.flightBody.RotationAngle; } }
-            public override UnitUIInfo UIInfo { get { if (initState < 1) LanguagePrimitives.IntrinsicFunctions.FailInit(); ; return new UnitUIInfo("Wraith", FSharpOption<Gauge<int, int>>.Some(new Gauge<int, int>(core.healthPoints, 100)), null, texture, 1.1000, core.flightBody.RotationAngle, FSharpList<CommandButtonInfo<ActionInfo, Texture2D, Color, string, Texture2D, string, VecI, string>>.Cons(new CommandButtonInfo<ActionInfo, Texture2D, Color, string, Texture2D, string, VecI, string>(ActionInfo.NewAimable(new Wraith.AttackMoveFactory()), buttonBorder, Color.GreenYellow, "A", attackIcon, "ATK", new VecI(0, 1), "[A] Attack Move"), FSharpList<CommandButtonInfo<ActionInfo, Texture2D, Color, string, Texture2D, string, VecI, string>>.Cons(new CommandButtonInfo<ActionInfo, Texture2D, Color, string, Texture2D, string, VecI, string>(ActionInfo.NewUniversal(Action.Stop), buttonBorder, Color.GreenYellow, "S", stopIcon, "STP", new VecI(1, 1), "[S] Stop"), FSharpList<CommandButtonInfo<ActionInfo, Texture2D, Color, string, Texture2D, string, VecI, string>>.Cons(new CommandButtonInfo<ActionInfo, Texture2D, Color, string, Texture2D, string, VecI, string>(ActionInfo.NewUniversal(Action.Stop), buttonBorder, Color.GreenYellow, "H", holdIcon, "HLD", new VecI(2, 1), "[H] Hold Position"), FSharpList<CommandButtonInfo<ActionInfo, Texture2D, Color, string, Texture2D, string, VecI, string>>.Empty)))); } }
+            public override UnitUIInfo UIInfo { get { if (initState < 1) LanguagePrimitives.IntrinsicFunctions.FailInit(); ; return new UnitUIInfo("Wraith", FSharpOption<Gauge<int, int>>.Some(new Gauge<int, int>(core.healthPoints, 100)), null, texture, 1.1, core.flightBody.RotationAngle, FSharpList<CommandButtonInfo<ActionInfo, Texture2D, Color, string, Texture2D, string, VecI, string>>.Cons(new CommandButtonInfo<ActionInfo, Texture2D, Color, string, Texture2D, string, VecI, string>(ActionInfo.NewAimable(new Wraith.AttackMoveFactory()), buttonBorder, Color.GreenYellow, "A", attackIcon, "ATK", new VecI(0, 1), "[A] Attack Move"), FSharpList<CommandButtonInfo<ActionInfo, Texture2D, Color, string, Texture2D, string, VecI, string>>.Cons(new CommandButtonInfo<ActionInfo, Texture2D, Color, string, Texture2D, string, VecI, string>(ActionInfo.NewUniversal(Action.Stop), buttonBorder, Color.GreenYellow, "S", stopIcon, "STP", new VecI(1, 1), "[S] Stop"), FSharpList<CommandButtonInfo<ActionInfo, Texture2D, Color, string, Texture2D, string, VecI, string>>.Cons(new CommandButtonInfo<ActionInfo, Texture2D, Color, string, Texture2D, string, VecI, string>(ActionInfo.NewUniversal(Action.Stop), buttonBorder, Color.GreenYellow, "H", holdIcon, "HLD", new VecI(2, 1), "[H] Hold Position"), FSharpList<CommandButtonInfo<ActionInfo, Texture2D, Color, string, Texture2D, string, VecI, string>>.Empty)))); } }
         }
         [Serializable]
         internal sealed class FlyingBodyRadiusMapper : FSharpFunc<Telnobex.Behavior.DomainTypes.FlyingBody, Telnobex.Behavior.DomainTypes.FlyingBody>
@@ -98,7 +96,7 @@ namespace Telnobex.Unit
             internal FlyingBodyRadiusMapper() { }
             public override Telnobex.Behavior.DomainTypes.FlyingBody Invoke(Telnobex.Behavior.DomainTypes.FlyingBody body)
             {
-                return new Telnobex.Behavior.DomainTypes.FlyingBody(body.UnitRef, body.PositionValue, body.DestState, body.RotationAngle, body.PathPoints, body.MaxSpeedValue, body.SpeedValue, body.AccelerationValue, body.AngularSpeedValue, body.AngularAccelerationValue, 25.00000, body.DesinkVelocityValue, true);
+                return new Telnobex.Behavior.DomainTypes.FlyingBody(body.UnitRef, body.PositionValue, body.DestState, body.RotationAngle, body.PathPoints, body.MaxSpeedValue, body.SpeedValue, body.AccelerationValue, body.AngularSpeedValue, body.AngularAccelerationValue, 25.0, body.DesinkVelocityValue, true);
             }
         }
         [Serializable]

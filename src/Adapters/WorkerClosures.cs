@@ -11,7 +11,7 @@ namespace Adapters
     using static Telnobex.DomainTypes;
     using P = Telnobex.Presentation;
     using Unit = Microsoft.FSharp.Core.Unit;
-    internal static class WorkerAIState
+    internal static class WorkerClosures
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly W.Config DefaultConfig = new W.Config();
@@ -20,17 +20,17 @@ namespace Adapters
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static int init;
         [Serializable]
-        internal sealed class TranslateBody : FSharpFunc<DST.GroundBody, DST.GroundBody>
+        internal sealed class PosSetter : FSharpFunc<DST.GroundBody, DST.GroundBody>
         {
             public GD.Vec value;
             [DebuggerNonUserCode]
-            internal TranslateBody(GD.Vec value)
+            internal PosSetter(GD.Vec value)
             {
                 this.value = value;
             }
             public override DST.GroundBody Invoke(DST.GroundBody b)
             {
-                return new DST.GroundBody(b.UnitRef, value, b.DestValue, b.RotationAngle, b.PathPoints, b.SpeedValue, b.RadiusValue, b.SinkVelocityValue);
+                return new DST.GroundBody(b.UnitRef, value, b.DestValue, b.RotationAngle, b.PathPoints, b.SpeedValue, b.RadiusValue, b.DesinkVelocityValue);
             }
         }
         [Serializable]
