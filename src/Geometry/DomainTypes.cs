@@ -8,7 +8,6 @@ using Microsoft.FSharp.Core;
 using QuadTrees;
 using static Microsoft.FSharp.Core.ExtraTopLevelOperators;
 using Unit = Microsoft.FSharp.Core.Unit;
-using TupleIV = System.Tuple<string, string>;
 namespace Telnobex.Geometry;
 using Unit = Microsoft.FSharp.Core.Unit;
 using QTreeRect = QuadTrees.QTreeRect;
@@ -262,7 +261,7 @@ public static partial class DomainTypes
         public override string ToString() => 
             PrintfModule.PrintFormatToStringThen<string>(
                 new PrintfFormat<string, Unit, string, 
-                    string, TupleIV>("[%P(); %P()]", 
+                    string, Tuple<string, string>>("[%P(); %P()]", 
                          new object[]
                          {
                              xComponent.ToString(),

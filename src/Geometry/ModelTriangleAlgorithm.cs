@@ -57,10 +57,9 @@ namespace Telnobex.Geometry
 
                 if (zCoords.TailOrNull != null)
                 {
-                    var value = zCoords;
-                    if (value.TailOrNull.TailOrNull == null)
+                    if (zCoords.TailOrNull.TailOrNull == null)
                     {
-                        var z = value.HeadOrDefault;
+                        var z = zCoords.HeadOrDefault;
                         return FSharpOption<LevelTriangle>.Some(new LevelTriangle(z, vectors));
                     }
                 }

@@ -110,8 +110,7 @@ namespace Telnobex.Geometry
 
       public override RectangleF Invoke(T _arg1)
       {
-        RectangleF empty = default;
-        return empty;
+        return default;
       }
     }
   }

@@ -25,7 +25,7 @@ namespace Telnobex.Geometry
 
         public static double atan(DomainTypes.Vec vec)
         {
-            return Math.Atan2(vec.yComponent, vec.xComponent) * 1d;
+            return Math.Atan2(vec.yComponent, vec.xComponent);
         }
 
         public static bool inRect(DomainTypes.Vec a, DomainTypes.Vec b, DomainTypes.Vec c)

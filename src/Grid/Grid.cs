@@ -54,7 +54,7 @@ namespace Telnobex.Grid {
               new OpenNeighborFilter(isTraversable, open_, closed),
               Collect<Telnobex.Common.DomainTypes.VecI, FSharpList<Telnobex.Common.DomainTypes.VecI>, Telnobex.Common.DomainTypes.VecI>(
                 new NeighborsOf(),
-                (IEnumerable<Telnobex.Common.DomainTypes.VecI>) open_
+                open_
               )
             )
           );

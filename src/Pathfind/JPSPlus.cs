@@ -38,16 +38,14 @@ namespace Telnobex.Pathfind {
         {
           FSharpOption<Telnobex.Pathfind.JPSPlus.Detail.Node> parent = node.ParentNode;
           if (parent == null) {
-            int x = (int)0;
-            int y = (int)0;
-            return new Telnobex.Common.DomainTypes.VecI(x, y);
+            return new Telnobex.Common.DomainTypes.VecI(0, 0);
           }
           else {
             Telnobex.Pathfind.JPSPlus.Detail.Node p = parent.Value;
             {
               Telnobex.Common.DomainTypes.VecI d = node.Position - p.Position;
-              int x = (int)System.Math.Sign(d.x);
-              int y = (int)System.Math.Sign(d.y);
+              int x = System.Math.Sign(d.x);
+              int y = System.Math.Sign(d.y);
               return new Telnobex.Common.DomainTypes.VecI(x, y);
             }
           }

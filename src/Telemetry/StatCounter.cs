@@ -14,15 +14,12 @@ namespace Telnobex.Telemetry
 
         public static DomainTypes.StatCounter update(DateTime now, DomainTypes.StatCounter @this)
         {
-            var elapsedTime = (double)(now - @this.Prev).TotalMilliseconds / 1000f * 1f;
-            var frameTime = elapsedTime;
+            var frameTime = (now - @this.Prev).TotalMilliseconds / 1000f;
             if (frameTime <= 0)
             {
                 return @this;
             }
 
-            var font = @this.Font;
-            var prev = now;
 
             FSharpList<double> frameTimes;
 
@@ -41,7 +38,7 @@ namespace Telnobex.Telemetry
                                         frameTime, FSharpList<double>.Empty));
             }
 
-            return new DomainTypes.StatCounter(font, prev, frameTimes);
+            return new DomainTypes.StatCounter(@this.Font, now, frameTimes);
         }
         
         public static double avgFps(DomainTypes.StatCounter @this)
