@@ -12,7 +12,7 @@ using static Telnobex.Behavior.Common;
 
 namespace StartupCode.Behavior {
   static class FlyingBody {
-    static internal readonly double TargetDelta = 20.0 / 2.0;
+    static internal readonly double TargetDelta = Telnobex.Environment.DomainTypes.tileSize / 2.0;
     static internal int init = 0;
   }
 }

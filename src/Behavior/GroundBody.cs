@@ -10,7 +10,7 @@ using Telnobex.Environment;
 
 namespace StartupCode.Behavior {
   static class GroundBody {
-    static internal readonly double TargetDelta = 20.0 / 2.0;
+    static internal readonly double TargetDelta = Telnobex.Environment.DomainTypes.tileSize / 2.0;
     static internal int init = 0;
   }
 }

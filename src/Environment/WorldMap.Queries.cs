@@ -13,7 +13,7 @@ namespace Telnobex.Environment
     public static partial class WorldMap
     {
         /// side of one fog/shroud cell in px (a cell covers 4 x 4 tiles)
-        public static double shadowTileSize => 20.0 / Detail.shadowMapMultiplier;
+        public static double shadowTileSize => DomainTypes.tileSize / Detail.shadowMapMultiplier;
 
         [CompilationArgumentCounts(new int[] { 1, 1, 1 })]
         public static FSharpOption<FSharpList<Vec>> findPath(Vec origin, Vec goal, Map map) => Detail.findPath(origin, goal, map);
@@ -105,7 +105,7 @@ namespace Telnobex.Environment
             }
 
             /// map extent in px
-            public static Vec size(Map map) => new Vec(map.tiles.GetLength(0), map.tiles.GetLength(1)) * 20.0;
+            public static Vec size(Map map) => new Vec(map.tiles.GetLength(0), map.tiles.GetLength(1)) * DomainTypes.tileSize;
 
             /// centre of a fog/shroud cell in px
             public static Vec shadowToWorld(VecI cell) => new Vec(cell.x + 0.5, cell.y + 0.5) * WorldMap.shadowTileSize;

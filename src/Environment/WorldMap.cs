@@ -66,8 +66,8 @@ namespace Telnobex.Environment
         public static bool isDirectlyReachable(Vec origin, Vec goal, Telnobex.DomainTypes.WorldMap @this)
         {
             FSharpFunc<VecI, bool> func = new WorldMap.TraversableCheck(@this);
-            Vec start = origin * (1.0 / 20.0);
-            return SeqModule.ForAll(func, Telnobex.Geometry.Segment.toPixels(start, goal * (1.0 / 20.0)));
+            Vec start = origin * (1.0 / DomainTypes.tileSize);
+            return SeqModule.ForAll(func, Telnobex.Geometry.Segment.toPixels(start, goal * (1.0 / DomainTypes.tileSize)));
         }
 
         [Serializable]
@@ -351,7 +351,7 @@ namespace Telnobex.Environment
             {
                 FSharpFunc<Vec, FSharpFunc<Telnobex.DomainTypes.WorldMap, bool>> isTraversable = WorldMap.traversable;
                 Vec x = Telnobex.Geometry.DomainTypes.ToVec(pos);
-                return isTraversable.Invoke(x * 20.0).Invoke(this.@this);
+                return isTraversable.Invoke(x * DomainTypes.tileSize).Invoke(this.@this);
             }
         }
 
@@ -1007,7 +1007,7 @@ namespace Telnobex.Environment
                 public override bool Invoke(int i)
                 {
                     FSharpFunc<Vec, FSharpFunc<Telnobex.DomainTypes.WorldMap, bool>> isTraversable = WorldMap.Detail.traversable;
-                    Vec x = (i * 20.0) * this.dir;
+                    Vec x = (i * DomainTypes.tileSize) * this.dir;
                     return !isTraversable.Invoke(x + this.prev).Invoke(this.map);
                 }
             }
@@ -1032,7 +1032,7 @@ namespace Telnobex.Environment
                     Vec after = this.path[i + 1];
                     Vec delta = after - before;
                     Vec dir = Telnobex.Geometry.Vec.normalize(delta);
-                    int steps = (int)(Telnobex.Geometry.Vec.length(delta) / 20.0);
+                    int steps = (int)(Telnobex.Geometry.Vec.length(delta) / DomainTypes.tileSize);
                     FSharpList<int> stepIndices = SeqModule.ToList(
                         Operators.CreateSequence(
                             Operators.OperatorIntrinsics.RangeInt32(1, 1, steps)));
@@ -1186,12 +1186,12 @@ namespace Telnobex.Environment
 
             public static Vec mapToWorld(VecI pos)
             {
-                return Telnobex.Geometry.DomainTypes.vec(pos.x + 0.5, pos.y + 0.5) * 20.0;
+                return Telnobex.Geometry.DomainTypes.vec(pos.x + 0.5, pos.y + 0.5) * DomainTypes.tileSize;
             }
 
             public static VecI worldToMap(Vec pos)
             {
-                Vec floored = Vec.map(new WorldMap.Detail.FloorFunc(), OptionModule.GetValue(pos / 20.0));
+                Vec floored = Vec.map(new WorldMap.Detail.FloorFunc(), OptionModule.GetValue(pos / DomainTypes.tileSize));
                 return new VecI((int)floored.xComponent, (int)floored.yComponent);
             }
 
