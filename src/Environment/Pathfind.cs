@@ -122,7 +122,7 @@ namespace Telnobex.Environment
                         return new Tuple<Tuple<int, int>, NodeData>(neighbour
                             , new NodeData(
                                 nodeData.GScore + offsetDistance(offset.Item1, offset.Item2)
-                                , nodeData.GScore + offsetDistance(offset.Item1, offset.Item2) + heuristic.Invoke(neighbour)
+                                , heuristic.Invoke(neighbour)
                                 , FSharpOption<Tuple<Tuple<int, int>, NodeData>>.Some(new Tuple<Tuple<int, int>, NodeData>(pos, nodeData))
                             )
                         );
